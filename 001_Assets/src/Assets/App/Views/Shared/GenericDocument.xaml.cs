@@ -1,0 +1,22 @@
+using Noesis;
+using System.Collections.Generic;
+
+namespace Assets.App.Views.Shared
+{
+    public class GenericDocument : Noesis.UserControl
+    {
+        public GenericDocument()
+        {
+            Noesis.GUI.LoadComponent(this, "Assets/App/Views/Shared/GenericDocument.xaml");
+        }
+
+        public void OnPostInit()
+        {
+            StackPanel t = FindName("Stack") as StackPanel;
+            foreach(Image im in (Singleton<MainController>.Instance.GetController("RendererController") as RendererController).GetUserManualUnprocessedImages())
+            {
+                t.Children.Add(im);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Assets.App.Views.LoadProfile.ViewModels;
+using QuickSizeBO;
+
+public class BatteryChargerRenderer : GenericPowerLoadRenderer {
+
+}

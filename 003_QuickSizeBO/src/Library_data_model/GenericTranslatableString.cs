@@ -1,0 +1,7 @@
+namespace QuickSizeBO
+{
+    public class GenericTranslatableString : Translatable
+    {
+        public string Key { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using QuickSizeBO;
+using System.Collections.Generic;
+
+namespace QuicksizeBO.Serialization
+{
+    public class FileLoadItem
+    {
+        public ALoadInfos LoadData;
+
+        public List<FileLoadItem> children;
+
+        public FileLoadItem()
+        {
+            children = new List<FileLoadItem>();
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using QuickSizeBO;
+using System;
+using System.Linq;
+
+namespace QuickSizeCalculation
+{
+    public class RoomSizingCalculation
+    {
+        public RoomSizeCalculatorModel Calculation(RoomSizeCalculatorModel calculatorModel)
+        {
+            /*
+             Genset length imported + 72 inches, 
+             Genset width imported + 72 inches,
+             Genset height with flex imported + 6 inches above the lifting points
+             */
+            calculatorModel.room_lenght = calculatorModel.genset_lenght + 72;
+            calculatorModel.room_width = calculatorModel.genset_width + 72;
+            calculatorModel.room_height = calculatorModel.genset_total_height_with_flex + 6;
+
+            //  Case 1 - Minimal white space - Radiator flush against the wall
+            calculatorModel.generator_setback_from_wall = calculatorModel.genset_radiator_to_skid;
+            if (calculatorModel.generator_setback_from_wall > 0)
+                calculatorModel.flushAgainstTheWall = true;
+            else
+                calculatorModel.generator_setback_from_wall = calculatorModel.generator_setback_from_wall / -1;
+
+            /*
+            Exhaust height above slab on grade as imported
+            Exhaust offset from genset centerline as imported.
+            Negative numbers are to the left of the genset centerline. Positive numbers are to the right of the genset centerline.
+            */
+            calculatorModel.exhaust_height = calculatorModel.genset_exhaust_height;
+            decimal exhaust_offset = calculatorModel.genset_exhaust_offset_left_right;
+            calculatorModel.left_of_centerline = 0;
+            calculatorModel.right_of_centerline = 0;
+            if (exhaust_offset < 0)
+                calculatorModel.left_of_centerline = exhaust_offset / -1;
+            else
+                calculatorModel.right_of_centerline = exhaust_offset;
+            calculatorModel.exhaust_offset = calculatorModel.genset_exhaust_offset_left_right;
+
+            /*
+            Louver height and width based on radiator duct x & y and the smallest opening area between the opening for supply and return of combustion air
+             */
+            try { calculatorModel.outlet_louver_height = (decimal)Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_height / (double)(double)calculatorModel.genset_rad_duct_width * (double)(double)calculatorModel.genset_outlet_duct_area); }
+            catch (Exception) { calculatorModel.outlet_louver_height = 0; }
+            try { calculatorModel.outlet_louver_width = (decimal)Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_width / (double)(double)calculatorModel.genset_rad_duct_height * (double)(double)calculatorModel.genset_outlet_duct_area); }
+            catch (Exception) { calculatorModel.outlet_louver_width = 0; }
+            try { calculatorModel.inlet_louver_height = (decimal)(Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_height / (double)(double)calculatorModel.genset_rad_duct_width * (double)(double)calculatorModel.genset_inlet_duct_area_min) + Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_height / (double)(double)calculatorModel.genset_rad_duct_width * (double)(double)calculatorModel.genset_inlet_duct_area_max)) / 2; }
+            catch (Exception) { calculatorModel.inlet_louver_height = 0; }
+            try { calculatorModel.inlet_louver_width = (decimal)(Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_width / (double)(double)calculatorModel.genset_rad_duct_height * (double)(double)calculatorModel.genset_inlet_duct_area_min) + Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_width / (double)(double)calculatorModel.genset_rad_duct_height * (double)(double)calculatorModel.genset_inlet_duct_area_max)) / 2; }
+            catch (Exception) { calculatorModel.inlet_louver_width = 0; }
+            
+            // Distance from the floor slab on grade to center of radiator duct.
+            calculatorModel.outlet_louver_above_grade = calculatorModel.genset_skid_to_duct_flange_height;
+
+            return calculatorModel;
+        }
+    }
+}
