@@ -1,0 +1,18 @@
+namespace QuickSizeBO
+{
+    /// <summary>
+    /// Load units; each name is the load_unit_name of the database (the DAL names it LoadUnity)
+    /// </summary>
+    public enum LoadUnitsEnum
+    {
+        KW,
+        KVA,
+        AMPS,
+        DC_VOLTAGE,
+        HP,
+        KWE,
+        KWM,
+        BTU_HR,
+        TONS
+    }
+}

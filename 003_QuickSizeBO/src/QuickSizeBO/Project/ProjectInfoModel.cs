@@ -1,0 +1,11 @@
+namespace QuickSizeBO
+{
+    /// <summary>
+    /// A project stored on the web for the user
+    /// </summary>
+    public class ProjectInfoModel
+    {
+        public int id { get; set; }
+        public string name { get; set; }
+    }
+}
