@@ -8,8 +8,8 @@ namespace QuickSizeBO
         private LoadUnitModel _load_unit;
         private double _power;
         private double? _starting_power;
-        private double? _rpf;
-        private double? _spf;
+        protected double? _rpf;
+        protected double? _spf;
         private bool _can_turn_on_off;
 
         #region public properties

@@ -3,119 +3,12 @@ namespace QuickSizeBO
     /// <summary>
     /// Non-linear load of any kind, with its rectifier
     /// </summary>
-    public class MiscNonLinearLoad : ALoadInfos
+    public class MiscNonLinearLoad : MiscLinearLoad
     {
-        private LoadUnitModel _load_unit;
-        private double _power;
-        private double? _starting_power;
-        private double? _rpf;
-        private double? _spf;
-        private bool _can_turn_on_off;
         private UPSTypeModel _type_rectifier;
         private bool? _input_filtering;
 
         #region public properties
-        public LoadUnitModel load_unit
-        {
-            get
-            {
-                return _load_unit;
-            }
-            set
-            {
-                if (_load_unit != value)
-                {
-                    _load_unit = value;
-                    OnPropertyChanged("load_unit");
-                    LoadCalculation.Calculate(this, _projectSettings);
-                }
-            }
-        }
-
-        public double power
-        {
-            get
-            {
-                return _power;
-            }
-            set
-            {
-                if (_power != value)
-                {
-                    _power = value;
-                    OnPropertyChanged("power");
-                    LoadCalculation.Calculate(this, _projectSettings);
-                }
-            }
-        }
-
-        public double? starting_power
-        {
-            get
-            {
-                return _starting_power;
-            }
-            set
-            {
-                if (_starting_power != value)
-                {
-                    _starting_power = value;
-                    OnPropertyChanged("starting_power");
-                    LoadCalculation.Calculate(this, _projectSettings);
-                }
-            }
-        }
-
-        public double? RPF
-        {
-            get
-            {
-                return _rpf;
-            }
-            set
-            {
-                if (_rpf != value)
-                {
-                    _rpf = value;
-                    OnPropertyChanged("RPF");
-                    LoadCalculation.Calculate(this, _projectSettings);
-                }
-            }
-        }
-
-        public double? SPF
-        {
-            get
-            {
-                return _spf;
-            }
-            set
-            {
-                if (_spf != value)
-                {
-                    _spf = value;
-                    OnPropertyChanged("SPF");
-                    LoadCalculation.Calculate(this, _projectSettings);
-                }
-            }
-        }
-
-        public bool can_turn_on_off
-        {
-            get
-            {
-                return _can_turn_on_off;
-            }
-            set
-            {
-                if (_can_turn_on_off != value)
-                {
-                    _can_turn_on_off = value;
-                    OnPropertyChanged("can_turn_on_off");
-                }
-            }
-        }
-
         public UPSTypeModel type_rectifier
         {
             get
