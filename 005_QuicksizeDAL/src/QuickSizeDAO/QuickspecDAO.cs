@@ -1,3 +1,4 @@
+using System.Globalization;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +17,7 @@ namespace QuicksizeDAL {
         private const string MAX_KW = "max_kw";
         private const string ENGINEERING_SPECIAL_ONLY = "engineering_special_only";
 
-        public QuickspecDAO(String dbPath)
+        public QuickspecDAO(String dbPath = null)
             : base(dbPath) { }
 
         [Obsolete]
@@ -28,12 +29,12 @@ namespace QuicksizeDAL {
             return null;
         }
 
-        public Tuple<int, string> GetModelBattery(double model_kw, int? fuel_type_id) {
+        public Tuple<int, string> GetModelBattery(double model_kw, int? fuel_type_id = null) {
             _queryBuilder = new StringBuilder();
             _queryBuilder.AppendFormat("SELECT {0}, {1} ", ID_BATTERY, NAME);
             _queryBuilder.AppendFormat("FROM {0}, {1} ", MODEL_BATTERY_TABLE, BATTERY_TABLE);
             _queryBuilder.AppendFormat("WHERE {0}.{1}={2}.{3} ", MODEL_BATTERY_TABLE, ID_BATTERY, BATTERY_TABLE, ID);
-            _queryBuilder.AppendFormat("AND {0} BETWEEN {1} AND {2} ", model_kw, MIN_KW, MAX_KW);
+            _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "AND {0} BETWEEN {1} AND {2} ", model_kw, MIN_KW, MAX_KW);
             if(fuel_type_id != null)
                 _queryBuilder.AppendFormat("AND {0}={1}", ID_FUEL_TYPE, fuel_type_id);
             
@@ -97,7 +98,8 @@ namespace QuicksizeDAL {
             _queryBuilder.AppendFormat("WHERE (({0}={1}.{2} ", "id_model", "model", ID);
             _queryBuilder.AppendFormat("AND {0}.{1}='{2}') ", "model", NAME, EscapeSqlString(model));
             _queryBuilder.AppendFormat("OR {0} IS NULL) ", "id_model");
-            _queryBuilder.AppendFormat("AND {0} IN ({1}) ", ID_ACCESSORY, string.Join(",", id_accessories.Select(iid => iid.ToString()).ToArray()));
+            if (id_accessories != null)
+                _queryBuilder.AppendFormat("AND {0} IN ({1}) ", ID_ACCESSORY, string.Join(",", id_accessories.Select(iid => iid.ToString()).ToArray()));
 
             _dataTable = new SqliteDatabase(_connectionString).ExecuteQuery(_queryBuilder.ToString());
             foreach (DataRow row in _dataTable.Rows) {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System;
 
 using QuicksizeDAL.QuickSizeMobile;
@@ -11,7 +12,7 @@ namespace QuicksizeDAL
     {
         private string DbPath;
 
-        public ModelSoundLevelDAO(string dbPath) : base(dbPath)
+        public ModelSoundLevelDAO(string dbPath = null) : base(dbPath)
         {
             DbPath = dbPath;
         }
@@ -51,7 +52,7 @@ namespace QuicksizeDAL
 
                 decimal decib;
 
-                if (decimal.TryParse(dba, out decib))
+                if (decimal.TryParse(dba, NumberStyles.Number, CultureInfo.InvariantCulture, out decib))
                 {
                     result.GeneratorId = id_model;
 

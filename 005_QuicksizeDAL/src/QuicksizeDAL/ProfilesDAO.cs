@@ -1,3 +1,4 @@
+using System.Globalization;
 using System;
 using System.Text;
 using Newtonsoft.Json;
@@ -204,7 +205,7 @@ namespace QuicksizeDAL
             _queryBuilder = new StringBuilder();
 
             _queryBuilder.AppendFormat("INSERT INTO {0} ({1}, {2}, {3}, {4}) ", PROFILE_ENGINE_TABLE, ID_FUEL_TYPE, ID_GENSET_APPLICATION_LEVEL, MAX_LOAD, MIN_LOAD);
-            _queryBuilder.AppendFormat("VALUES ({0}, {1}, {2}, {3})  ", profile.fuel_type.id, genset_application_id.HasValue ? genset_application_id.Value.ToString() : "null", profile.max_load, profile.min_load);
+            _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "VALUES ({0}, {1}, {2}, {3})  ", profile.fuel_type.id, genset_application_id.HasValue ? genset_application_id.Value.ToString() : "null", profile.max_load, profile.min_load);
 
             UnityEngine.Debug.Log(_queryBuilder.ToString());
             var database = new SqliteDatabase(_user_connectionString);
@@ -228,7 +229,7 @@ namespace QuicksizeDAL
                 }
                 _queryBuilder = new StringBuilder();
 
-                _queryBuilder.AppendFormat("UPDATE {0} SET {1} = {5}, {2} = {6}, {3} = {7}, {4} = {8} ", PROFILE_ENGINE_TABLE, ID_FUEL_TYPE, ID_GENSET_APPLICATION_LEVEL, MAX_LOAD, MIN_LOAD, profile.fuel_type.id, genset_application_id.HasValue ? genset_application_id.Value.ToString() : "null", profile.max_load, profile.min_load);
+                _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "UPDATE {0} SET {1} = {5}, {2} = {6}, {3} = {7}, {4} = {8} ", PROFILE_ENGINE_TABLE, ID_FUEL_TYPE, ID_GENSET_APPLICATION_LEVEL, MAX_LOAD, MIN_LOAD, profile.fuel_type.id, genset_application_id.HasValue ? genset_application_id.Value.ToString() : "null", profile.max_load, profile.min_load);
                 _queryBuilder.AppendFormat("WHERE {0} = {1} ", ID, profile.id);
 
                 var database = new SqliteDatabase(_user_connectionString);
@@ -316,7 +317,7 @@ namespace QuicksizeDAL
             _queryBuilder = new StringBuilder();
 
             _queryBuilder.AppendFormat("INSERT INTO {0} ({1}, {2}, {3}, {4}, {5}, {6}, {7}) ", PROFILE_REQUIREMENTS_TABLE, ID_ISO_8528, VOLTAGE_DIP, FREQUENCY_DIP, HARMONIC_DISTORSION, SEISMIC, UL_2200, CSA);
-            _queryBuilder.AppendFormat("VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6})  ", iso_8528.HasValue ? iso_8528.Value.ToString() : "null", profile.voltage_dip, profile.frequency_dip, profile.harmonic_distorsion.HasValue ? profile.harmonic_distorsion.Value.ToString() : "null", profile.seismic ? 1 : 0, profile.ul_2200 ? 1 : 0, profile.csa ? 1 : 0);
+            _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "VALUES ({0}, {1}, {2}, {3}, {4}, {5}, {6})  ", iso_8528.HasValue ? iso_8528.Value.ToString() : "null", profile.voltage_dip, profile.frequency_dip, profile.harmonic_distorsion.HasValue ? profile.harmonic_distorsion.Value.ToString(CultureInfo.InvariantCulture) : "null", profile.seismic ? 1 : 0, profile.ul_2200 ? 1 : 0, profile.csa ? 1 : 0);
 
             var database = new SqliteDatabase(_user_connectionString);
             database.ExecuteNonQuery(_queryBuilder.ToString());
@@ -339,7 +340,7 @@ namespace QuicksizeDAL
                 }
                 _queryBuilder = new StringBuilder();
 
-                _queryBuilder.AppendFormat("UPDATE {0} SET {1} = {8}, {2} = {9}, {3} = {10}, {4} = {11}, {5} = {12}, {6} = {13}, {7} = {14} ", PROFILE_REQUIREMENTS_TABLE, ID_ISO_8528, VOLTAGE_DIP, FREQUENCY_DIP, HARMONIC_DISTORSION, SEISMIC, UL_2200, CSA, iso_8528.HasValue ? iso_8528.Value.ToString() : "null", profile.voltage_dip, profile.frequency_dip, profile.harmonic_distorsion.HasValue ? profile.harmonic_distorsion.Value.ToString() : "null", profile.seismic ? 1 : 0, profile.ul_2200 ? 1 : 0, profile.csa ? 1 : 0);
+                _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "UPDATE {0} SET {1} = {8}, {2} = {9}, {3} = {10}, {4} = {11}, {5} = {12}, {6} = {13}, {7} = {14} ", PROFILE_REQUIREMENTS_TABLE, ID_ISO_8528, VOLTAGE_DIP, FREQUENCY_DIP, HARMONIC_DISTORSION, SEISMIC, UL_2200, CSA, iso_8528.HasValue ? iso_8528.Value.ToString() : "null", profile.voltage_dip, profile.frequency_dip, profile.harmonic_distorsion.HasValue ? profile.harmonic_distorsion.Value.ToString(CultureInfo.InvariantCulture) : "null", profile.seismic ? 1 : 0, profile.ul_2200 ? 1 : 0, profile.csa ? 1 : 0);
                 _queryBuilder.AppendFormat("WHERE {0} = {1} ", ID, profile.id);
 
                 var database = new SqliteDatabase(_user_connectionString);
@@ -424,7 +425,7 @@ namespace QuicksizeDAL
             _queryBuilder = new StringBuilder();
 
             _queryBuilder.AppendFormat("INSERT INTO {0} ({1}, {2}, {3}, {4}, {5}) ", PROFILE_SITE_TABLE, ID_COUNTRY, ID_UNIT_CATEGORY, ALTITUDE, MAX_AMBIANT_TEMP, ID_APPLICATION);
-            _queryBuilder.AppendFormat("VALUES ({0}, {1}, {2}, {3}, {4})  ", profile.country.id, profile.unit_category.id, profile.altitude, profile.max_ambiant_temp, profile.application.id);
+            _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "VALUES ({0}, {1}, {2}, {3}, {4})  ", profile.country.id, profile.unit_category.id, profile.altitude, profile.max_ambiant_temp, profile.application.id);
 
             var database = new SqliteDatabase(_user_connectionString);
             database.ExecuteNonQuery(_queryBuilder.ToString());
@@ -441,7 +442,7 @@ namespace QuicksizeDAL
             {
                 _queryBuilder = new StringBuilder();
 
-                _queryBuilder.AppendFormat("UPDATE {0} SET {1} = {6}, {2} = {7}, {3} = {8}, {4} = {9}, {5} = {10} ", PROFILE_SITE_TABLE, ID_COUNTRY, ID_UNIT_CATEGORY, ALTITUDE, MAX_AMBIANT_TEMP, ID_APPLICATION, profile.country.id, profile.unit_category.id, profile.altitude, profile.max_ambiant_temp, profile.application.id);
+                _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "UPDATE {0} SET {1} = {6}, {2} = {7}, {3} = {8}, {4} = {9}, {5} = {10} ", PROFILE_SITE_TABLE, ID_COUNTRY, ID_UNIT_CATEGORY, ALTITUDE, MAX_AMBIANT_TEMP, ID_APPLICATION, profile.country.id, profile.unit_category.id, profile.altitude, profile.max_ambiant_temp, profile.application.id);
                 _queryBuilder.AppendFormat("WHERE {0} = {1} ", ID, profile.id);
 
                 var database = new SqliteDatabase(_user_connectionString);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using QuickSizeBO;
 using QuicksizeDAL.QuickSizeMobile;
 using System;
@@ -21,7 +22,7 @@ namespace QuicksizeDAL
         /// DAO
         /// </summary>
         /// <param name="dbPath"></param>
-        public GeneratorDAO(String dbPath) : base(dbPath)
+        public GeneratorDAO(String dbPath = null) : base(dbPath)
         {
 
             _connectionString = _genset_connectionString;
@@ -171,7 +172,7 @@ namespace QuicksizeDAL
 							K_FACTOR
 							);
 
-                _queryBuilder.AppendFormat("VALUES ("
+                _queryBuilder.AppendFormat(CultureInfo.InvariantCulture, "VALUES ("
                             + GenerateParameterString(0, 92)
                             + ")  ",
                             EscapeSqlValue(genset.model),

@@ -49,7 +49,7 @@ namespace QuicksizeDAL
             this._queryBuilder.AppendFormat("{0}.{1} AS '{0}_{1}',  ", LANGUAGE_TABLE, IS0_2_LETTERS);
             this._queryBuilder.AppendFormat("{0}.{1} AS '{0}_{1}'  ", LANGUAGE_TABLE, IS0_3_LETTERS);
             this._queryBuilder.AppendFormat("FROM {0} ", LANGUAGE_TABLE);
-            this._queryBuilder.AppendFormat("WHERE {0}.{1} LIKE {2}", LANGUAGE_TABLE, IS0_2_LETTERS, iso_two_letters);
+            this._queryBuilder.AppendFormat("WHERE {0}.{1} LIKE '{2}'", LANGUAGE_TABLE, IS0_2_LETTERS, iso_two_letters.Replace("'", "''"));
 
             this._dataTable = new SqliteDatabase(this._user_connectionString).ExecuteQuery(this._queryBuilder.ToString());
             LanguageModel result = new LanguageModel();

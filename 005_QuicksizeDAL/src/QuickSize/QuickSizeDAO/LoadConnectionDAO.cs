@@ -15,7 +15,7 @@ namespace QuicksizeDAL
 
         #region Constructors
 
-        public LoadConnectionDAO(String dbPath) : base(dbPath) { }
+        public LoadConnectionDAO(String dbPath = null) : base(dbPath) { }
         #endregion
 
         #region GetMethods

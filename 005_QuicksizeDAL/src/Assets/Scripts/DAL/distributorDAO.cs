@@ -31,7 +31,7 @@ namespace QuicksizeDAL
         public const string DISTRIB_DIST_2_MAIL = "Dist_2_Mail";
         public const string DISTRIB_DIST_2_AM_MAIL = "Dist_2_AM_Email";
         public const string DISTRIB_COUNTRY = "Country";
-        public distributorDAO(string dbPath) : base(dbPath)
+        public distributorDAO(string dbPath = null) : base(dbPath)
         {
         }
         public QuickSizeBO.DistributorModel GetNearestDistributor(QuickSizeBO.UserModel user)
@@ -221,6 +221,8 @@ namespace QuicksizeDAL
 
         private QuickSizeBO.DistributorModel FeedDistributorFromQuery()
         {
+            if (_dataTable.Rows.Count == 0)
+                return null;
             QuickSizeBO.DistributorModel distributor = new QuickSizeBO.DistributorModel();
             distributor.id = System.Convert.ToInt32(_dataTable.Rows[0]["distributor_id"]);
             distributor.zipcode = _dataTable.Rows[0]["distributor_zipcode"].ToString();

@@ -1,4 +1,4 @@
-namespace QuicksizeDAL
+namespace QuicksizeDAL.Tools
 {
     using System.CodeDom.Compiler;
     using System.ComponentModel;
