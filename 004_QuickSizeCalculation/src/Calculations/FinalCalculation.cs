@@ -15,7 +15,7 @@ namespace QuickSizeCalculation
         private int idCountry;
         public FinalCalculationResult FinalCalculationResult;
 
-        public FinalCalculation(ProjectModel project_settings, List<ALoadInfos> listLoadsConfondues, int idCountry, string dbPath)
+        public FinalCalculation(ProjectModel project_settings, List<ALoadInfos> listLoadsConfondues, int idCountry, string dbPath = null)
         {
             this.dbPath = dbPath;
             FinalCalculationResult = new FinalCalculationResult();

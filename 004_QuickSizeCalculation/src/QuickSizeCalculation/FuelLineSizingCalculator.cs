@@ -136,7 +136,7 @@ namespace QuickSizeCalculation
             double totalPressureDropH2o = random_initial_x * 4.01474213311;
             double totalPressureDropHg = random_initial_x * 0.295;
             double[] total_system_pressure_drop_result_arr = new double[3] { random_initial_x, totalPressureDropH2o, totalPressureDropHg };
-            total_system_pressure_drop_result.Add(index, total_system_pressure_drop_result_arr);
+            total_system_pressure_drop_result[index] = total_system_pressure_drop_result_arr;
 
             double maximalPressureDrop = CalculateMaximumPressureDropAllowed();
             return (maximalPressureDrop - totalPressureDrop);

@@ -1,4 +1,3 @@
-using QuicksizeDAO;
 using QuickSizeBO;
 using System;
 using System.Collections.Generic;
@@ -86,7 +85,7 @@ namespace QuickSizeCalculation
 
         private double[] pipe_diameter_in = { 2, 2.5, 3, 3.5, 4, 5, 6, 8, 10, 12, 14, 16, 18, 20, 22, 24, 26 };
         private int[] pipe_diameter_mm = { 51, 64, 77, 89, 102, 127, 153, 204, 254, 305, 356, 406, 457, 508, 559, 610, 660 };
-        private int nbDiametersStep = 16;
+        private int nbDiametersStep = 17;
         private Dictionary<int, double[]> total_system_pressure_drop_result = new Dictionary<int, double[]>();
         private double surface_roughness = 0.0337590698465164;
 
@@ -97,7 +96,7 @@ namespace QuickSizeCalculation
             double total_system_pressure_drop_h2o = total_system_pressure_drop_english_unit * 4.01474213311;
             double total_system_pressure_drop_hg = total_system_pressure_drop_english_unit * 0.295;
             double[] total_system_pressure_drop = { total_system_pressure_drop_english_unit, total_system_pressure_drop_h2o, total_system_pressure_drop_hg };
-            total_system_pressure_drop_result.Add(index, total_system_pressure_drop);
+            total_system_pressure_drop_result[index] = total_system_pressure_drop;
             double maximumPressureDropAllowed = CalculateMaximumPressureDropAllowed();
             return maximumPressureDropAllowed - total_system_pressure_drop_kpa;
         }

@@ -1,4 +1,0 @@
-// Namespaces that the app imports without using a type of them
-namespace QuickSizeBO.CommandPattern
-{
-}
