@@ -97,7 +97,7 @@ namespace QuickSizeBO
         {
             _voltage = new VoltageModel() { id = 1 };
             _frequency = new FrequencyModel() { id = 1 };
-            _alt_temp_rise_duty = new AltTempRiseDutyModel() { id = AltTempRiseDutyModel.CSTANDYBY150_ID };
+            _alt_temp_rise_duty = new AltTempRiseDutyModel() { id = AltTempRiseDutyModel.CSTANDYBY150_ID, name = AltTempRiseDutyModel.CSTANDYBY150 };
         }
 
         public object Clone()

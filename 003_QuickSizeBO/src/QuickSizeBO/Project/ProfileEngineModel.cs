@@ -15,8 +15,8 @@ namespace QuickSizeBO
 
         public ProfileEngineModel()
         {
-            fuel_type = new FuelTypeModel() { id = FuelTypeModel.ID_DIESEL };
-            genset_application = new GensetApplicationModel() { id = GensetApplicationModel.STATIONARY_EMERGENCY_ID };
+            fuel_type = new FuelTypeModel() { id = FuelTypeModel.ID_DIESEL, name = FuelTypeModel.DIESEL };
+            genset_application = new GensetApplicationModel() { id = GensetApplicationModel.STATIONARY_EMERGENCY_ID, name = GensetApplicationModel.STATIONARY_EMERGENCY };
             min_load = 0.3;
             max_load = 1;
         }

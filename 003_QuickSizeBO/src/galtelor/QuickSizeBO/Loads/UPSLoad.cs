@@ -154,7 +154,7 @@ namespace QuickSizeBO
                 if (_input_filtering != value)
                 {
                     _input_filtering = value;
-                    //execution du code uniquement si la fenêtre a fini de s'initialiser, sinon l'ichd ne sera peut etre pas créé
+                    // the filter is applied to the UPS harmonics by HarmonicCalculation
                     if (isInitialized)
                     {
                         SetCurrentHarmonics(ups_type.ICHD);
@@ -185,24 +185,6 @@ namespace QuickSizeBO
         {
             input_filtering = false;
             LoadCalculation.Calculate(this, _projectSettings);
-        }
-
-        public new void SetCurrentHarmonics(double[] ichd)
-        {
-            base.SetCurrentHarmonics(ichd);
-            RecalculateHarmonics(ichd);
-        }
-
-        // Réduit les harmoniques quand un filtre d'entrée évite les aberrations (bruit source d'aberration)
-        public void RecalculateHarmonics(double[] ichd)
-        {
-            if (input_filtering.HasValue && input_filtering.Value == true)
-            {
-                foreach (IndividualCurrentHarmonic item in this.CurrentHarmonics)
-                {
-                    item.value = item.value * 0.6f; // Reduced harmonics takes only 60% of the harmonics. Rule.
-                }
-            }
         }
 
         public override ALoadInfos Clone()
