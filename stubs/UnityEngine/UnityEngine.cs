@@ -181,6 +181,23 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>
+    /// A data asset of the project
+    /// </summary>
+    public class ScriptableObject : Object
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class PreferBinarySerialization : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public class HideInInspector : Attribute
+    {
+    }
+
     public class Coroutine
     {
     }

@@ -80,7 +80,7 @@ namespace Assets.App.ViewModels.Shared
             this.Title = title;
             this.Message = message;
             this.CallBack = callback;
-            this.CancelVisibility = canCancel ? Visibility.Collapsed : Visibility.Visible;
+            this.CancelVisibility = canCancel ? Visibility.Visible : Visibility.Collapsed;
         }
 
         public void Yes(object param)

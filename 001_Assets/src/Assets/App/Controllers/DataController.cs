@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.App.Class;
+using QuickSizeBO;
+using QuicksizeDAL;
+using UnityEngine;
+
+/// <summary>
+/// Données de l'application : utilisateur, listes, langue et unités courantes
+/// </summary>
+public class DataController
+{
+    private const string APPLICATION_VERSION = "1.15.6";
+
+    public Assets.App.Controllers.DataController.SubController.User User { get; private set; }
+    public Assets.App.Controllers.DataController.SubController.Load Load { get; private set; }
+
+    public List<LanguageModel> Languages { get; private set; }
+    public LanguageModel CurrentLanguage { get; private set; }
+    public List<CountryModel> Countries { get; private set; }
+    public List<UnitCategoryModel> UnitCategories { get; private set; }
+    public UnitCategoryModel CurrentUnit { get; private set; }
+
+    public List<SilencerType> Silencers
+    {
+        get
+        {
+            return new[] { SilencerType.SILENCER_CRITICAL, SilencerType.SILENCER_HOSPITAL, SilencerType.SILENCER_USER }
+                .Select(name => new SilencerType { name = name, traduction = Traductions.GetTraduction(name) }).ToList();
+        }
+    }
+
+    public DataController()
+    {
+        Languages = new LanguageDAO(null).GetLanguages();
+        Countries = new SiteLookupDAO().GetCountries();
+        UnitCategories = new UnitCategoryDAO(null).GetUnitCategories();
+        CurrentLanguage = Languages.First();
+        GensetDataDAO.currentLanguage = CurrentLanguage.iso_two_letters;
+        CurrentUnit = UnitCategories.First();
+        User = new Assets.App.Controllers.DataController.SubController.User(this);
+        Load = new Assets.App.Controllers.DataController.SubController.Load();
+    }
+
+    public void ChangeLanguage(LanguageModel language)
+    {
+        if (language == null) return;
+        CurrentLanguage = Languages.FirstOrDefault(x => x.id == language.id) ?? language;
+        GensetDataDAO.currentLanguage = CurrentLanguage.iso_two_letters;
+        Traductions.Initialize(CurrentLanguage.iso_two_letters);
+        Load = new Assets.App.Controllers.DataController.SubController.Load();
+        AppEvents().ReceiveMessage("UpdateLanguage", null);
+    }
+
+    public void ChangeUnitCategory(UnitCategoryModel unitCategory)
+    {
+        if (unitCategory == null) return;
+        CurrentUnit = UnitCategories.FirstOrDefault(x => x.id == unitCategory.id) ?? unitCategory;
+        AppEvents().ReceiveMessage("UpdateUnitCategory", null);
+    }
+
+    public string GetApplicationVersion()
+    {
+        return APPLICATION_VERSION;
+    }
+
+    public string GetStreamingAssetsPath()
+    {
+        return Application.streamingAssetsPath;
+    }
+
+    /// <summary>
+    /// Reporte sur l'utilisateur courant l'état actif de son compte web
+    /// </summary>
+    public void PutNotActiveFlag(bool isActive)
+    {
+        if (User.CurrentUser != null)
+            User.CurrentUser.is_active = isActive;
+    }
+
+    public void Log(string message)
+    {
+        Debug.Log(message);
+    }
+
+    private static AppEventController AppEvents()
+    {
+        return MainController.Instance.GetController("AppEventController") as AppEventController;
+    }
+}

@@ -1,0 +1,93 @@
+using System.Reflection;
+using Assets.App.Class.MVVM;
+using Assets.App.ViewModels;
+using Noesis;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QuickSize.Tests.App
+{
+    /// <summary>
+    /// The program started by the player in a new persistent data folder, offline (QUICKSIZE_WEBAPI unset)
+    /// </summary>
+    public class TheProgram : IDisposable
+    {
+        public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "quicksize-app-" + Guid.NewGuid().ToString("N"));
+
+        public TheProgram()
+        {
+            Player.Start(DataFolder);
+            Frames();
+        }
+
+        public void Restart()
+        {
+            Player.Stop();
+            Player.Start(DataFolder);
+            Frames();
+        }
+
+        public void Dispose()
+        {
+            Player.Stop();
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            Directory.Delete(DataFolder, true);
+        }
+
+        public MainWindowViewModel Window => (MainWindowViewModel)Player.Window.DataContext;
+
+        public UserControl CurrentView => Window.CurrentView;
+
+        public T ViewModel<T>() => (T)Window.CurrentView.DataContext;
+
+        public static void Frames(int count = 3) => Player.Frames(count);
+
+        /// <summary>
+        /// Runs frames until the condition holds (web callbacks arrive on a later frame), 10 s at most
+        /// </summary>
+        public static void Until(Func<bool> condition)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(10);
+            while (!condition() && DateTime.UtcNow < end)
+            {
+                Player.Frames(1);
+                Thread.Sleep(5);
+            }
+            Assert.True(condition(), "the program did not get there in time");
+        }
+
+        /// <summary>
+        /// Runs a view model's command as its view would, then lets the frames run
+        /// </summary>
+        public static void Execute(object viewModel, string command, object parameter = null)
+        {
+            ((DelegateCommand)viewModel.GetType().GetProperty(command).GetValue(viewModel)).Execute(parameter);
+            Frames();
+        }
+
+        /// <summary>
+        /// The banner shown, as (kind, text), or null
+        /// </summary>
+        public (string, string)? Banner
+        {
+            get
+            {
+                MainWindowViewModel w = Window;
+                if (w.DisplayError == Visibility.Visible) return ("Error", w.Error);
+                if (w.DisplayWarning == Visibility.Visible) return ("Warning", w.Warning);
+                if (w.DisplaySuccess == Visibility.Visible) return ("Success", w.Success);
+                if (w.DisplayInfo == Visibility.Visible) return ("Info", w.Info);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Every text that a view model's translated properties give
+        /// </summary>
+        public static IEnumerable<string> Texts(object viewModel) =>
+            viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Where(p => p.PropertyType == typeof(string) && p.GetIndexParameters().Length == 0 && p.Name.ToUpperInvariant() == p.Name)
+                .Select(p => (string)p.GetValue(viewModel));
+    }
+}
