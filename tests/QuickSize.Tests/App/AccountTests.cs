@@ -154,6 +154,27 @@ namespace QuickSize.Tests.App
         }
 
         [Fact]
+        public void The_terms_of_use_document_opens_from_the_account_form()
+        {
+            string bin = Path.Combine(program.DataFolder, "bin"), opened = Path.Combine(program.DataFolder, "opened.txt");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > " + opened + "\n");
+            File.SetUnixFileMode(Path.Combine(bin, "xdg-open"), UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+            try
+            {
+                Execute(AccountForm("jane01", "secret123"), "TermsOfUseCommand");
+                Until(() => File.Exists(opened));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+            Assert.EndsWith("StreamingAssets/TermsOfUse.pdf", File.ReadAllText(opened).Trim());
+        }
+
+        [Fact]
         public void Another_language_or_unit_system_from_the_user_menu_becomes_current_and_is_announced()
         {
             DataController data = (DataController)MainController.Instance.GetController("DataController");

@@ -1,11 +1,17 @@
 using System;
+using System.Net.Http;
+using System.Threading;
+using UnityEngine;
 
 /// <summary>
 /// Accès à l'API web de QuickSize : son adresse vient de la variable d'environnement QUICKSIZE_WEBAPI ; sans elle,
-/// le programme est hors ligne
+/// le programme est hors ligne. L'adresse est interrogée au démarrage puis toutes les 10 secondes.
 /// </summary>
 public class WebController
 {
+    private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+    private readonly Timer pingTimer;
+
     public static string WEBAPIURL = Environment.GetEnvironmentVariable("QUICKSIZE_WEBAPI");
 
     /// <summary>
@@ -19,10 +25,28 @@ public class WebController
     {
         if (string.IsNullOrEmpty(WEBAPIURL))
             SetInternetStatus(false);
+        else
+            pingTimer = new Timer(state => Ping(), null, TimeSpan.Zero, TimeSpan.FromSeconds(10));
+    }
+
+    private async void Ping()
+    {
+        bool answered;
+        try
+        {
+            using (HttpResponseMessage response = await client.GetAsync(WEBAPIURL))
+                answered = true;
+        }
+        catch (Exception)
+        {
+            answered = false;
+        }
+        MainThread.Post(() => SetInternetStatus(answered));
     }
 
     private void SetInternetStatus(bool canPing)
     {
+        if (canPingWebAPI == canPing) return;
         canPingWebAPI = canPing;
         if (UpdateInternetStatusEvent != null)
             UpdateInternetStatusEvent(this, EventArgs.Empty);

@@ -236,7 +236,7 @@ namespace Assets.App.ViewModels.Authentication
             string filePath = System.IO.Path.Combine(dataController.GetStreamingAssetsPath(), "TermsOfUse.pdf");
             if (System.IO.File.Exists(filePath))
             {
-                System.Diagnostics.Process.Start(filePath);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(filePath) { UseShellExecute = true });
             }
         }
 
