@@ -14,53 +14,19 @@ namespace QuickSize.Tests.App
 
         public void Dispose() => program.Dispose();
 
-        private UserMenuViewModel Menu => (UserMenuViewModel)((UserMenu)Player.Window.FindName("UserMenu")).DataContext;
-
-        /// <summary>
-        /// From Login, through the terms of use, to the account form filled in as the user would
-        /// </summary>
-        private CreateUserViewModel AccountForm(string login, string password, string confirm = null)
-        {
-            Execute(program.ViewModel<LoginViewModel>(), "CreateUserCommand");
-            Assert.IsType<TermsOfUse>(program.CurrentView);
-            Execute(program.ViewModel<TermsOfUseViewModel>(), "SubmitCommand");
-            CreateUser view = Assert.IsType<CreateUser>(program.CurrentView);
-            CreateUserViewModel form = program.ViewModel<CreateUserViewModel>();
-            form.Login = login;
-            ((PasswordBox)view.FindName("txt_password")).Password = password;
-            ((PasswordBox)view.FindName("txt_password_confirm")).Password = confirm ?? password;
-            form.Email = "jane@example.com";
-            form.FirstName = "Jane";
-            form.LastName = "Doe";
-            return form;
-        }
-
-        private void CreateAccount(string login, string password)
-        {
-            Execute(AccountForm(login, password), "SubmitCommand");
-            Until(() => program.CurrentView is Login);
-        }
-
-        private void LogIn(string login, string password)
-        {
-            LoginViewModel vm = program.ViewModel<LoginViewModel>();
-            vm.UserName = login;
-            Execute(vm, "ConnectionCommand", new PasswordBox { Password = password });
-        }
-
         [Fact]
         public void The_program_starts_on_login_with_its_texts_and_no_banner()
         {
             Assert.IsType<Login>(program.CurrentView);
             Assert.All(Texts(program.ViewModel<LoginViewModel>()), text => Assert.DoesNotContain("NOT_", text));
             Assert.Null(program.Banner);
-            Assert.Equal(Visibility.Collapsed, Menu.MainVisibility);
+            Assert.Equal(Visibility.Collapsed, program.Menu.MainVisibility);
         }
 
         [Fact]
         public void A_local_account_is_created_when_the_web_api_is_unreachable_and_its_login_is_remembered()
         {
-            CreateAccount("jane01", "secret123");
+            program.CreateAccount("jane01", "secret123");
 
             Assert.IsType<Login>(program.CurrentView);
             Assert.Equal(("Success", Assets.App.Class.Traductions.GetTraduction("FRM_AUTH_CREATE_NO_INTERNET")), program.Banner);
@@ -74,7 +40,7 @@ namespace QuickSize.Tests.App
         [InlineData("jane01", "secret123", "secret124", "FRM_AUTH_CREATE_INCORRECT_CONFIRM_PASSWORD")]
         public void An_invalid_account_form_shows_its_error(string login, string password, string confirm, string error)
         {
-            Execute(AccountForm(login, password, confirm), "SubmitCommand");
+            Execute(program.AccountForm(login, password, confirm), "SubmitCommand");
 
             Assert.IsType<CreateUser>(program.CurrentView);
             Assert.Equal(("Error", Assets.App.Class.Traductions.GetTraduction(error)), program.Banner);
@@ -83,7 +49,7 @@ namespace QuickSize.Tests.App
         [Fact]
         public void An_invalid_mail_or_name_and_an_existing_login_show_their_error()
         {
-            CreateUserViewModel form = AccountForm("jane01", "secret123");
+            CreateUserViewModel form = program.AccountForm("jane01", "secret123");
             form.Email = "jane";
             Execute(form, "SubmitCommand");
             Assert.Equal(Assets.App.Class.Traductions.GetTraduction("FRM_AUTH_CREATE_INCORRECT_MAIL_FORMAT"), program.Banner?.Item2);
@@ -93,28 +59,28 @@ namespace QuickSize.Tests.App
             Assert.Equal(Assets.App.Class.Traductions.GetTraduction("FRM_AUTH_CREATE_INCORRECT_CONTACT_INFORMATION"), program.Banner?.Item2);
 
             Execute(form, "CancelCommand");
-            CreateAccount("jane01", "secret123");
-            Execute(AccountForm("jane01", "other1234"), "SubmitCommand");
+            program.CreateAccount("jane01", "secret123");
+            Execute(program.AccountForm("jane01", "other1234"), "SubmitCommand");
             Assert.Equal(("Error", Assets.App.Class.Traductions.GetTraduction("FRM_AUTH_CREATE_EXISTING_ACCOUNT")), program.Banner);
         }
 
         [Fact]
         public void A_new_account_logs_in_offline_asks_for_its_defaults_and_logs_out()
         {
-            CreateAccount("jane01", "secret123");
+            program.CreateAccount("jane01", "secret123");
 
-            LogIn("jane01", "secret123");
+            program.LogIn("jane01", "secret123");
 
             DataController data = (DataController)MainController.Instance.GetController("DataController");
             Assert.Equal("jane01", data.User.CurrentUser.login);
             Assert.Equal(data.User.CurrentUser.id, data.User.GetUserFirstOpening());
-            Assert.Equal(Visibility.Visible, Menu.MainVisibility);
-            Assert.Equal("Jane Doe", Menu.UserName);
+            Assert.Equal(Visibility.Visible, program.Menu.MainVisibility);
+            Assert.Equal("Jane Doe", program.Menu.UserName);
 
-            Execute(Menu, "DisconnectCommand");
+            Execute(program.Menu, "DisconnectCommand");
             Assert.IsType<Login>(program.CurrentView);
             Assert.Null(data.User.CurrentUser);
-            Assert.Equal(Visibility.Collapsed, Menu.MainVisibility);
+            Assert.Equal(Visibility.Collapsed, program.Menu.MainVisibility);
         }
 
         [Theory]
@@ -124,9 +90,9 @@ namespace QuickSize.Tests.App
         [InlineData("jane01", "short", "FRM_AUTH_LOGIN_INCORRECT_PASSWORD_FORMAT")]
         public void A_failed_login_shows_its_error(string login, string password, string error)
         {
-            CreateAccount("jane01", "secret123");
+            program.CreateAccount("jane01", "secret123");
 
-            LogIn(login, password);
+            program.LogIn(login, password);
 
             Assert.IsType<Login>(program.CurrentView);
             Assert.Equal(("Error", Assets.App.Class.Traductions.GetTraduction(error)), program.Banner);
@@ -164,7 +130,7 @@ namespace QuickSize.Tests.App
             Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
             try
             {
-                Execute(AccountForm("jane01", "secret123"), "TermsOfUseCommand");
+                Execute(program.AccountForm("jane01", "secret123"), "TermsOfUseCommand");
                 Until(() => File.Exists(opened));
             }
             finally
@@ -183,12 +149,12 @@ namespace QuickSize.Tests.App
             events.UpdateLanguageEvent += (s, e) => languageEvents++;
             events.UpdateUnitCategoryEvent += (s, e) => unitEvents++;
 
-            Execute(Menu, "ChangeLanguageCommand", "fr");
-            Execute(Menu, "ChangeUnitCommand", "2");
+            Execute(program.Menu, "ChangeLanguageCommand", "fr");
+            Execute(program.Menu, "ChangeUnitCommand", "2");
 
             Assert.Equal(("fr", 1), (data.CurrentLanguage.iso_two_letters, languageEvents));
             Assert.Equal((2, 1), (data.CurrentUnit.id, unitEvents));
-            Assert.Equal((1, 1), (Menu.SelectedLanguagePos, Menu.SelectedUnitPos));
+            Assert.Equal((1, 1), (program.Menu.SelectedLanguagePos, program.Menu.SelectedUnitPos));
         }
 
         [Fact]

@@ -1,5 +1,9 @@
 using System.Reflection;
 using Assets.App.Class.MVVM;
+using Assets.App.ViewModels.Authentication;
+using Assets.App.ViewModels.Shared;
+using Assets.App.Views.Authentication;
+using Assets.App.Views.Shared;
 using Assets.App.ViewModels;
 using Noesis;
 using Xunit;
@@ -64,6 +68,40 @@ namespace QuickSize.Tests.App
         {
             ((DelegateCommand)viewModel.GetType().GetProperty(command).GetValue(viewModel)).Execute(parameter);
             Frames();
+        }
+
+        public UserMenuViewModel Menu => (UserMenuViewModel)((UserMenu)Player.Window.FindName("UserMenu")).DataContext;
+
+        /// <summary>
+        /// From Login, through the terms of use, to the account form filled in as the user would
+        /// </summary>
+        public CreateUserViewModel AccountForm(string login, string password, string confirm = null)
+        {
+            Execute(ViewModel<LoginViewModel>(), "CreateUserCommand");
+            Assert.IsType<TermsOfUse>(CurrentView);
+            Execute(ViewModel<TermsOfUseViewModel>(), "SubmitCommand");
+            CreateUser view = Assert.IsType<CreateUser>(CurrentView);
+            CreateUserViewModel form = ViewModel<CreateUserViewModel>();
+            form.Login = login;
+            ((PasswordBox)view.FindName("txt_password")).Password = password;
+            ((PasswordBox)view.FindName("txt_password_confirm")).Password = confirm ?? password;
+            form.Email = "jane@example.com";
+            form.FirstName = "Jane";
+            form.LastName = "Doe";
+            return form;
+        }
+
+        public void CreateAccount(string login, string password)
+        {
+            Execute(AccountForm(login, password), "SubmitCommand");
+            Until(() => CurrentView is Login);
+        }
+
+        public void LogIn(string login, string password)
+        {
+            LoginViewModel vm = ViewModel<LoginViewModel>();
+            vm.UserName = login;
+            Execute(vm, "ConnectionCommand", new PasswordBox { Password = password });
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ public class DataController
 
     public Assets.App.Controllers.DataController.SubController.User User { get; private set; }
     public Assets.App.Controllers.DataController.SubController.Load Load { get; private set; }
+    public Assets.App.Controllers.DataController.SubController.Project Project { get; private set; }
 
     public List<LanguageModel> Languages { get; private set; }
     public LanguageModel CurrentLanguage { get; private set; }
@@ -40,6 +41,7 @@ public class DataController
         CurrentUnit = UnitCategories.First();
         User = new Assets.App.Controllers.DataController.SubController.User(this);
         Load = new Assets.App.Controllers.DataController.SubController.Load();
+        Project = new Assets.App.Controllers.DataController.SubController.Project(this);
     }
 
     public void ChangeLanguage(LanguageModel language)

@@ -25,7 +25,11 @@ public class MainController : Singleton<MainController>
         controllers["RendererController"] = rendererController;
 
         // la fenêtre principale de la scène s'abonne au RendererController pendant cette frame
-        MainThread.Post(() => rendererController.ReceiveMessage("DisplayLogin", null));
+        MainThread.Post(() =>
+        {
+            rendererController.ReceiveMessage("DisplayLogin", null);
+            MainThread.Post(() => (GetController("AppEventController") as AppEventController).ReceiveMessage("UpdateAppVersion", null));
+        });
     }
 
     public object GetController(string name)

@@ -2,8 +2,12 @@ using System;
 using System.Collections.Generic;
 using Assets.App.Class.MVVM;
 using Assets.App.ViewModels.Authentication;
+using Assets.App.ViewModels.Project;
+using Assets.App.ViewModels.User;
 using Assets.App.ViewModels.Shared;
 using Assets.App.Views.Authentication;
+using Assets.App.Views.Project;
+using Assets.App.Views.User;
 using Assets.App.Views.Shared;
 using Noesis;
 using QuickSizeBO;
@@ -47,6 +51,18 @@ public class RendererController
             case "DisplayChangePassword":
                 ChangePasswordViewModel changePassword = new ChangePasswordViewModel(parameter as UserModel);
                 ShowView(new ChangePassword(changePassword) { DataContext = changePassword });
+                break;
+            case "DisplayProjects":
+                ShowView(new Projects { DataContext = new ProjectsViewModel() });
+                break;
+            case "DisplayProjectEdit":
+                ShowView(new ProjectsEdit { DataContext = new ProjectsEditViewModel((bool)parameter) });
+                break;
+            case "DisplayAllProjects":
+                ShowView(new AllProjects { DataContext = new AllProjectsViewModel() });
+                break;
+            case "DisplayUserDefault":
+                ShowView(new UserDefault { DataContext = new UserDefaultViewModel() });
                 break;
             case "DisplayUserManual":
                 ShowView(new GenericDocument { DataContext = new GenericDocumentViewModel() });

@@ -102,10 +102,10 @@ namespace Assets.App.Class.MVVM
             if (value.CompareTo(max) > 0) value = max;
         }
 
-        protected double? SetRange(double? value, double min, double max)
+        protected void SetRange(ref double? value, double min, double max)
         {
-            if (value == null) return null;
-            return Math.Min(Math.Max(value.Value, min), max);
+            if (value.HasValue)
+                value = Math.Min(Math.Max(value.Value, min), max);
         }
         #endregion
     }

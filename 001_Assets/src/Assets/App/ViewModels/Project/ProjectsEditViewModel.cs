@@ -686,7 +686,7 @@ namespace Assets.App.ViewModels.Project
             get { return harmonicDistortionValue; }
             set
             {
-                SetRange(value, 0.05, 0.2);
+                SetRange(ref value, 0.05, 0.2);
                 if (harmonicDistortionValue != value)
                 {
                     harmonicDistortionValue = value;
@@ -1186,8 +1186,8 @@ namespace Assets.App.ViewModels.Project
                 project.profile_site.country = Country;
                 project.profile_site.application = Application;
                 project.profile_site.unit_category = UnitCategory;
-                project.profile_site.altitude = Altitude;
-                project.profile_site.max_ambiant_temp = Temperature;
+                project.profile_site.altitude = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetLenghtFeet(Altitude) : Altitude;
+                project.profile_site.max_ambiant_temp = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetTempFahrenheit(Temperature) : Temperature;
                 #endregion
 
                 #region Requirements profile

@@ -310,7 +310,7 @@ namespace Assets.App.ViewModels.User
             }
             set
             {
-                SetRange(value, 0.05, 0.2);
+                SetRange(ref value, 0.05, 0.2);
 
                 if (harmonicDistortionValue != value)
                 {
