@@ -1,7 +1,7 @@
 // The player: the short example that does Unity's part for QuickSize and no more. It sets the Application paths
 // (the app's data beside the program, the persistent data folder from the first argument), builds the scene that
-// the code expects (the MainController object and the main window as Noesis root) and runs the frame loop until
-// stopped (Ctrl+C). The Debug log goes to the console. Tests start the program through Start, Frames and Stop.
+// the code expects (the MainController object, the load-profile canvas of LoadProfileScene and the main window as
+// Noesis root) and runs the frame loop until stopped (Ctrl+C). The Debug log goes to the console. Tests start the program through Start, Frames and Stop.
 using System;
 using System.IO;
 using System.Threading;
@@ -22,7 +22,10 @@ public static class Player
         Application.persistentDataPath = persistentDataPath ?? Path.Combine(AppContext.BaseDirectory, "PersistentData");
         Directory.CreateDirectory(Application.persistentDataPath);
 
+        Directory.CreateDirectory(Path.Combine(Application.dataPath, "screenshots"));
+
         new GameObject("MainController").AddComponent<MainController>();
+        LoadProfileScene.Build();
         Window = new MainWindow();
         Frames(1);
     }

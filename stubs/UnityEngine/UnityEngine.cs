@@ -1,52 +1,114 @@
 // Stand-in for the Unity engine: not Unity itself, only the part of its surface that QuickSize calls, written from
 // how the code calls it. Application paths are set by the player (or a test), Resources.Load reads the project's
 // Assets/Resources folder, Debug writes to the console, and MainThread is the frame loop that the player runs:
-// it drains the work posted to the main thread and runs the scripts' Update and coroutines. Nothing is drawn.
+// it drains the work posted to the main thread and runs the scripts' Start, Update, coroutines and LateUpdate.
+// Nothing is drawn. The files of this project:
+//   UnityEngine.cs   Object (== null once destroyed, Destroy, Find), Debug, Application, Resources, TextAsset, Time,
+//                    coroutine yields, attributes and MainThread (the frame loop)
+//   Scene.cs         GameObject, Component, Behaviour, MonoBehaviour and the life cycle (Awake, OnEnable, Start,
+//                    Update, LateUpdate, OnDisable, OnDestroy, coroutines)
+//   Transform.cs     the Transform / RectTransform tree (parent, children, sibling index, positions, rect)
+//   Instantiate.cs   Object.Instantiate: copy of a GameObject tree, references inside it pointed at the copies
+//   Math.cs          Vector2, Vector3, Quaternion, Rect, Color, Color32, ColorUtility, Mathf
+//   Rendering.cs     Texture, Texture2D (pixels, PNG), RenderTexture, Sprite, Camera, Canvas, Mesh, UIVertex, Screen,
+//                    Input, Touch: they keep the values that the code sets and reads
+//   UI.cs            UnityEngine.UI: Graphic, MaskableGraphic, Image, Text, Shadow/Outline, ScrollRect, CanvasScaler,
+//                    VertexHelper, CanvasUpdate
+//   EventSystems.cs  UnityEngine.EventSystems: UIBehaviour, the handler interfaces (IDropHandler...), PointerEventData
 using System;
-using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
-using System.Linq;
-using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
     /// <summary>
     /// Base of the engine's objects; a destroyed object compares equal to null, as in Unity
     /// </summary>
-    public class Object
+    public partial class Object
     {
+        private static int lastInstanceID;
+
         internal bool destroyed;
+        internal int instanceID;
 
-        public string name { get; set; }
+        public Object()
+        {
+            instanceID = Interlocked.Increment(ref lastInstanceID);
+        }
 
+        public virtual string name { get; set; }
+
+        public int GetInstanceID()
+        {
+            return instanceID;
+        }
+
+        /// <summary>
+        /// Destroys a GameObject with its children (removed from its parent), or a single component (OnDisable, then
+        /// OnDestroy for scripts); at once, not at the end of the frame
+        /// </summary>
         public static void Destroy(Object obj)
         {
-            if ((object)obj == null) return;
-            GameObject gameObject = obj as GameObject;
-            if ((object)gameObject != null)
-            {
-                foreach (Component component in gameObject.components.ToArray())
-                    Destroy(component);
-                GameObject.all.Remove(gameObject);
-            }
-            obj.destroyed = true;
+            SceneGraph.Destroy(obj);
         }
 
         public static void DestroyImmediate(Object obj)
         {
-            Destroy(obj);
+            SceneGraph.Destroy(obj);
         }
 
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            SceneGraph.Destroy(obj);
+        }
+
+        /// <summary>
+        /// Nothing to do: there is a single scene
+        /// </summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+        }
+
+        /// <summary>
+        /// The first component of type T on an active GameObject of the scene (the first active GameObject when T is
+        /// GameObject), null if none
+        /// </summary>
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject gameObject in GameObject.all)
-            {
-                T found = gameObject.GetComponent<T>();
-                if (found != null) return found;
-            }
+            return FindObjectOfType<T>(false);
+        }
+
+        public static T FindObjectOfType<T>(bool includeInactive) where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T), includeInactive);
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            return FindObjectOfType(type, false);
+        }
+
+        public static Object FindObjectOfType(Type type, bool includeInactive)
+        {
+            foreach (Object found in SceneGraph.FindObjects(type, includeInactive))
+                return found;
             return null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return FindObjectsOfType<T>(false);
+        }
+
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        {
+            List<T> found = new List<T>();
+            foreach (Object obj in SceneGraph.FindObjects(typeof(T), includeInactive))
+                found.Add((T)obj);
+            return found.ToArray();
         }
 
         public static bool operator ==(Object a, Object b)
@@ -76,108 +138,36 @@ namespace UnityEngine
         {
             return base.GetHashCode();
         }
+
+        public override string ToString()
+        {
+            return (name ?? "") + " (" + GetType().FullName + ")";
+        }
+
+        /// <summary>
+        /// A field-by-field copy of this object, not destroyed, with its own instance id
+        /// </summary>
+        internal virtual Object CloneObject()
+        {
+            Object copy = (Object)MemberwiseClone();
+            copy.destroyed = false;
+            copy.instanceID = Interlocked.Increment(ref lastInstanceID);
+            return copy;
+        }
     }
 
     /// <summary>
-    /// An object of the scene with its components
+    /// An engine error (for example a child index out of bounds)
     /// </summary>
-    public class GameObject : Object
+    public class UnityException : Exception
     {
-        internal static readonly List<GameObject> all = new List<GameObject>();
-        internal readonly List<Component> components = new List<Component>();
-
-        public GameObject(string name = "GameObject")
+        public UnityException()
         {
-            this.name = name;
-            activeSelf = true;
-            all.Add(this);
         }
 
-        public bool activeSelf { get; private set; }
-
-        public GameObject gameObject
+        public UnityException(string message)
+            : base(message)
         {
-            get { return this; }
-        }
-
-        public T AddComponent<T>() where T : Component, new()
-        {
-            T component = new T();
-            component.gameObject = this;
-            components.Add(component);
-            MonoBehaviour behaviour = component as MonoBehaviour;
-            if (behaviour != null)
-            {
-                behaviour.Call("Awake");
-                if (activeSelf) behaviour.Call("OnEnable");
-            }
-            return component;
-        }
-
-        public T GetComponent<T>()
-        {
-            foreach (Component component in components)
-            {
-                if (component is T) return (T)(object)component;
-            }
-            return default(T);
-        }
-
-        public void SetActive(bool value)
-        {
-            if (activeSelf == value) return;
-            activeSelf = value;
-            if (value)
-            {
-                foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
-                    behaviour.Call("OnEnable");
-            }
-        }
-    }
-
-    public class Component : Object
-    {
-        public GameObject gameObject { get; internal set; }
-
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
-    }
-
-    public class Behaviour : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    /// <summary>
-    /// A script: Awake and OnEnable when added, Update and its coroutines at each frame
-    /// </summary>
-    public class MonoBehaviour : Behaviour
-    {
-        private readonly List<IEnumerator> coroutines = new List<IEnumerator>();
-
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            if (routine.MoveNext())
-                coroutines.Add(routine);
-            return new Coroutine();
-        }
-
-        internal void Call(string method)
-        {
-            MethodInfo info = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            if (info != null) info.Invoke(this, null);
-        }
-
-        internal void RunFrame()
-        {
-            if (!enabled || !gameObject.activeSelf) return;
-            Call("Update");
-            foreach (IEnumerator routine in coroutines.ToArray())
-            {
-                if (!routine.MoveNext()) coroutines.Remove(routine);
-            }
         }
     }
 
@@ -186,6 +176,10 @@ namespace UnityEngine
     /// </summary>
     public class ScriptableObject : Object
     {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)Activator.CreateInstance(typeof(T), true);
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -198,85 +192,94 @@ namespace UnityEngine
     {
     }
 
-    public class Coroutine
+    [AttributeUsage(AttributeTargets.Field)]
+    public class SerializeField : Attribute
     {
     }
 
+    /// <summary>
+    /// Marks a script that also runs in the editor; nothing to do here
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ExecuteInEditMode : Attribute
+    {
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public class ExecuteAlways : Attribute
+    {
+    }
+
+    /// <summary>
+    /// AddComponent of a class carrying it first adds the components that it names when they are missing
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+        public Type m_Type1;
+        public Type m_Type2;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            m_Type0 = requiredComponent;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+        }
+
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
+        {
+            m_Type0 = requiredComponent;
+            m_Type1 = requiredComponent2;
+            m_Type2 = requiredComponent3;
+        }
+    }
+
+    /// <summary>
+    /// What a coroutine yields to wait; a Coroutine (from StartCoroutine) is one: yielding it waits for its end
+    /// </summary>
     public class YieldInstruction
     {
     }
 
-    public class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     /// <summary>
-    /// Stand-in of the player loop: work posted from any thread runs on the main thread at the next frame, then the
-    /// scripts' Update and coroutines
+    /// Yielded by a coroutine: it resumes at the end of the next frame (after Update, coroutines and LateUpdate)
     /// </summary>
-    public static class MainThread
+    public sealed class WaitForEndOfFrame : YieldInstruction
     {
-        private static readonly ConcurrentQueue<Action> queue = new ConcurrentQueue<Action>();
-
-        public static void Post(Action action)
-        {
-            queue.Enqueue(action);
-        }
-
-        public static void RunFrame()
-        {
-            int count = queue.Count;
-            Action action;
-            for (int i = 0; i < count && queue.TryDequeue(out action); i++)
-                action();
-            foreach (GameObject gameObject in GameObject.all.ToArray())
-            {
-                foreach (MonoBehaviour behaviour in gameObject.components.OfType<MonoBehaviour>().ToArray())
-                    behaviour.RunFrame();
-            }
-            Time.frameCount++;
-        }
-
-        /// <summary>
-        /// Ends the scene: every object is destroyed and the queue emptied
-        /// </summary>
-        public static void Clear()
-        {
-            foreach (GameObject gameObject in GameObject.all.ToArray())
-                Object.Destroy(gameObject);
-            Action action;
-            while (queue.TryDequeue(out action)) { }
-        }
     }
 
     public static class Time
     {
+        private static readonly Stopwatch clock = Stopwatch.StartNew();
+
+        /// <summary>
+        /// Frames run so far (the number of the frame being run, during a frame)
+        /// </summary>
         public static int frameCount { get; internal set; }
+
+        /// <summary>
+        /// The length of a frame (1/60 s unless set)
+        /// </summary>
         public static float deltaTime { get; set; } = 1f / 60;
-    }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; }
-        public int height { get; protected set; }
-    }
-
-    /// <summary>
-    /// An image; nothing is drawn, it keeps its size
-    /// </summary>
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height)
+        public static float unscaledDeltaTime
         {
-            this.width = width;
-            this.height = height;
+            get { return deltaTime; }
         }
 
-        internal static Texture2D FromPng(byte[] png)
+        /// <summary>
+        /// Time at the start of this frame: the sum of the deltaTime of the frames run
+        /// </summary>
+        public static float time { get; internal set; }
+
+        public static float realtimeSinceStartup
         {
-            // IHDR: width and height, big-endian, at bytes 16 and 20
-            return new Texture2D(png.Length >= 24 ? (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19] : 0,
-                png.Length >= 24 ? (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23] : 0);
+            get { return (float)clock.Elapsed.TotalSeconds; }
         }
     }
 
@@ -291,6 +294,11 @@ namespace UnityEngine
         }
 
         public string text { get; private set; }
+
+        public byte[] bytes
+        {
+            get { return System.Text.Encoding.UTF8.GetBytes(text ?? ""); }
+        }
     }
 
     public static class Application
@@ -308,8 +316,8 @@ namespace UnityEngine
         private static readonly string[] textExtensions = { ".json", ".xml", ".txt" };
 
         /// <summary>
-        /// Loads Assets/Resources/path (without extension): a TextAsset for a text file, a Texture2D for a PNG image;
-        /// null when there is no such resource
+        /// Loads Assets/Resources/path (without extension): a TextAsset for a text file, a Texture2D (or a Sprite when
+        /// a Sprite is asked) for a PNG image, blank but of the image's size; null when there is no such resource
         /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -323,13 +331,30 @@ namespace UnityEngine
                 }
             }
             if (systemTypeInstance.IsAssignableFrom(typeof(Texture2D)) && File.Exists(file + ".png"))
-                return Texture2D.FromPng(File.ReadAllBytes(file + ".png"));
+            {
+                Texture2D texture = Texture2D.FromPng(File.ReadAllBytes(file + ".png"));
+                texture.name = Path.GetFileName(path);
+                return texture;
+            }
+            if (systemTypeInstance.IsAssignableFrom(typeof(Sprite)) && File.Exists(file + ".png"))
+            {
+                Texture2D texture = Texture2D.FromPng(File.ReadAllBytes(file + ".png"));
+                texture.name = Path.GetFileName(path);
+                Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                sprite.name = texture.name;
+                return sprite;
+            }
             return null;
         }
 
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
         }
     }
 
@@ -340,14 +365,125 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
+        public static void Log(object message, Object context)
+        {
+            Log(message);
+        }
+
+        public static void LogFormat(string format, params object[] args)
+        {
+            Log(string.Format(format, args));
+        }
+
         public static void LogWarning(object message)
         {
             Console.WriteLine("Warning: " + message);
         }
 
+        public static void LogWarning(object message, Object context)
+        {
+            LogWarning(message);
+        }
+
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            LogWarning(string.Format(format, args));
+        }
+
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
+        }
+
+        public static void LogError(object message, Object context)
+        {
+            LogError(message);
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            LogError(string.Format(format, args));
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Console.Error.WriteLine("Exception: " + exception);
+        }
+    }
+
+    /// <summary>
+    /// Stand-in of the player loop. RunFrame: the work posted from any thread (Post) runs on the main thread, then the
+    /// active scripts' Start (once, before their first Update), Update, the coroutines waiting for a frame, LateUpdate,
+    /// and the coroutines waiting for the end of the frame. A coroutine never resumes in the frame where it yielded.
+    /// Exceptions of the scripts are not caught: they stop RunFrame and reach its caller.
+    /// </summary>
+    public static class MainThread
+    {
+        private static readonly ConcurrentQueue<Action> queue = new ConcurrentQueue<Action>();
+
+        /// <summary>
+        /// True while RunFrame runs
+        /// </summary>
+        internal static bool inFrame;
+
+        public static void Post(Action action)
+        {
+            queue.Enqueue(action);
+        }
+
+        public static void RunFrame()
+        {
+            bool nested = inFrame;
+            inFrame = true;
+            try
+            {
+                int count = queue.Count;
+                Action action;
+                for (int i = 0; i < count && queue.TryDequeue(out action); i++)
+                    action();
+
+                List<MonoBehaviour> behaviours = SceneGraph.ActiveBehaviours();
+                foreach (MonoBehaviour behaviour in behaviours)
+                {
+                    if (!behaviour.destroyed && behaviour.enabledCalled && !behaviour.started)
+                    {
+                        behaviour.started = true;
+                        behaviour.Call("Start");
+                    }
+                }
+                foreach (MonoBehaviour behaviour in behaviours)
+                {
+                    if (!behaviour.destroyed && behaviour.enabledCalled && behaviour.started)
+                        behaviour.Call("Update");
+                }
+                SceneGraph.StepCoroutines(false);
+                foreach (MonoBehaviour behaviour in behaviours)
+                {
+                    if (!behaviour.destroyed && behaviour.enabledCalled && behaviour.started)
+                        behaviour.Call("LateUpdate");
+                }
+                SceneGraph.StepCoroutines(true);
+            }
+            finally
+            {
+                if (!nested)
+                {
+                    inFrame = false;
+                    Time.frameCount++;
+                    Time.time += Time.deltaTime;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Ends the scene: every object is destroyed (OnDisable, OnDestroy) and the queue emptied
+        /// </summary>
+        public static void Clear()
+        {
+            SceneGraph.Clear();
+            Action action;
+            while (queue.TryDequeue(out action)) { }
+            RenderTexture.active = null;
         }
     }
 }

@@ -593,6 +593,9 @@ namespace QuickSizeBO
         }
         protected void CloneHarmonics(ALoadInfos newLoad)
         {
+            // la copie a ses propres résultats et ses propres abonnés
+            newLoad.DummyInvoker = null;
+            newLoad.calculation_result = new CalculationResult(newLoad, _projectSettings);
             if (CurrentHarmonics != null)
             {
                 ObservableCollection<IndividualCurrentHarmonic> objs = new ObservableCollection<IndividualCurrentHarmonic>();

@@ -13,4 +13,3 @@ namespace QuickSizeCalculation.Controllers.WebService { }
 namespace DAO { }
 namespace UnityEngine.Networking { }
 namespace UnityEngine.SceneManagement { }
-namespace UnityEngine.UI { }

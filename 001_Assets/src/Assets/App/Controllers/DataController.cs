@@ -15,6 +15,7 @@ public class DataController
     public Assets.App.Controllers.DataController.SubController.User User { get; private set; }
     public Assets.App.Controllers.DataController.SubController.Load Load { get; private set; }
     public Assets.App.Controllers.DataController.SubController.Project Project { get; private set; }
+    public Assets.App.Views.LoadProfile.ViewModels.LineChartViewModel LineChart { get; set; }
 
     public List<LanguageModel> Languages { get; private set; }
     public LanguageModel CurrentLanguage { get; private set; }

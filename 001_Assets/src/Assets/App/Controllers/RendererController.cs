@@ -6,6 +6,7 @@ using Assets.App.ViewModels.Project;
 using Assets.App.ViewModels.User;
 using Assets.App.ViewModels.Shared;
 using Assets.App.Views.Authentication;
+using Assets.App.Views.LoadProfile;
 using Assets.App.Views.Project;
 using Assets.App.Views.User;
 using Assets.App.Views.Shared;
@@ -63,6 +64,9 @@ public class RendererController
                 break;
             case "DisplayUserDefault":
                 ShowView(new UserDefault { DataContext = new UserDefaultViewModel() });
+                break;
+            case "DisplayLoadProfile":
+                ShowView(new LoadProfile { DataContext = Data().LineChart });
                 break;
             case "DisplayUserManual":
                 ShowView(new GenericDocument { DataContext = new GenericDocumentViewModel() });
@@ -125,6 +129,11 @@ public class RendererController
         while ((page = Resources.Load(path + (pages.Count + 1)) as Texture2D) != null)
             pages.Add(new Image { Source = new TextureSource(page) });
         return pages;
+    }
+
+    private static DataController Data()
+    {
+        return MainController.Instance.GetController("DataController") as DataController;
     }
 
     private void ShowView(UserControl view)

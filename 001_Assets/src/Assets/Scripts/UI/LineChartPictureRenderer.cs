@@ -3,8 +3,24 @@ using System;
 using System.IO;
 using UnityEngine.UI;
 
-public class LineChartPictureRenderer : MonoBehaviour
+public class LineChartCapture : MonoBehaviour
 {
+    /// <summary>
+    /// Caméra qui rend les tuiles de la capture
+    /// </summary>
+    public Camera CamTileRenderer;
+
+    /// <summary>
+    /// Capture le line chart du LineChartManager à la taille donnée
+    /// </summary>
+    public void TakeShot(Vector2 size)
+    {
+        MyCam = CamTileRenderer;
+        ResWidth = (int)size.x;
+        ResHeight = (int)size.y;
+        TakeShot(LineChartManager.Instance);
+    }
+
    
     public int ResWidth { get; set; }
      public int ResHeight { get; set; }

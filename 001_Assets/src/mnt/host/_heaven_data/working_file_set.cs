@@ -164,7 +164,7 @@ namespace Assets.App.Views.LoadProfile.ViewModels {
                     thisLoad.amps = value;
                     _amps = value;
                     thisRenderer.RefreshAmps();
-                    OnPropertyChanged("amps");
+                    OnPropertyChanged("ampsValue");
                 }
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.App.Views.LoadProfile.ViewModels;
 using JSONManager;
 using Newtonsoft.Json;
 using QuicksizeBO.Serialization;
@@ -65,6 +66,7 @@ namespace Assets.App.Controllers.DataController.SubController
             loadTree = file.root ?? new FileLoadItem();
             CurrentGenset = null;
             CalculationResult = null;
+            BuildLineChart();
             AddToLastProjects(path);
             Events().ReceiveMessage("UpdateProject", null);
             Events().ReceiveMessage("UpdateSelectGenset", null);
@@ -80,6 +82,7 @@ namespace Assets.App.Controllers.DataController.SubController
             CurrentGenset = null;
             CalculationResult = null;
             loadTree = null;
+            dataController.LineChart = null;
             Events().ReceiveMessage("UpdateProject", null);
             Events().ReceiveMessage("UpdateSelectGenset", null);
             if (next != null)
@@ -93,7 +96,7 @@ namespace Assets.App.Controllers.DataController.SubController
             if (CurrentProject == null) return;
             CurrentProject.last_update = DateTime.Now;
             string path = PathOf(CurrentProject.name);
-            File.WriteAllText(path, Serialize.Process(CurrentProject, loadTree ?? new FileLoadItem()));
+            File.WriteAllText(path, Serialize.Process(CurrentProject, GetFullChartData().root));
             AddToLastProjects(path);
             Events().ReceiveMessage("UpdateProject", null);
         }
@@ -149,12 +152,42 @@ namespace Assets.App.Controllers.DataController.SubController
         }
 
         /// <summary>
-        /// Le projet courant et son arbre de charges, comme dans son fichier
+        /// Le projet courant et son arbre de charges : celui du line chart, sinon celui du fichier
         /// </summary>
         public SerialisationObject GetFullChartData()
         {
+            if (dataController.LineChart != null && dataController.LineChart.RootLoad.Renderer != null)
+                loadTree = TreeOf(dataController.LineChart.RootLoad.Renderer.GetComponent<LineChartLoad>());
             return Serialize.GetSerializationObject(CurrentProject, loadTree ?? new FileLoadItem());
         }
+
+        #region Line chart
+        /// <summary>
+        /// Le line chart du projet ouvert : la racine (le genset) puis chaque charge de l'arbre sous son parent
+        /// </summary>
+        private void BuildLineChart()
+        {
+            dataController.LineChart = new LineChartViewModel(new GroupViewModel());
+            LineChartManager.Instance.InitLineChart();
+            foreach (FileLoadItem item in loadTree.children)
+                AddToLineChart(LineChartManager.Instance.RootLoad, item);
+        }
+
+        private static void AddToLineChart(UnityEngine.Transform parent, FileLoadItem item)
+        {
+            UnityEngine.Transform load = LineChartManager.Instance.AddLoad(parent, item.LoadData);
+            foreach (FileLoadItem child in item.children)
+                AddToLineChart(load, child);
+        }
+
+        private static FileLoadItem TreeOf(LineChartLoad load)
+        {
+            FileLoadItem item = new FileLoadItem { LoadData = load.LoadVM.LoadInfos };
+            foreach (UnityEngine.Transform child in load.ChildrensParent)
+                item.children.Add(TreeOf(child.GetComponent<LineChartLoad>()));
+            return item;
+        }
+        #endregion
 
         #region Files
         private string ProjectFolder()

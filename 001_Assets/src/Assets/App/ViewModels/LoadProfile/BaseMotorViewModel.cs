@@ -223,7 +223,7 @@ namespace Assets.App.Views.LoadProfile.ViewModels
                 if (startingPowerVisible != value)
                 {
                     startingPowerVisible = value;
-                    OnPropertyChanged("startingPowerVisible");
+                    OnPropertyChanged("StartingPowerVisible");
                 }
             }
         }

@@ -558,22 +558,25 @@ public class LineChartManager: MonoBehaviour{
     /// Duplique un load et ses dépendances.
     /// </summary>
     /// <param name="Load">Load a dupliquer</param>
-    public void DuplicateLoad(LineChartLoad Load){
+    public void DuplicateLoad(LineChartLoad Load, Transform Parent = null){
         if (Load.LoadVM.LoadInfos.GetType().ToString() == "QuickSizeBO.TransformerLoad" ||
             Load.LoadVM.LoadInfos.GetType().ToString() == "QuickSizeBO.ATSLoad" ||
             Load.LoadVM.LoadInfos.GetType().ToString() == "QuickSizeBO.CircuitBreakerLoad")
         {
-            Transform Branch = AddLoad(Load.transform.parent.parent, Load.LoadVM.LoadInfos.Clone());
-            List<LineChartLoad> SubLoads = Load.GetChildrenLoads();
+            Transform Branch = AddLoad(Parent ?? Load.transform.parent.parent, Load.LoadVM.LoadInfos.Clone());
+            List<LineChartLoad> SubLoads = new List<LineChartLoad>();
+            foreach (Transform Child in Load.ChildrensParent){
+                SubLoads.Add(Child.GetComponent<LineChartLoad>());
+            }
             if (SubLoads != null && SubLoads.Count > 0){
                 foreach (LineChartLoad SubLoad in SubLoads){
-                    AddLoad(Branch, SubLoad.LoadVM.LoadInfos.Clone());
+                    DuplicateLoad(SubLoad, Branch);
                 }
             }
         }
         else
         {
-            AddLoad(Load.transform.parent.parent, Load.LoadVM.LoadInfos.Clone());
+            AddLoad(Parent ?? Load.transform.parent.parent, Load.LoadVM.LoadInfos.Clone());
         }
     }
 

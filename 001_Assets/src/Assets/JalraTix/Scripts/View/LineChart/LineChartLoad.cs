@@ -77,7 +77,7 @@ public class LineChartLoad : MonoBehaviour, IDropHandler {
         string LoadName = DragHandler.LoadBeingDragged.GetComponent<Image>().sprite.name;
 
         var tg = LineChartManager.Instance.AddLoad(gameObject.transform, LoadName);
-        if (tg.localPosition.z != 0) {
+        if (tg != null && tg.localPosition.z != 0) {
             tg.localPosition = new Vector3(tg.localPosition.x, tg.localPosition.y, 0f);
         }
     }

@@ -54,7 +54,7 @@ namespace Assets.App.Views.LoadProfile
             var canPingWebAPI = (Singleton<MainController>.Instance.GetController("WebController") as WebController).canPingWebAPI;
             if (canPingWebAPI != null)
             {
-                _reportButton.Visibility = (bool)canPingWebAPI ? Visibility.Collapsed : Visibility.Visible;
+                _reportButton.Visibility = (bool)canPingWebAPI ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
@@ -566,12 +566,12 @@ namespace Assets.App.Views.LoadProfile
         /// </summary>
         private void AddCalculationResults()
         {
-            var runningLoadResultsPanel = new CalculationResult();
+            var runningLoadResultsPanel = new Load_UCs.CalculationResult();
             runningLoadResultsPanel.DataContext = CurrentVM.CurrentLoad.LoadVM.LoadInfos.calculation_result.RunningLoadCalculation;
             _childControlsPanel.Children.Add(runningLoadResultsPanel);
             ((TextBlock)runningLoadResultsPanel.FindName("title")).Text = Assets.App.Class.Traductions.GetTraduction("RUNNING_LOAD_CALCULATION");
 
-            var startingLoadResultsPanel = new CalculationResult();
+            var startingLoadResultsPanel = new Load_UCs.CalculationResult();
             startingLoadResultsPanel.DataContext = CurrentVM.CurrentLoad.LoadVM.LoadInfos.calculation_result.StartingLoadCalculation;
             _childControlsPanel.Children.Add(startingLoadResultsPanel);
             ((TextBlock)startingLoadResultsPanel.FindName("title")).Text = Assets.App.Class.Traductions.GetTraduction("STARTING_LOAD_CALCULATION");

@@ -126,6 +126,7 @@ namespace Assets.App.Views.LoadProfile.ViewModels
 
             SetViewModelValues();
 
+            thisLoad.EndCreation();
             ValidateLoadStatus();
         }
 
