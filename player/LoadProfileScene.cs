@@ -94,17 +94,18 @@ public static class LoadProfileScene
         load.DuplicateBtn = Child(tile.transform, "DuplicateBtn").gameObject;
         load.ReparentingBtn = Child(tile.transform, "ReparentingBtn").gameObject;
         load.ReparentingChildBtn = Child(tile.transform, "ReparentingChildBtn").gameObject;
-        FillFields(renderer, tile.transform);
+        FillFields(renderer, tile.transform, typeof(TRenderer) == typeof(GroupRenderer));
         tile.SetActive(true);
         return load;
     }
 
     /// <summary>
-    /// One child object for each Text, Image and panel field, a blank sprite for each Sprite field
+    /// One child object for each Text, Image and panel field, a blank sprite for each Sprite field (the root genset
+    /// tile has only its own, not the step, name and description of a load tile)
     /// </summary>
-    private static void FillFields(Component script, Transform parent)
+    private static void FillFields(Component script, Transform parent, bool declaredOnly)
     {
-        foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+        foreach (FieldInfo field in script.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | (declaredOnly ? BindingFlags.DeclaredOnly : 0)))
         {
             if (field.GetValue(script) != null) continue;
             if (field.FieldType == typeof(Sprite))
