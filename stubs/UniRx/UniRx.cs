@@ -253,6 +253,8 @@ namespace UniRx
         {
             private readonly Action<T> onNext;
             private readonly Action<Exception> onError;
+            // a subscription dies with its scene, as UniRx's coroutines do
+            private readonly int scene = MainThread.Scene;
 
             public ActionObserver(Action<T> onNext, Action<Exception> onError)
             {
@@ -262,12 +264,12 @@ namespace UniRx
 
             public void OnNext(T value)
             {
-                onNext(value);
+                if (scene == MainThread.Scene) onNext(value);
             }
 
             public void OnError(Exception error)
             {
-                onError(error);
+                if (scene == MainThread.Scene) onError(error);
             }
 
             public void OnCompleted()

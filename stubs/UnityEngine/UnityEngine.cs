@@ -476,10 +476,16 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The number of the scene, counted by Clear
+        /// </summary>
+        public static int Scene { get; private set; }
+
+        /// <summary>
         /// Ends the scene: every object is destroyed (OnDisable, OnDestroy) and the queue emptied
         /// </summary>
         public static void Clear()
         {
+            Scene++;
             SceneGraph.Clear();
             Action action;
             while (queue.TryDequeue(out action)) { }

@@ -19,11 +19,49 @@ namespace QuickSize.Tests.App
     {
         public string DataFolder { get; } = Path.Combine(Path.GetTempPath(), "quicksize-app-" + Guid.NewGuid().ToString("N"));
 
-        public TheProgram()
+        private Microsoft.AspNetCore.Builder.WebApplication webApi;
+        private int webApiPort;
+
+        /// <summary>
+        /// Online: the web API stand-in runs on a free loopback port and QUICKSIZE_WEBAPI points at it
+        /// </summary>
+        public TheProgram(bool online = false)
         {
+            if (online)
+            {
+                System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                webApiPort = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                StartWebApi();
+                WebController.WEBAPIURL = "http://127.0.0.1:" + webApiPort + "/";
+            }
             Player.Start(DataFolder);
             Frames();
+            if (online)
+                Until(() => Web.canPingWebAPI == true);
         }
+
+        public string WebApiFolder => Path.Combine(DataFolder, "webapi");
+
+        public WebController Web => (WebController)MainController.Instance.GetController("WebController");
+
+        public void StartWebApi() => webApi = QuickSize.WebApi.WebApiServer.Start(webApiPort, WebApiFolder);
+
+        public void StopWebApi()
+        {
+            webApi.StopAsync().Wait();
+            webApi.DisposeAsync().AsTask().Wait();
+            webApi = null;
+        }
+
+        /// <summary>
+        /// The mails that the web API wrote, oldest first
+        /// </summary>
+        public List<Newtonsoft.Json.Linq.JObject> Outbox =>
+            Directory.Exists(Path.Combine(WebApiFolder, "outbox"))
+                ? Directory.GetFiles(Path.Combine(WebApiFolder, "outbox")).OrderBy(f => f).Select(f => Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(f))).ToList()
+                : new List<Newtonsoft.Json.Linq.JObject>();
 
         public void Restart()
         {
@@ -35,6 +73,8 @@ namespace QuickSize.Tests.App
         public void Dispose()
         {
             Player.Stop();
+            WebController.WEBAPIURL = null;
+            if (webApi != null) StopWebApi();
             Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
             Directory.Delete(DataFolder, true);
         }

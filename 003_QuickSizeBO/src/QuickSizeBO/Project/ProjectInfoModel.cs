@@ -7,5 +7,8 @@ namespace QuickSizeBO
     {
         public int id { get; set; }
         public string name { get; set; }
+        public string upload_date { get; set; }
+        public string sender { get; set; }
+        public string guid { get; set; }
     }
 }

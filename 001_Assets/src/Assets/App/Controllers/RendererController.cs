@@ -59,6 +59,9 @@ public class RendererController
             case "DisplayProjectEdit":
                 ShowView(new ProjectsEdit { DataContext = new ProjectsEditViewModel((bool)parameter) });
                 break;
+            case "DisplayProjectsDownload":
+                ShowView(new ProjectsDownload { DataContext = new ProjectsDownloadViewModel() });
+                break;
             case "DisplayAllProjects":
                 ShowView(new AllProjects { DataContext = new AllProjectsViewModel() });
                 break;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Accès à l'API web de QuickSize : son adresse vient de la variable d'environnement QUICKSIZE_WEBAPI ; sans elle,
-/// le programme est hors ligne. L'adresse est interrogée au démarrage puis toutes les 10 secondes.
+/// le programme est hors ligne. L'adresse est interrogée au démarrage puis toutes les 5 secondes.
 /// </summary>
 public class WebController
 {
@@ -26,7 +26,7 @@ public class WebController
         if (string.IsNullOrEmpty(WEBAPIURL))
             SetInternetStatus(false);
         else
-            pingTimer = new Timer(state => Ping(), null, TimeSpan.Zero, TimeSpan.FromSeconds(10));
+            pingTimer = new Timer(state => Ping(), null, TimeSpan.Zero, TimeSpan.FromSeconds(5));
     }
 
     private async void Ping()

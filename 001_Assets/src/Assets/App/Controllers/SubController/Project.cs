@@ -2,11 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
+using Assets.App.Class;
+using Assets.App.Class.MVVM;
 using Assets.App.Views.LoadProfile.ViewModels;
 using JSONManager;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using QuicksizeBO.Serialization;
 using QuickSizeBO;
+using UniRx;
 using UnityEngine;
 
 namespace Assets.App.Controllers.DataController.SubController
@@ -145,6 +150,31 @@ namespace Assets.App.Controllers.DataController.SubController
             SaveLastProjects(GetLastProjects().Where(x => x.path != path).ToList());
         }
         #endregion
+
+        /// <summary>
+        /// Télécharge un projet de l'API web dans le dossier des projets (il remplace celui du même nom) et l'ouvre
+        /// </summary>
+        public void DownloadProject(ProjectInfoModel projectInfo)
+        {
+            JObject request = new JObject();
+            request["id_web"] = dataController.User.CurrentUser.id_web;
+            request["id"] = projectInfo.id;
+            Renderer().DisplayLoadingAnimation();
+            ObservableWWW.Post(WebController.WEBAPIURL + "project/DownloadProject", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(request)), WwwUtility.GetWwwHeaders())
+                .Timeout(TimeSpan.FromSeconds(45))
+                .Subscribe(file =>
+                {
+                    Renderer().StopDisplayLoadingAnimation();
+                    string path = PathOf(projectInfo.name);
+                    File.WriteAllText(path, file);
+                    OpenProject(path);
+                },
+                error =>
+                {
+                    Renderer().StopDisplayLoadingAnimation();
+                    Renderer().DisplayInfoMessage(new InfoMessage(InfoMessageType.Error, Traductions.GetTraduction("FRM_AUTH_CREATE_NO_INTERNET")));
+                });
+        }
 
         public string GetProjectPath()
         {

@@ -119,7 +119,7 @@ namespace Assets.App.ViewModels.Authentication
                         ObservableWWW.Post(WebController.WEBAPIURL + "user/SynchronizeUserAccount", requestBodyLocalUser, WwwUtility.GetWwwHeaders()).Timeout(TimeSpan.FromSeconds(45)).Subscribe(
                         onSuccess =>
                         {
-                            if (localUser.id_web == 0)
+                            if ((localUser.id_web ?? 0) == 0)
                             {
                                 ObservableWWW.Post(WebController.WEBAPIURL + "user/CreateUserAccount", requestBodyLocalUser, WwwUtility.GetWwwHeaders()).Timeout(TimeSpan.FromSeconds(45)).Subscribe(
                                 createResult =>
