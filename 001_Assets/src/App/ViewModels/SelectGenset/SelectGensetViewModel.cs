@@ -99,7 +99,7 @@ namespace Assets.App.ViewModels.SelectGenset
                     OnPropertyChanged(nameof(SelectedItem));
 
                     //Get and affect selected generator
-                    SelectedGenerator = ListGenerators.FirstOrDefault(x => x.id == value.ID);
+                    SelectedGenerator = value == null ? null : ListGenerators.FirstOrDefault(x => x.id == value.ID);
                 }
             }
         }
@@ -155,7 +155,7 @@ namespace Assets.App.ViewModels.SelectGenset
                 if (runninkKW != value)
                 {
                     runninkKW = value;
-                    OnPropertyChanged("RunninkKW");
+                    OnPropertyChanged("RunningKW");
                 }
             }
         }
@@ -169,7 +169,7 @@ namespace Assets.App.ViewModels.SelectGenset
                 if (runninkPF != value)
                 {
                     runninkPF = value;
-                    OnPropertyChanged("RunninkPF");
+                    OnPropertyChanged("RunningPF");
                 }
             }
         }
@@ -183,7 +183,7 @@ namespace Assets.App.ViewModels.SelectGenset
                 if (runninkKVA != value)
                 {
                     runninkKVA = value;
-                    OnPropertyChanged("RunninkKVA");
+                    OnPropertyChanged("RunningKVA");
                 }
             }
         }
@@ -432,7 +432,7 @@ namespace Assets.App.ViewModels.SelectGenset
             ProjectFreqDip = p.profile_requirements.frequency_dip.ToString("P1");
             ProjectMaxVTHD = p.profile_requirements.harmonic_distorsion != null ? ((double)p.profile_requirements.harmonic_distorsion).ToString("P1") : "";
             ProjectMinLoad = p.profile_engine.min_load.ToString("P1");
-            projectMaxLoad = p.profile_engine.max_load.ToString("P1");
+            ProjectMaxLoad = p.profile_engine.max_load.ToString("P1");
         }
 
         private void OptimumGenset(object parameter)

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using Assets.App.Class.MVVM;
 using Assets.App.ViewModels.Authentication;
 using Assets.App.ViewModels.Project;
+using Assets.App.ViewModels.SelectGenset;
 using Assets.App.ViewModels.User;
 using Assets.App.ViewModels.Shared;
 using Assets.App.Views.Authentication;
 using Assets.App.Views.LoadProfile;
 using Assets.App.Views.Project;
+using Assets.App.Views.SelectGenset;
 using Assets.App.Views.User;
 using Assets.App.Views.Shared;
 using Noesis;
@@ -70,6 +72,13 @@ public class RendererController
                 break;
             case "DisplayLoadProfile":
                 ShowView(new LoadProfile { DataContext = Data().LineChart });
+                break;
+            case "DisplaySelectGenset":
+                SelectGensetViewModel selectGenset = new SelectGensetViewModel();
+                ShowView(new SelectGenset(selectGenset) { DataContext = selectGenset });
+                break;
+            case "DisplaySelectUnit":
+                ShowTempView(new SelectUnit { DataContext = new SelectUnitViewModel() });
                 break;
             case "DisplayUserManual":
                 ShowView(new GenericDocument { DataContext = new GenericDocumentViewModel() });

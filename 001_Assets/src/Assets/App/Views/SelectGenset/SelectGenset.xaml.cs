@@ -38,6 +38,7 @@ namespace Assets.App.Views.SelectGenset
             
             var WebController = Singleton<MainController>.Instance.GetController("WebController") as WebController;
 
+            WebController_UpdateInternetStatusEvent(this, null);
             WebController.UpdateInternetStatusEvent += WebController_UpdateInternetStatusEvent;
         }
 

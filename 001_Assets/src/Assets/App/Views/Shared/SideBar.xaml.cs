@@ -22,6 +22,7 @@ namespace Assets.App.Views.Shared
             AdditionalInfoBtn = FindName("AdditionalInfoBtn") as Button;
             var WebController = Singleton<MainController>.Instance.GetController("WebController") as WebController;
 
+            WebController_ChangeInternetStatusEvent(this, null);
             WebController.UpdateInternetStatusEvent += WebController_ChangeInternetStatusEvent;
         }
 
