@@ -80,6 +80,9 @@ public class RendererController
             case "DisplaySelectUnit":
                 ShowTempView(new SelectUnit { DataContext = new SelectUnitViewModel() });
                 break;
+            case "DisplayAdditionalInformations":
+                ShowView(new Assets.App.Views.AdditionalInfos.AdditionalInfos { DataContext = new Assets.App.ViewModels.AdditionalInfos.AdditionalInfosViewModel() });
+                break;
             case "DisplayUserManual":
                 ShowView(new GenericDocument { DataContext = new GenericDocumentViewModel() });
                 break;

@@ -1,0 +1,11 @@
+using Assets.App.Class.MVVM;
+
+namespace Assets.app.ViewModels.AdditionalInfos
+{
+    public class TechnicalDocumentsViewModel : BaseViewModel
+    {
+        public TechnicalDocumentsViewModel() : base()
+        {
+        }
+    }
+}
