@@ -12,6 +12,11 @@ public class DataController
 {
     private const string APPLICATION_VERSION = "1.15.6";
 
+    /// <summary>
+    /// Mode développeur (variable d'environnement QUICKSIZE_DEV=1) : la spec d'appareillage n'est offerte qu'en ce mode
+    /// </summary>
+    public static bool IsDev = System.Environment.GetEnvironmentVariable("QUICKSIZE_DEV") == "1";
+
     public Assets.App.Controllers.DataController.SubController.User User { get; private set; }
     public Assets.App.Controllers.DataController.SubController.Load Load { get; private set; }
     public Assets.App.Controllers.DataController.SubController.Project Project { get; private set; }

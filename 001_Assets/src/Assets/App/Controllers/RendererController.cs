@@ -83,6 +83,9 @@ public class RendererController
             case "DisplayAdditionalInformations":
                 ShowView(new Assets.App.Views.AdditionalInfos.AdditionalInfos { DataContext = new Assets.App.ViewModels.AdditionalInfos.AdditionalInfosViewModel() });
                 break;
+            case "DisplayCreateSpec":
+                ShowView(new Assets.App.Views.CreateSpec.ModelConfiguration { DataContext = new Assets.App.ViewModels.CreateSpec.ModelConfigurationViewModel() });
+                break;
             case "DisplayUserManual":
                 ShowView(new GenericDocument { DataContext = new GenericDocumentViewModel() });
                 break;

@@ -16,17 +16,11 @@ namespace QuicksizeDAL
         public string BOOKMARK { get; set; }
         public string BRIVETIA_CODE { get; set; }
 
-        private static TranslationDAO _traductions = null;
-
         public static TranslationDAO traductions
         {
             get
             {
-                if (_traductions == null)
-                {
-                    _traductions = TranslationDAO.getTranslator(tab_OPTION, currentLanguage);
-                }
-                return _traductions;
+                return TranslationDAO.getTranslator(tab_OPTION, currentLanguage);
             }
         }
         public string LIBELLE

@@ -501,7 +501,7 @@ namespace Assets.App.ViewModels.CreateSpec
             //on efface le message d'erreur
             DisplayInfoMessage(new InfoMessage(InfoMessageType.Info, ""));
 
-            if (this.SpecDeviceSelectionVM.GeneratorChecked && targetColumn == 3 && this.ModelConfigFirstSectionVM.Genset == null)
+            if (this.SpecDeviceSelectionVM.GeneratorChecked && targetColumn > 1 && this.ModelConfigFirstSectionVM.Genset == null)
             {
                 DisplayInfoMessage(new InfoMessage(InfoMessageType.Info, Class.Traductions.GetTraduction("NO_MODEL_SELECTED")));
                 return;
@@ -740,7 +740,7 @@ namespace Assets.App.ViewModels.CreateSpec
                 SpecGeneration specGeneration = new SpecGeneration();
                 QuickSizeBO.AltTempRiseDutyModel AltTempRise = altTempTiseDuty;
                 int? destinationIdToSend = sendedestinationId == null ? (int?)null : sendedestinationId.Value;
-                QuickSizeBO.QuickspecData.QSD_DonneesDeGeneration specData = specGeneration.GetGenSpecData(AltTempRise, destinationIdToSend, literatureKits, warranty, controller, coolingSystem, fuelTank, fuelTypeAhirCleaner, selectedAccessoriIDs, enclosureOptions, tankOptions, UL2200, seismic, fuelType, selectedGenerator, dataController.CurrentLanguage.iso_two_letters, "FILE", maxTemp, altitude, CB1, CB2, CB3, CB4, enclosureMaterial, enclosure);
+                QuickSizeBO.QuickspecData.QSD_DonneesDeGeneration specData = specGeneration.GetGenSpecData(AltTempRise, destinationIdToSend, literatureKits, warranty, controller, coolingSystem, fuelTank, fuelTypeAhirCleaner, selectedAccessoriIDs, enclosureOptions, tankOptions, UL2200, seismic, fuelType, selectedGenerator, dataController.CurrentLanguage.iso_two_letters, "FILE", maxTemp, altitude, CB1, CB2, CB3, CB4, enclosureMaterial, enclosure, ModelConfigFourthSectionVM.Silencer, ModelConfigFirstSectionVM.StartingVoltage);
 
                 Newtonsoft.Json.Linq.JObject json = new Newtonsoft.Json.Linq.JObject();
                 json["email"] = dataController.User.CurrentUser.email;
