@@ -19,6 +19,8 @@ namespace QuickSize.Tests.App
         {
             Assert.IsType<Login>(program.CurrentView);
             Assert.All(Texts(program.ViewModel<LoginViewModel>()), text => Assert.DoesNotContain("NOT_", text));
+            DataController data = (DataController)MainController.Instance.GetController("DataController");
+            Assert.All(data.Load.FuelTypes, fuel => Assert.DoesNotContain("NOT_", fuel.traduction));
             Assert.Null(program.Banner);
             Assert.Equal(Visibility.Collapsed, program.Menu.MainVisibility);
         }

@@ -44,6 +44,7 @@ public class DataController
         UnitCategories = new UnitCategoryDAO(null).GetUnitCategories();
         CurrentLanguage = Languages.First();
         GensetDataDAO.currentLanguage = CurrentLanguage.iso_two_letters;
+        Traductions.Initialize(CurrentLanguage.iso_two_letters);
         CurrentUnit = UnitCategories.First();
         User = new Assets.App.Controllers.DataController.SubController.User(this);
         Load = new Assets.App.Controllers.DataController.SubController.Load();

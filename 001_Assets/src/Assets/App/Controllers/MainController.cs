@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.App.Class;
 using QuicksizeDAL;
 using UnityEngine;
 
@@ -20,7 +19,6 @@ public class MainController : Singleton<MainController>
         controllers["WebController"] = new WebController();
         DataController dataController = new DataController();
         controllers["DataController"] = dataController;
-        Traductions.Initialize(dataController.CurrentLanguage.iso_two_letters);
         RendererController rendererController = new RendererController();
         controllers["RendererController"] = rendererController;
 
