@@ -86,6 +86,9 @@ public class RendererController
             case "DisplayCreateSpec":
                 ShowView(new Assets.App.Views.CreateSpec.ModelConfiguration { DataContext = new Assets.App.ViewModels.CreateSpec.ModelConfigurationViewModel() });
                 break;
+            case "DisplayAdditionalTools":
+                ShowView(new Assets.App.Views.AdditionalTools.AdditionalTools { DataContext = new Assets.App.ViewModels.AdditionalTools.AdditionalToolsViewModel() });
+                break;
             case "DisplayUserManual":
                 ShowView(new GenericDocument { DataContext = new GenericDocumentViewModel() });
                 break;

@@ -11,7 +11,7 @@ using QuickSizeBO;
 using QuickSizeCalculation;
 using UniRx;
 using UnityEngine.SceneManagement;
-using static InfoMessage;
+using static Assets.App.Class.MVVM.InfoMessage;
 
 #endregion
 
@@ -729,6 +729,10 @@ namespace Assets.App.ViewModels.AdditionalTools
                     {
                         MinimumSizePipe = new UnitConverter().GetLenghtMillimeter((double)calculationModel.minimum_size_pipe.value);
                     }
+                    else
+                    {
+                        MinimumSizePipe = null;
+                    }
                 }
                 else
                 {
@@ -768,12 +772,11 @@ namespace Assets.App.ViewModels.AdditionalTools
 
         private void UpdateListSilencer()
         {
-            var sList = dataController.Silencers;
+            var sList = new List<SilencerType>(dataController.Silencers);
 
             if (CurrentGenset == null || CurrentGenset.hospital_silencer_inlet_diameter_in == 0)
             {
-                var silencerToRemove = sList.First((x) => x.name == "HOSPITAL");
-                sList.Remove(silencerToRemove);
+                sList.RemoveAll((x) => x.name == "HOSPITAL");
             }
 
             ListSilencer = sList;
@@ -791,10 +794,18 @@ namespace Assets.App.ViewModels.AdditionalTools
             if (dataController.CurrentUnit.id == 2)
             {
                 PipeLenght = uc.GetLenghtMeter(PipeLenght);
+                if (Silencer != null && Silencer.name.Equals("USER"))
+                {
+                    CurrentSilencerBackPressure = uc.GetKpa(CurrentSilencerBackPressure);
+                }
             }
             else
             {
                 PipeLenght = uc.GetLenghtFeet(PipeLenght);
+                if (Silencer != null && Silencer.name.Equals("USER"))
+                {
+                    CurrentSilencerBackPressure = uc.GetInchesOfHg(CurrentSilencerBackPressure);
+                }
             }
         }
 
@@ -811,14 +822,14 @@ namespace Assets.App.ViewModels.AdditionalTools
                 PressureUnit = Traductions.GetTraduction("KPA");
                 if (CurrentGenset != null)
                 {
+                    GetGensetSilencerDefaultValues();
+
                     GensetEngineExhaustOutlet = uc.GetLenghtMillimeter(CurrentGenset.engine_exhaust_outlet_in);
                     GensetSilencerInlet = uc.GetLenghtMillimeter(CurrentSilencerInlet);
                     GensetFlexLenght = uc.GetLenghtMillimeter(CurrentGenset.flex_lenght_in);
                     GensetExhaustFlow = CurrentGenset.exhaust_flow_m3_min;
                     GensetExhaustTemperature = CurrentGenset.exhaust_temp_c;
                     GensetMaxAllowableBackPressure = CurrentGenset.max_back_pressure_kpa;
-
-                    GetGensetSilencerDefaultValues();
                 }
             }
             else
@@ -830,14 +841,14 @@ namespace Assets.App.ViewModels.AdditionalTools
                 PressureUnit = Traductions.GetTraduction("InchesHG");
                 if (CurrentGenset != null)
                 {
+                    GetGensetSilencerDefaultValues();
+
                     GensetEngineExhaustOutlet = CurrentGenset.engine_exhaust_outlet_in;
                     GensetSilencerInlet = CurrentSilencerInlet;
                     GensetFlexLenght = CurrentGenset.flex_lenght_in;
                     GensetExhaustFlow = uc.GetCFMValue(CurrentGenset.exhaust_flow_m3_min);
                     GensetExhaustTemperature = uc.GetTempFahrenheit(CurrentGenset.exhaust_temp_c);
                     GensetMaxAllowableBackPressure = uc.GetInchesOfHg(CurrentGenset.max_back_pressure_kpa);
-
-                    GetGensetSilencerDefaultValues();
 
                     if (!Silencer.name.Equals("USER"))
                     {

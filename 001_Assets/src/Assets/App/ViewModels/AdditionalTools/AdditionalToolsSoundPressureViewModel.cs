@@ -130,6 +130,12 @@ namespace Assets.App.ViewModels.AdditionalTools
 
         private void UpdateUnitCat(object sender, EventArgs e)
         {
+            // La distance saisie passe dans la nouvelle unité
+            if (Distance != null)
+            {
+                UnitConverter converter = new UnitConverter();
+                Distance = (decimal)(dataController.CurrentUnit.id == 2 ? converter.GetLenghtMeter((double)Distance.Value) : converter.GetLenghtFeet((double)Distance.Value));
+            }
             Calculation();
         }
 
@@ -157,7 +163,8 @@ namespace Assets.App.ViewModels.AdditionalTools
                 if(modelSoundLevel != null)
                 {
                     // Calcul
-                    result = new SoundLevelCalculation().Calculation(modelSoundLevel, Distance, CurrentGenset.model_kw);
+                    decimal? distanceFeet = Distance != null && dataController.CurrentUnit.id == 2 ? (decimal)new UnitConverter().GetLenghtFeet((double)Distance.Value) : Distance;
+                    result = new SoundLevelCalculation().Calculation(modelSoundLevel, distanceFeet, CurrentGenset.model_kw);
 
                     // Check whether to use meters or feet
                     if (dataController.CurrentUnit.id == 2)
@@ -165,13 +172,13 @@ namespace Assets.App.ViewModels.AdditionalTools
                         LenghtUnit = Traductions.GetTraduction("METERS");
 
                         GensetDistance = ConvertToMeter(result.GensetDistance);
-                        GensetWeather = ConvertToMeter(result.GensetWeather);
-                        GensetSoundLevel1 = ConvertToMeter(result.GensetSoundLevel1);
-                        GensetSoundLevel2 = ConvertToMeter(result.GensetSoundLevel2);
+                        GensetWeather = result.GensetWeather;
+                        GensetSoundLevel1 = result.GensetSoundLevel1;
+                        GensetSoundLevel2 = result.GensetSoundLevel2;
                         UserDistance = ConvertToMeter(result.UserDistance);
-                        UserWeather = ConvertToMeter(result.UserWeather);
-                        UserSoundLevel1 = ConvertToMeter(result.UserSoundLevel1);
-                        UserSoundLevel2 = ConvertToMeter(result.UserSoundLevel2);
+                        UserWeather = result.UserWeather;
+                        UserSoundLevel1 = result.UserSoundLevel1;
+                        UserSoundLevel2 = result.UserSoundLevel2;
                     }
                     else
                     {

@@ -176,7 +176,7 @@ namespace Assets.App.ViewModels.AdditionalTools
 
             if(canConnect != null && CurrentViewIndex != 0) // check
             {
-                ReportVisibility = canConnect.Value ? Visibility.Collapsed : Visibility.Visible;
+                ReportVisibility = canConnect.Value ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
@@ -279,10 +279,11 @@ namespace Assets.App.ViewModels.AdditionalTools
             Debug.Log(IsPipeSizingCalculatorHidden);
             Debug.Log(PipeSizingEnabled);
 
-            if (exhaustVM != null && pipeVM != null && roomVM != null)
+            if (exhaustVM != null && pipeVM != null && roomVM != null && soundPressureVM != null)
             {
                 exhaustVM.ResetAndLoadDefaultGenset();
                 roomVM.ResetAndLoadDefaultGenset();
+                soundPressureVM.ResetAndLoadDefaultGenset();
 
                 Debug.Log(IsPipeSizingCalculatorHidden);
                 Debug.Log(PipeSizingEnabled);
@@ -329,6 +330,7 @@ namespace Assets.App.ViewModels.AdditionalTools
 
             CurrentViewIndex = index;
             CurrentView = Views[index];
+            WebController_UpdateInternetStatusEvent(this, null);
 
             switch (index)
             {

@@ -134,7 +134,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                         ListInletFuelPressure.Add(new InletFuelPressure { id = 1, Value = inletFuelPressure2 });
                         ListInletFuelPressure.Add(new InletFuelPressure { id = 2, Value = inletFuelPressure3 });
                         CurrentInletFuelPressure = ListInletFuelPressure[2];
-                        FuelSupplyInletPressure = 12;
+                        FuelSupplyInletPressure = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetMMOfH2O(12) : 12;
                         if (new string[] { "500REZK", "750REZK", "1000REZK" }.Contains(CurrentGenset.model))
                         {
                             inletFuelPressure1 = 32;
@@ -145,7 +145,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                             ListInletFuelPressure.Add(new InletFuelPressure { id = 1, Value = inletFuelPressure2 });
                             ListInletFuelPressure.Add(new InletFuelPressure { id = 2, Value = inletFuelPressure3 });
                             CurrentInletFuelPressure = ListInletFuelPressure[0];
-                            FuelSupplyInletPressure = 32;
+                            FuelSupplyInletPressure = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetMMOfH2O(32) : 32;
                         }
 
                         ConversionAndCalculation();
@@ -623,6 +623,8 @@ namespace Assets.App.ViewModels.AdditionalTools
                 {
                     if (flsC.minimum_size_pipe.value != null)
                         MinimumSizePipe = new UnitConverter().GetLenghtMillimeter((double)flsC.minimum_size_pipe.value);
+                    else
+                        MinimumSizePipe = null;
                 }
                 else
                 {
