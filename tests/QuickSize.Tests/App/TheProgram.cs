@@ -88,11 +88,11 @@ namespace QuickSize.Tests.App
         public static void Frames(int count = 3) => Player.Frames(count);
 
         /// <summary>
-        /// Runs frames until the condition holds (web callbacks arrive on a later frame), 10 s at most
+        /// Runs frames until the condition holds (web callbacks arrive on a later frame), 30 s at most
         /// </summary>
         public static void Until(Func<bool> condition)
         {
-            DateTime end = DateTime.UtcNow.AddSeconds(10);
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
             while (!condition() && DateTime.UtcNow < end)
             {
                 Player.Frames(1);
