@@ -15,7 +15,7 @@ namespace Noesis
         public void PerformClick()
         {
             RoutedEventHandler handler = Click;
-            if (handler != null) handler(this, new RoutedEventArgs(this));
+            if (handler != null) handler(this, new RoutedEventArgs());
         }
     }
 
@@ -32,13 +32,6 @@ namespace Noesis
 
     public class TextBox : Control
     {
-        private string text = string.Empty;
-
-        public string Text
-        {
-            get { return text; }
-            set { text = value ?? string.Empty; }
-        }
     }
 
     public class PasswordBox : Control
@@ -61,23 +54,18 @@ namespace Noesis
                 if (newValue == password) return;
                 password = newValue;
                 PasswordChangedHandler handler = PasswordChanged;
-                if (handler != null) handler(this, new RoutedEventArgs(this));
+                if (handler != null) handler(this, new RoutedEventArgs());
             }
         }
     }
 
     public class ListView : Control
     {
-        public object SelectedItem { get; set; }
-
         /// <summary>
-        /// The last item given to ScrollIntoView
+        /// Nothing to scroll: nothing is drawn
         /// </summary>
-        public object ScrolledIntoViewItem { get; private set; }
-
         public void ScrollIntoView(object item)
         {
-            ScrolledIntoViewItem = item;
         }
     }
 

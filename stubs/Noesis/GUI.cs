@@ -5,7 +5,6 @@
 // view's Loaded at the next frame (UnityEngine.MainThread), as Noesis does when a new view enters the tree.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -32,14 +31,9 @@ namespace Noesis
             if (!File.Exists(file)) throw new FileNotFoundException("XAML file not found: " + file, file);
             XDocument document = XDocument.Load(file);
 
-            root.MakeNameScope();
             XElement rootElement = document.Root;
             string rootName = NameOf(rootElement);
-            if (!string.IsNullOrEmpty(rootName))
-            {
-                if (string.IsNullOrEmpty(root.Name)) root.Name = rootName;
-                root.RegisterName(rootName, root);
-            }
+            if (!string.IsNullOrEmpty(rootName)) root.RegisterName(rootName, root);
             foreach (XElement child in rootElement.Elements())
             {
                 if (child.Name.LocalName.EndsWith(".Resources", StringComparison.Ordinal))
@@ -94,8 +88,6 @@ namespace Noesis
             if (!string.IsNullOrEmpty(name) && localName.IndexOf('.') < 0)
             {
                 FrameworkElement created = Create(element.Name);
-                created.Name = name;
-                created.Parent = root;
                 SetSimpleProperties(created, element);
                 root.RegisterName(name, created);
             }
@@ -122,8 +114,8 @@ namespace Noesis
         }
 
         /// <summary>
-        /// Sets the plain attributes (text, content, visibility, flags, numbers) that the stand-in type has as
-        /// properties; bindings and other markup extensions are left out
+        /// Sets the plain attributes (text, content, visibility, flags) that the stand-in type has as properties;
+        /// bindings and other markup extensions are left out
         /// </summary>
         private static void SetSimpleProperties(FrameworkElement target, XElement element)
         {
@@ -141,12 +133,6 @@ namespace Noesis
                     property.SetValue(target, Enum.Parse(type, value));
                 else if (type == typeof(bool) && (value == "True" || value == "False" || value == "true" || value == "false"))
                     property.SetValue(target, bool.Parse(value));
-                else if (type == typeof(double))
-                {
-                    double number;
-                    if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-                        property.SetValue(target, number);
-                }
             }
         }
 
@@ -162,9 +148,7 @@ namespace Noesis
             {
                 if (entry.Name.LocalName != "Style") continue;
                 XAttribute key = entry.Attribute(Xaml + "Key");
-                if (key == null) continue;
-                XAttribute targetType = entry.Attribute("TargetType");
-                root.RegisterResource(key.Value, new Style(key.Value, targetType != null ? targetType.Value : null));
+                if (key != null) root.RegisterResource(key.Value, new Style());
             }
         }
     }

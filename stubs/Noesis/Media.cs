@@ -5,7 +5,7 @@ using System;
 
 namespace Noesis
 {
-    public struct Thickness : IEquatable<Thickness>
+    public struct Thickness
     {
         public Thickness(double uniformLength)
             : this(uniformLength, uniformLength, uniformLength, uniformLength)
@@ -20,40 +20,10 @@ namespace Noesis
             Bottom = bottom;
         }
 
-        public double Left { get; set; }
-        public double Top { get; set; }
-        public double Right { get; set; }
-        public double Bottom { get; set; }
-
-        public bool Equals(Thickness other)
-        {
-            return Left == other.Left && Top == other.Top && Right == other.Right && Bottom == other.Bottom;
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Thickness && Equals((Thickness)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return HashCode.Combine(Left, Top, Right, Bottom);
-        }
-
-        public static bool operator ==(Thickness a, Thickness b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Thickness a, Thickness b)
-        {
-            return !a.Equals(b);
-        }
-
-        public override string ToString()
-        {
-            return Left + "," + Top + "," + Right + "," + Bottom;
-        }
+        public double Left { get; }
+        public double Top { get; }
+        public double Right { get; }
+        public double Bottom { get; }
     }
 
     public struct Color : IEquatable<Color>
@@ -77,38 +47,12 @@ namespace Noesis
         {
             return A == other.A && R == other.R && G == other.G && B == other.B;
         }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Color && Equals((Color)obj);
-        }
-
-        public override int GetHashCode()
-        {
-            return (A << 24) | (R << 16) | (G << 8) | B;
-        }
-
-        public static bool operator ==(Color a, Color b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Color a, Color b)
-        {
-            return !a.Equals(b);
-        }
-
-        public override string ToString()
-        {
-            return "#" + A.ToString("X2") + R.ToString("X2") + G.ToString("X2") + B.ToString("X2");
-        }
     }
 
     public static class Colors
     {
         public static Color Transparent { get { return Color.FromArgb(0, 255, 255, 255); } }
         public static Color Black { get { return Color.FromRgb(0, 0, 0); } }
-        public static Color White { get { return Color.FromRgb(255, 255, 255); } }
         public static Color Red { get { return Color.FromRgb(255, 0, 0); } }
         public static Color Green { get { return Color.FromRgb(0, 128, 0); } }
     }
@@ -119,21 +63,12 @@ namespace Noesis
 
     public class SolidColorBrush : Brush
     {
-        public SolidColorBrush()
-        {
-        }
-
         public SolidColorBrush(Color color)
         {
             Color = color;
         }
 
-        public Color Color { get; set; }
-
-        public override string ToString()
-        {
-            return Color.ToString();
-        }
+        public Color Color { get; }
     }
 
     public static class Brushes
@@ -160,6 +95,6 @@ namespace Noesis
             Texture = texture;
         }
 
-        public UnityEngine.Texture2D Texture { get; set; }
+        public UnityEngine.Texture2D Texture { get; }
     }
 }

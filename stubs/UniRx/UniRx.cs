@@ -19,26 +19,25 @@ namespace UniRx
 
         /// <summary>
         /// POSTs postData to url with the headers (Content-Type on the body, the others on the request) when subscribed.
-        /// A 2xx answer gives its body as text then completion; a transport error or another status gives the error
+        /// A 2xx answer gives its body as text then completion; a transport error or another status gives the error.
+        /// No progress is reported (the code gives none to follow)
         /// </summary>
         public static IObservable<string> Post(string url, byte[] postData, Dictionary<string, string> headers, IProgress<float> progress = null)
         {
-            return new PostObservable(url, postData, headers, progress);
+            return new PostObservable(url, postData, headers);
         }
 
-        private sealed class PostObservable : IObservable<string>, IMainThreadObservable
+        private sealed class PostObservable : IObservable<string>
         {
             private readonly string url;
             private readonly byte[] postData;
             private readonly Dictionary<string, string> headers;
-            private readonly IProgress<float> progress;
 
-            public PostObservable(string url, byte[] postData, Dictionary<string, string> headers, IProgress<float> progress)
+            public PostObservable(string url, byte[] postData, Dictionary<string, string> headers)
             {
                 this.url = url;
                 this.postData = postData;
                 this.headers = headers;
-                this.progress = progress;
             }
 
             public IDisposable Subscribe(IObserver<string> observer)
@@ -85,7 +84,6 @@ namespace UniRx
                             MainThread.Post(() =>
                             {
                                 if (subscription.IsDisposed) return;
-                                if (progress != null) progress.Report(1f);
                                 observer.OnNext(body);
                                 observer.OnCompleted();
                             });
@@ -119,7 +117,7 @@ namespace UniRx
             return new TimeoutObservable<T>(source, dueTime);
         }
 
-        private sealed class TimeoutObservable<T> : IObservable<T>, IMainThreadObservable
+        private sealed class TimeoutObservable<T> : IObservable<T>
         {
             private readonly IObservable<T> source;
             private readonly TimeSpan dueTime;
@@ -140,8 +138,7 @@ namespace UniRx
         }
 
         /// <summary>
-        /// Runs on the main thread: the source's notifications come from there (posted when the source is not one of
-        /// these observables) and so does the timer's expiry
+        /// Runs on the main thread: the source's notifications come from there and so does the timer's expiry
         /// </summary>
         private sealed class TimeoutObserver<T> : IObserver<T>, IDisposable
         {
@@ -161,8 +158,7 @@ namespace UniRx
             public void Start(IObservable<T> source)
             {
                 StartTimer();
-                IObserver<T> inner = source is IMainThreadObservable ? (IObserver<T>)this : new MainThreadObserver<T>(this);
-                IDisposable subscription = source.Subscribe(inner);
+                IDisposable subscription = source.Subscribe(this);
                 if (done) subscription.Dispose();
                 else sourceSubscription = subscription;
             }
@@ -232,16 +228,14 @@ namespace UniRx
     public static class ObserverExtensions
     {
         /// <summary>
-        /// Subscribes with callbacks that run on the main thread (queued with MainThread.Post); without onError an
-        /// error is rethrown there
+        /// Subscribes with callbacks (they run on the main thread, where the observables of this stand-in notify);
+        /// without onError an error is rethrown there
         /// </summary>
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError = null)
         {
             if (source == null) throw new ArgumentNullException("source");
             if (onNext == null) throw new ArgumentNullException("onNext");
-            IObserver<T> observer = new ActionObserver<T>(onNext, onError ?? Rethrow);
-            if (!(source is IMainThreadObservable)) observer = new MainThreadObserver<T>(observer);
-            return source.Subscribe(observer);
+            return source.Subscribe(new ActionObserver<T>(onNext, onError ?? Rethrow));
         }
 
         private static void Rethrow(Exception error)
@@ -275,41 +269,6 @@ namespace UniRx
             public void OnCompleted()
             {
             }
-        }
-    }
-
-    /// <summary>
-    /// Marks the observables of this stand-in: they call their observer from work queued on the main thread
-    /// </summary>
-    internal interface IMainThreadObservable
-    {
-    }
-
-    /// <summary>
-    /// Passes each notification on at the next frame, on the main thread
-    /// </summary>
-    internal sealed class MainThreadObserver<T> : IObserver<T>
-    {
-        private readonly IObserver<T> observer;
-
-        public MainThreadObserver(IObserver<T> observer)
-        {
-            this.observer = observer;
-        }
-
-        public void OnNext(T value)
-        {
-            MainThread.Post(() => observer.OnNext(value));
-        }
-
-        public void OnError(Exception error)
-        {
-            MainThread.Post(() => observer.OnError(error));
-        }
-
-        public void OnCompleted()
-        {
-            MainThread.Post(observer.OnCompleted);
         }
     }
 

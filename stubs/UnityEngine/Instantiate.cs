@@ -2,9 +2,9 @@
 // GameObject of a component) is its whole tree: each GameObject with the same name (the root's + "(Clone)"), tag
 // and active state, each component a field-by-field copy (MemberwiseClone). Then every field of the copied
 // components that refers to an object of the original tree (GameObject, Component, Transform) is pointed at its copy;
-// references to objects outside the tree stay as they are. Lists (List<T>) and arrays are copied rather than shared,
-// their elements pointed at the copies in the same way; other reference fields (view models, dictionaries, delegates)
-// are shared with the original. The copy then gets Awake and OnEnable like a new object, if active in the hierarchy.
+// references to objects outside the tree stay as they are. Lists (List<T>) are copied rather than shared, their
+// elements pointed at the copies in the same way; other reference fields (view models, dictionaries, delegates) are
+// shared with the original. The copy then gets Awake and OnEnable like a new object, if active in the hierarchy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,78 +17,19 @@ namespace UnityEngine
         /// <summary>
         /// A copy at the root of the scene; of a component: the same component of the copy of its GameObject
         /// </summary>
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        /// <summary>
-        /// A copy under parent, with the original's local position, rotation and scale
-        /// </summary>
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity);
-        }
-
-        /// <summary>
-        /// A copy under parent; instantiateInWorldSpace keeps the original's world position instead of its local one
-        /// </summary>
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Cloner.Instantiate(original, null, false, true, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false, true, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
+            return (T)Cloner.Instantiate(original);
         }
     }
 
     internal static class Cloner
     {
-        internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, bool setPose, Vector3 position, Quaternion rotation)
+        internal static Object Instantiate(Object original)
         {
             if ((object)original == null || original.destroyed)
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            Component originalComponent = original as Component;
-            GameObject sourceRoot = original as GameObject ?? (originalComponent != null ? originalComponent.gameObject : null);
-            if ((object)sourceRoot == null)
-            {
-                // an asset (texture, sprite, data): a plain copy
-                Object copy = original.CloneObject();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject sourceRoot = original as GameObject ?? ((Component)original).gameObject;
 
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             List<GameObject> gameObjects = new List<GameObject>();
@@ -110,12 +51,6 @@ namespace UnityEngine
             GameObject.all.AddRange(gameObjects);
             SceneGraph.roots.Add(rootTransform);
 
-            if ((object)parent != null) rootTransform.SetParent(parent, worldPositionStays);
-            if (setPose)
-            {
-                rootTransform.position = position;
-                rootTransform.rotation = rotation;
-            }
             if (rootCopy.activeInHierarchy) SceneGraph.Activate(rootCopy);
             return map[original];
         }
@@ -175,21 +110,6 @@ namespace UnityEngine
             {
                 Object copy;
                 return map.TryGetValue(obj, out copy) ? copy : value;
-            }
-            Array array = value as Array;
-            if (array != null)
-            {
-                Array arrayCopy = (Array)array.Clone();
-                if (array.Rank == 1 && !array.GetType().GetElementType().IsValueType)
-                {
-                    for (int i = 0; i < arrayCopy.Length; i++)
-                    {
-                        Object element = arrayCopy.GetValue(i) as Object;
-                        Object copy;
-                        if ((object)element != null && map.TryGetValue(element, out copy)) arrayCopy.SetValue(copy, i);
-                    }
-                }
-                return arrayCopy;
             }
             Type type = value.GetType();
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))

@@ -1,9 +1,8 @@
 // Stand-in for the Unity engine (see UnityEngine.cs): what draws. Nothing is drawn: Camera.Render, Canvas and
 // RenderTexture keep the values that the code sets; a Texture2D keeps real pixels (transparent black when new),
-// ReadPixels copies the pixels of RenderTexture.active (blank unless written) and EncodeToPNG writes a real PNG file
-// (8-bit RGBA) of them. Screen is 1920 x 1080 unless set; Input has no touches.
+// ReadPixels copies the pixels of RenderTexture.active (blank, nothing being drawn) and EncodeToPNG writes a real PNG
+// file (8-bit RGBA) of them. Screen is 1920 x 1080; Input has no touches.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
@@ -11,45 +10,31 @@ namespace UnityEngine
 {
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1,
         Trilinear = 2
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7
+        RGBA32 = 4
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        RGB565 = 4,
-        ARGB4444 = 5,
-        Default = 7
+        ARGB32 = 0
     }
 
     public enum RenderMode
     {
         ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceCamera = 1
     }
 
     public enum TouchPhase
     {
         Began = 0,
-        Moved = 1,
-        Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Moved = 1
     }
 
     public class Texture : Object
@@ -88,42 +73,17 @@ namespace UnityEngine
         public TextureFormat format { get; private set; }
 
         /// <summary>
-        /// RGB24 and RGB565 keep no alpha: their pixels read with alpha 1
+        /// RGB24 keeps no alpha: its pixels read with alpha 1
         /// </summary>
         private bool HasAlpha
         {
-            get { return format != TextureFormat.RGB24 && format != TextureFormat.RGB565; }
+            get { return format != TextureFormat.RGB24; }
         }
 
         private Color Stored(Color color)
         {
             if (!HasAlpha) color.a = 1f;
             return color;
-        }
-
-        /// <summary>
-        /// The pixel at (x, y), coordinates clamped to the texture
-        /// </summary>
-        public Color GetPixel(int x, int y)
-        {
-            if (width == 0 || height == 0) return Color.clear;
-            x = Math.Max(0, Math.Min(x, width - 1));
-            y = Math.Max(0, Math.Min(y, height - 1));
-            return pixels[y * width + x];
-        }
-
-        /// <summary>
-        /// Sets the pixel at (x, y); ignored outside the texture
-        /// </summary>
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            pixels[y * width + x] = Stored(color);
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])pixels.Clone();
         }
 
         /// <summary>
@@ -136,11 +96,6 @@ namespace UnityEngine
             for (int row = 0; row < blockHeight; row++)
                 Array.Copy(pixels, (y + row) * width + x, block, row * blockWidth, blockWidth);
             return block;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            SetPixels(0, 0, width, height, colors);
         }
 
         /// <summary>
@@ -167,35 +122,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Nothing to upload: the pixels are already there
-        /// </summary>
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY)
-        {
-            ReadPixels(source, destX, destY, true);
-        }
-
-        /// <summary>
-        /// Copies the pixels of source in RenderTexture.active (the screen, blank, when none) to (destX, destY);
-        /// what falls outside either side is left out
+        /// Copies the pixels of source in RenderTexture.active (the screen when none), all transparent black since
+        /// nothing is drawn, to (destX, destY); what falls outside either side is left out
         /// </summary>
         public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
             RenderTexture target = RenderTexture.active;
             int sourceWidth = target != null ? target.width : Screen.width;
             int sourceHeight = target != null ? target.height : Screen.height;
-            Color[] sourcePixels = target != null ? target.Pixels : null;
             int x0 = (int)source.x, y0 = (int)source.y;
             int w = (int)source.width, h = (int)source.height;
             for (int row = 0; row < h; row++)
@@ -206,8 +140,7 @@ namespace UnityEngine
                 {
                     int sx = x0 + column, dx = destX + column;
                     if (sx < 0 || sx >= sourceWidth || dx < 0 || dx >= width) continue;
-                    Color color = sourcePixels != null ? sourcePixels[sy * sourceWidth + sx] : Color.clear;
-                    pixels[dy * width + dx] = Stored(color);
+                    pixels[dy * width + dx] = Stored(Color.clear);
                 }
             }
         }
@@ -301,13 +234,6 @@ namespace UnityEngine
             return crc ^ 0xFFFFFFFFu;
         }
 
-        internal override Object CloneObject()
-        {
-            Texture2D copy = (Texture2D)base.CloneObject();
-            copy.pixels = (Color[])pixels.Clone();
-            return copy;
-        }
-
         /// <summary>
         /// A blank texture of the size that a PNG file's header gives
         /// </summary>
@@ -324,14 +250,6 @@ namespace UnityEngine
     /// </summary>
     public class RenderTexture : Texture
     {
-        private Color[] pixels;
-        private bool created;
-
-        public RenderTexture(int width, int height, int depth)
-            : this(width, height, depth, RenderTextureFormat.Default)
-        {
-        }
-
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             this.width = width;
@@ -348,42 +266,7 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
-        public bool autoGenerateMips { get; set; } = true;
         public int antiAliasing { get; set; } = 1;
-
-        internal Color[] Pixels
-        {
-            get
-            {
-                int count = Math.Max(0, width) * Math.Max(0, height);
-                if (pixels == null || pixels.Length != count) pixels = new Color[count];
-                return pixels;
-            }
-        }
-
-        public bool Create()
-        {
-            created = true;
-            return true;
-        }
-
-        public bool IsCreated()
-        {
-            return created;
-        }
-
-        public void Release()
-        {
-            created = false;
-            pixels = null;
-        }
-
-        internal override Object CloneObject()
-        {
-            RenderTexture copy = (RenderTexture)base.CloneObject();
-            copy.pixels = pixels != null ? (Color[])pixels.Clone() : null;
-            return copy;
-        }
     }
 
     /// <summary>
@@ -398,16 +281,10 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return Create(texture, rect, pivot, 100f);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+            return new Sprite { texture = texture, rect = rect, pivot = pivot };
         }
     }
 
@@ -429,7 +306,7 @@ namespace UnityEngine
                 {
                     Camera camera = (Camera)found;
                     if (!camera.enabled) continue;
-                    if (camera.gameObject.CompareTag("MainCamera")) return camera;
+                    if (camera.gameObject.tag == "MainCamera") return camera;
                     if (first == null) first = camera;
                 }
                 return first;
@@ -437,19 +314,6 @@ namespace UnityEngine
         }
 
         public RenderTexture targetTexture { get; set; }
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-
-        public int pixelWidth
-        {
-            get { return targetTexture != null ? targetTexture.width : Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return targetTexture != null ? targetTexture.height : Screen.height; }
-        }
 
         /// <summary>
         /// Nothing is drawn
@@ -462,14 +326,11 @@ namespace UnityEngine
     /// <summary>
     /// The root of a UI; it keeps its render mode, camera and scale factor
     /// </summary>
-    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
         public Camera worldCamera { get; set; }
         public float scaleFactor { get; set; } = 1f;
-        public float planeDistance { get; set; } = 100f;
-        public int sortingOrder { get; set; }
 
         /// <summary>
         /// No Canvas above it
@@ -479,18 +340,7 @@ namespace UnityEngine
             get
             {
                 Transform parent = transform != null ? transform.parent : null;
-                return (object)parent == null || parent.GetComponentInParent<Canvas>(true) == null;
-            }
-        }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                Canvas root = this;
-                foreach (Canvas canvas in GetComponentsInParent<Canvas>(true))
-                    root = canvas;
-                return root;
+                return (object)parent == null || parent.gameObject.GetComponentInParent<Canvas>(true) == null;
             }
         }
 
@@ -514,32 +364,16 @@ namespace UnityEngine
         }
 
         public Vector3[] vertices { get; set; }
-        public Vector3[] normals { get; set; }
         public Color[] colors { get; set; }
         public Vector2[] uv { get; set; }
         public int[] triangles { get; set; }
 
-        public int vertexCount
-        {
-            get { return vertices != null ? vertices.Length : 0; }
-        }
-
         public void Clear()
         {
             vertices = new Vector3[0];
-            normals = new Vector3[0];
             colors = new Color[0];
             uv = new Vector2[0];
             triangles = new int[0];
-        }
-
-        public void Clear(bool keepVertexLayout)
-        {
-            Clear();
-        }
-
-        public void RecalculateBounds()
-        {
         }
     }
 
@@ -549,21 +383,12 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Color32 color;
-        public Vector2 uv0;
-
-        public static UIVertex simpleVert
-        {
-            get { return new UIVertex { position = Vector3.zero, normal = Vector3.back, color = new Color32(255, 255, 255, 255), uv0 = Vector2.zero }; }
-        }
     }
 
     public static class Screen
     {
-        public static int width { get; set; } = 1920;
-        public static int height { get; set; } = 1080;
-        public static float dpi { get; set; } = 96f;
+        public static int width { get; } = 1920;
+        public static int height { get; } = 1080;
     }
 
     /// <summary>
@@ -571,34 +396,20 @@ namespace UnityEngine
     /// </summary>
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
+        public Vector2 position { get; }
+        public Vector2 deltaPosition { get; }
+        public int tapCount { get; }
+        public TouchPhase phase { get; }
     }
 
     /// <summary>
-    /// The input devices: no touch, no mouse button (nothing is pressed here)
+    /// The input devices: no touch (nothing is pressed here)
     /// </summary>
     public static class Input
     {
-        private static readonly Touch[] noTouches = new Touch[0];
-
         public static int touchCount
         {
-            get { return noTouches.Length; }
-        }
-
-        public static Touch[] touches
-        {
-            get { return (Touch[])noTouches.Clone(); }
-        }
-
-        public static bool touchSupported
-        {
-            get { return false; }
+            get { return 0; }
         }
 
         /// <summary>
@@ -606,28 +417,7 @@ namespace UnityEngine
         /// </summary>
         public static Touch GetTouch(int index)
         {
-            if (index < 0 || index >= noTouches.Length) throw new ArgumentException("Index out of bounds.");
-            return noTouches[index];
-        }
-
-        public static Vector3 mousePosition
-        {
-            get { return Vector3.zero; }
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return false;
+            throw new ArgumentException("Index out of bounds.");
         }
     }
 }

@@ -1,8 +1,7 @@
 // Stand-in for the Unity engine (see UnityEngine.cs): the objects of the scene. A GameObject holds its components,
-// the first being its Transform (a RectTransform when asked); a MonoBehaviour's messages (Awake, OnEnable, Start,
-// Update, LateUpdate, OnDisable, OnDestroy) are found by name, public or not, and called as Unity does: Awake and
-// OnEnable when the object is (or becomes) active in the hierarchy, OnDisable when it stops being so or is
-// destroyed, OnDestroy when destroyed after Awake; coroutines stop when their object is deactivated or destroyed.
+// the first being its Transform (a RectTransform when asked); a MonoBehaviour's messages (Awake, OnEnable, Update,
+// LateUpdate) are found by name, public or not, and called as Unity does: Awake and OnEnable when the object is (or
+// becomes) active in the hierarchy; coroutines stop when their object is deactivated or destroyed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,11 +23,6 @@ namespace UnityEngine
         internal Transform transformValue;
         internal bool activeSelfValue = true;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
             : this(name, Type.EmptyTypes)
         {
@@ -41,11 +35,10 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            components = components ?? Type.EmptyTypes;
             Type transformType = typeof(Transform);
             foreach (Type type in components)
             {
-                if (type != null && transformType.IsAssignableFrom(type) && type != transformType)
+                if (transformType.IsAssignableFrom(type) && type != transformType)
                     transformType = type;
             }
             Transform transform = SceneGraph.CreateTransform(transformType, this);
@@ -55,7 +48,7 @@ namespace UnityEngine
             all.Add(this);
             foreach (Type type in components)
             {
-                if (type != null && !typeof(Transform).IsAssignableFrom(type))
+                if (!typeof(Transform).IsAssignableFrom(type))
                     AddComponent(type);
             }
         }
@@ -73,25 +66,7 @@ namespace UnityEngine
             get { return transformValue; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public string tag { get; set; } = "Untagged";
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
-        /// <summary>
-        /// Its own active state (SetActive)
-        /// </summary>
-        public bool activeSelf
-        {
-            get { return activeSelfValue; }
-        }
 
         /// <summary>
         /// Active itself and all its parents
@@ -112,7 +87,7 @@ namespace UnityEngine
 
         /// <summary>
         /// Activates or deactivates it: the scripts of the objects of its tree that become active get Awake (the first
-        /// time) and OnEnable, those that become inactive get OnDisable and lose their coroutines
+        /// time) and OnEnable, those that become inactive lose their coroutines
         /// </summary>
         public void SetActive(bool value)
         {
@@ -122,61 +97,17 @@ namespace UnityEngine
             SceneGraph.ActiveChanged(this, wasActive);
         }
 
-        /// <summary>
-        /// The first active GameObject with that name, or at that path from the root ("Parent/Child")
-        /// </summary>
-        public static GameObject Find(string name)
-        {
-            if (name == null) return null;
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (Transform root in SceneGraph.roots.ToArray())
-                {
-                    if (root.gameObject.name != rootName) continue;
-                    Transform found = slash < 0 ? root : root.Find(path.Substring(slash + 1));
-                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-                return null;
-            }
-            foreach (GameObject gameObject in all)
-            {
-                if (gameObject.name == name && gameObject.activeInHierarchy) return gameObject;
-            }
-            return null;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
         }
 
         /// <summary>
-        /// Adds a component (first those that its RequireComponent attributes name). A script gets Awake and OnEnable
-        /// now if the object is active in the hierarchy, else when it becomes so. Adding RectTransform replaces the
-        /// Transform (same place in the tree, same children); adding the Transform that it has returns it.
+        /// Adds a component; a script gets Awake and OnEnable now if the object is active in the hierarchy, else when
+        /// it becomes so
         /// </summary>
-        public Component AddComponent(Type componentType)
+        private Component AddComponent(Type componentType)
         {
-            if (componentType == null) throw new ArgumentNullException("componentType");
-            if (!typeof(Component).IsAssignableFrom(componentType) || componentType.IsAbstract || componentType.ContainsGenericParameters)
-            {
-                Debug.LogError("AddComponent: " + componentType + " is not a component that can be added to " + name);
-                return null;
-            }
-            foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (required != null && required != componentType && GetComponent(required) == null)
-                        AddComponent(required);
-                }
-            }
-            if (typeof(Transform).IsAssignableFrom(componentType))
-                return SceneGraph.ReplaceTransform(this, componentType);
-
             Component component = (Component)Activator.CreateInstance(componentType, true);
             component.gameObject = this;
             components.Add(component);
@@ -195,60 +126,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component component in components)
-            {
-                if (type.IsInstanceOfType(component)) return component;
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return components.OfType<T>().ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return components.Where(type.IsInstanceOfType).ToArray();
-        }
-
-        /// <summary>
-        /// The first T on this object or its descendants (depth first), on an active object unless includeInactive
-        /// </summary>
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            foreach (T found in SceneGraph.InChildren<T>(this, includeInactive))
-                return found;
-            return default(T);
-        }
-
-        /// <summary>
-        /// Every T on this object and its descendants (depth first, in sibling order), on active objects unless
-        /// includeInactive
-        /// </summary>
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return SceneGraph.InChildren<T>(this, includeInactive).ToArray();
-        }
-
         /// <summary>
         /// The first T on this object or its ancestors (nearest first), on an active object unless includeInactive
         /// </summary>
@@ -262,16 +139,6 @@ namespace UnityEngine
             foreach (T found in SceneGraph.InParent<T>(this, includeInactive))
                 return found;
             return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return SceneGraph.InParent<T>(this, includeInactive).ToArray();
         }
     }
 
@@ -296,75 +163,27 @@ namespace UnityEngine
             set { if (gameObject != null) gameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return gameObject.CompareTag(tag);
-        }
-
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return gameObject.TryGetComponent(out component);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return gameObject.GetComponents<T>();
-        }
-
+        /// <summary>
+        /// The first T on its object or its descendants (depth first), on an active object
+        /// </summary>
         public T GetComponentInChildren<T>()
         {
-            return gameObject.GetComponentInChildren<T>();
+            foreach (T found in SceneGraph.InChildren<T>(gameObject))
+                return found;
+            return default(T);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
+        /// <summary>
+        /// Every T on its object and its descendants (depth first, in sibling order), on active objects
+        /// </summary>
         public T[] GetComponentsInChildren<T>()
         {
-            return gameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return gameObject.GetComponentInParent<T>();
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentInParent<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return gameObject.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return gameObject.GetComponentsInParent<T>(includeInactive);
+            return SceneGraph.InChildren<T>(gameObject).ToArray();
         }
 
         /// <summary>
@@ -383,7 +202,7 @@ namespace UnityEngine
         internal bool enabledValue = true;
 
         /// <summary>
-        /// A script on an active object gets OnEnable / OnDisable when this changes
+        /// A script on an active object gets OnEnable when this becomes true
         /// </summary>
         public bool enabled
         {
@@ -394,16 +213,6 @@ namespace UnityEngine
                 enabledValue = value;
                 MonoBehaviour behaviour = this as MonoBehaviour;
                 if (behaviour != null) SceneGraph.EnabledChanged(behaviour);
-            }
-        }
-
-        public bool isActiveAndEnabled
-        {
-            get
-            {
-                MonoBehaviour behaviour = this as MonoBehaviour;
-                if (behaviour != null) return !destroyed && behaviour.enabledCalled;
-                return !destroyed && enabledValue && gameObject != null && gameObject.activeInHierarchy;
             }
         }
     }
@@ -418,7 +227,6 @@ namespace UnityEngine
 
         internal List<Coroutine> coroutines = new List<Coroutine>();
         internal bool awoken;
-        internal bool started;
         internal bool enabledCalled;
 
         /// <summary>
@@ -426,7 +234,6 @@ namespace UnityEngine
         /// </summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null) throw new NullReferenceException("routine is null");
             if (destroyed || gameObject == null || !gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
@@ -438,29 +245,11 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) routine.Finish();
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine coroutine in coroutines.ToArray())
-            {
-                if (coroutine.routine == routine) coroutine.Finish();
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine coroutine in coroutines.ToArray())
                 coroutine.Finish();
             coroutines.Clear();
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
 
         /// <summary>
@@ -503,22 +292,20 @@ namespace UnityEngine
         {
             coroutines = new List<Coroutine>();
             awoken = false;
-            started = false;
             enabledCalled = false;
         }
     }
 
     /// <summary>
-    /// A running coroutine (returned by StartCoroutine); yielding it from another coroutine waits for its end
+    /// A running coroutine (returned by StartCoroutine)
     /// </summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal bool finished;
         internal int readyFrame;
         internal bool endOfFrame;
-        internal Coroutine waitingFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -527,7 +314,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs the routine to its next yield and notes what it waits for
+        /// Runs the routine to its next yield and notes when it resumes: after the next frame's LateUpdate for a
+        /// WaitForEndOfFrame, with the next frame's coroutines for anything else
         /// </summary>
         internal void Step()
         {
@@ -546,17 +334,8 @@ namespace UnityEngine
                 Finish();
                 return;
             }
-            object current = routine.Current;
-            waitingFor = null;
-            endOfFrame = current is WaitForEndOfFrame;
+            endOfFrame = routine.Current is WaitForEndOfFrame;
             readyFrame = MainThread.inFrame ? Time.frameCount + 1 : Time.frameCount;
-            Coroutine other = current as Coroutine;
-            IEnumerator nested = current as IEnumerator;
-            if (other != null && !other.finished)
-                waitingFor = other;
-            else if (nested != null && !finished)
-                waitingFor = owner.StartCoroutine(nested);
-            if (waitingFor != null && waitingFor.finished) waitingFor = null;
         }
 
         /// <summary>
@@ -564,9 +343,7 @@ namespace UnityEngine
         /// </summary>
         internal bool Ready(bool endOfFramePhase)
         {
-            if (finished) return false;
-            if (waitingFor != null) return !endOfFramePhase && waitingFor.finished;
-            return endOfFrame == endOfFramePhase && readyFrame <= Time.frameCount;
+            return !finished && endOfFrame == endOfFramePhase && readyFrame <= Time.frameCount;
         }
 
         internal void Finish()
@@ -591,34 +368,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Gives the GameObject a Transform of that type in place of its own (same parent, place and children)
-        /// </summary>
-        internal static Transform ReplaceTransform(GameObject gameObject, Type type)
-        {
-            Transform old = gameObject.transformValue;
-            if (type.IsInstanceOfType(old)) return old;
-            Transform replacement = CreateTransform(type, gameObject);
-            Vector3 localPosition = old.localPosition;
-            replacement.parentValue = old.parentValue;
-            List<Transform> siblings = (object)old.parentValue != null ? old.parentValue.children : roots;
-            int index = siblings.IndexOf(old);
-            if (index >= 0) siblings[index] = replacement; else siblings.Add(replacement);
-            replacement.children = old.children;
-            foreach (Transform child in replacement.children)
-                child.parentValue = replacement;
-            replacement.localRotationValue = old.localRotationValue;
-            replacement.localScaleValue = old.localScaleValue;
-            replacement.localPosition = localPosition;
-            int componentIndex = gameObject.components.IndexOf(old);
-            gameObject.components[componentIndex] = replacement;
-            gameObject.transformValue = replacement;
-            old.children = new List<Transform>();
-            old.parentValue = null;
-            old.destroyed = true;
-            return replacement;
-        }
-
-        /// <summary>
         /// The GameObject and its descendants, depth first in sibling order
         /// </summary>
         internal static IEnumerable<GameObject> Tree(GameObject gameObject, bool includeInactive)
@@ -636,9 +385,9 @@ namespace UnityEngine
             }
         }
 
-        internal static IEnumerable<T> InChildren<T>(GameObject gameObject, bool includeInactive)
+        internal static IEnumerable<T> InChildren<T>(GameObject gameObject)
         {
-            foreach (GameObject node in Tree(gameObject, includeInactive).ToList())
+            foreach (GameObject node in Tree(gameObject, false).ToList())
             {
                 foreach (Component component in node.components)
                 {
@@ -664,7 +413,6 @@ namespace UnityEngine
             foreach (GameObject gameObject in GameObject.all.ToArray())
             {
                 if (gameObject.destroyed || (!includeInactive && !gameObject.activeInHierarchy)) continue;
-                if (type.IsInstanceOfType(gameObject)) yield return gameObject;
                 foreach (Component component in gameObject.components.ToArray())
                 {
                     if (type.IsInstanceOfType(component)) yield return component;
@@ -725,19 +473,12 @@ namespace UnityEngine
             }
         }
 
-        internal static void Disable(MonoBehaviour behaviour)
-        {
-            if (!behaviour.enabledCalled) return;
-            behaviour.enabledCalled = false;
-            behaviour.Call("OnDisable");
-        }
-
         internal static void EnabledChanged(MonoBehaviour behaviour)
         {
             if (behaviour.destroyed || behaviour.gameObject == null || !behaviour.gameObject.activeInHierarchy || !behaviour.awoken)
                 return;
             if (behaviour.enabledValue) Awaken(behaviour);
-            else Disable(behaviour);
+            else behaviour.enabledCalled = false;
         }
 
         /// <summary>
@@ -770,8 +511,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The object has stopped being active in the hierarchy: OnDisable of its scripts (their coroutines stop),
-        /// then of its children
+        /// The object has stopped being active in the hierarchy: its scripts are no longer enabled and their
+        /// coroutines stop, then those of its children
         /// </summary>
         internal static void Deactivate(GameObject gameObject)
         {
@@ -780,7 +521,7 @@ namespace UnityEngine
                 MonoBehaviour behaviour = component as MonoBehaviour;
                 if (behaviour == null || behaviour.destroyed) continue;
                 behaviour.StopAllCoroutines();
-                Disable(behaviour);
+                behaviour.enabledCalled = false;
             }
             foreach (Transform child in gameObject.transformValue.children.ToArray())
             {
@@ -797,23 +538,6 @@ namespace UnityEngine
                 DestroyGameObject(gameObject);
                 return;
             }
-            if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
-            }
-            Component component = obj as Component;
-            if (component != null && component.gameObject != null)
-            {
-                MonoBehaviour behaviour = component as MonoBehaviour;
-                if (behaviour != null)
-                {
-                    behaviour.StopAllCoroutines();
-                    Disable(behaviour);
-                    if (behaviour.awoken) behaviour.Call("OnDestroy");
-                }
-                component.gameObject.components.Remove(component);
-            }
             obj.destroyed = true;
         }
 
@@ -821,19 +545,7 @@ namespace UnityEngine
         {
             if (gameObject.activeInHierarchy) Deactivate(gameObject);
             List<GameObject> tree = Tree(gameObject, true).ToList();
-            foreach (GameObject node in tree)
-            {
-                foreach (Component component in node.components.ToArray())
-                {
-                    MonoBehaviour behaviour = component as MonoBehaviour;
-                    if (behaviour != null && !behaviour.destroyed)
-                    {
-                        behaviour.StopAllCoroutines();
-                        if (behaviour.awoken) behaviour.Call("OnDestroy");
-                    }
-                }
-            }
-            if (!gameObject.destroyed && gameObject.transformValue != null) gameObject.transformValue.Detach();
+            gameObject.transformValue.Detach();
             foreach (GameObject node in tree)
             {
                 foreach (Component component in node.components)

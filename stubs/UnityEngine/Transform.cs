@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (see UnityEngine.cs): the Transform tree. Each GameObject has one Transform (its
 // first component); the tree is parent + ordered children (sibling index), the roots of the scene are ordered too.
-// Positions are local (position, rotation, scale) with world values through the parents; a RectTransform keeps
-// anchors, pivot, anchoredPosition and sizeDelta, and derives its rect and localPosition from its parent's rect
-// (a root Canvas is the size of the Screen divided by its scaleFactor).
+// Positions are local (position and scale; nothing is rotated) with world values through the parents; a
+// RectTransform keeps anchors, pivot, anchoredPosition and sizeDelta, and derives its rect and localPosition from its
+// parent's rect (a root Canvas is the size of the Screen divided by its scaleFactor).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace UnityEngine
         internal Transform parentValue;
         internal List<Transform> children = new List<Transform>();
         internal Vector3 localPositionValue;
-        internal Quaternion localRotationValue = Quaternion.identity;
         internal Vector3 localScaleValue = Vector3.one;
 
         protected Transform()
@@ -25,22 +24,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The parent (null at the root); setting it is SetParent(value) (world position kept)
+        /// The parent (null at the root)
         /// </summary>
         public Transform parent
         {
             get { return parentValue; }
-            set { SetParent(value); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform transform = this;
-                while ((object)transform.parentValue != null) transform = transform.parentValue;
-                return transform;
-            }
         }
 
         public int childCount
@@ -48,16 +36,11 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         /// <summary>
-        /// Moves it (with its children) under parent, as last child (null: to the root); worldPositionStays keeps its
-        /// world position, rotation and scale (its local values change), else its local values are kept
+        /// Moves it (with its children) under parent, as last child (null: to the root), keeping its world position
+        /// and scale (its local values change); not under itself or one of its children
         /// </summary>
-        public void SetParent(Transform parent, bool worldPositionStays)
+        public void SetParent(Transform parent)
         {
             if (destroyed) return;
             if ((object)parent != null && parent.destroyed)
@@ -66,14 +49,16 @@ namespace UnityEngine
                 return;
             }
             if (ReferenceEquals(parent, parentValue)) return;
-            if ((object)parent != null && parent.IsChildOf(this))
+            for (Transform ancestor = parent; (object)ancestor != null; ancestor = ancestor.parentValue)
             {
-                Debug.LogError("SetParent: " + name + " cannot become a child of itself or of one of its children");
-                return;
+                if (ReferenceEquals(ancestor, this))
+                {
+                    Debug.LogError("SetParent: " + name + " cannot become a child of itself or of one of its children");
+                    return;
+                }
             }
-            Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
-            Vector3 worldScale = lossyScale;
+            Vector3 worldPosition = WorldPosition;
+            Vector3 worldScale = WorldScale;
             bool wasActive = gameObject.activeInHierarchy;
 
             Detach();
@@ -81,13 +66,9 @@ namespace UnityEngine
             if ((object)parent != null) parent.children.Add(this);
             else SceneGraph.roots.Add(this);
 
-            if (worldPositionStays)
-            {
-                rotation = worldRotation;
-                Vector3 parentScale = (object)parent != null ? parent.lossyScale : Vector3.one;
-                localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
-                position = worldPosition;
-            }
+            Vector3 parentScale = (object)parent != null ? parent.WorldScale : Vector3.one;
+            localScaleValue = new Vector3(Divide(worldScale.x, parentScale.x), Divide(worldScale.y, parentScale.y), Divide(worldScale.z, parentScale.z));
+            WorldPosition = worldPosition;
             SceneGraph.ActiveChanged(gameObject, wasActive);
         }
 
@@ -133,63 +114,6 @@ namespace UnityEngine
             siblings.Insert(index, this);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
-
-        /// <summary>
-        /// The direct child of that name, or the descendant at that path ("Child/GrandChild"); null if none
-        /// </summary>
-        public Transform Find(string n)
-        {
-            if (n == null) return null;
-            Transform current = this;
-            foreach (string part in n.Split('/'))
-            {
-                if (part.Length == 0) continue;
-                Transform next = null;
-                foreach (Transform child in current.children)
-                {
-                    if (child.gameObject.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if ((object)next == null) return null;
-                current = next;
-            }
-            return current;
-        }
-
-        /// <summary>
-        /// True when parent is this transform or one of its ancestors
-        /// </summary>
-        public bool IsChildOf(Transform parent)
-        {
-            if ((object)parent == null) return false;
-            for (Transform transform = this; (object)transform != null; transform = transform.parentValue)
-            {
-                if (ReferenceEquals(transform, parent)) return true;
-            }
-            return false;
-        }
-
-        /// <summary>
-        /// Moves every child to the root of the scene
-        /// </summary>
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-                child.SetParent(null);
-        }
-
         /// <summary>
         /// The direct children in sibling order (as they are when the enumeration starts)
         /// </summary>
@@ -204,12 +128,6 @@ namespace UnityEngine
             set { localPositionValue = value; }
         }
 
-        public Quaternion localRotation
-        {
-            get { return localRotationValue; }
-            set { localRotationValue = value; }
-        }
-
         public Vector3 localScale
         {
             get { return localScaleValue; }
@@ -217,55 +135,39 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The world position (through the parents' position, rotation and scale)
+        /// The world position (through the parents' position and scale)
         /// </summary>
-        public Vector3 position
+        private Vector3 WorldPosition
         {
-            get { return (object)parentValue != null ? parentValue.TransformPoint(localPosition) : localPosition; }
-            set { localPosition = (object)parentValue != null ? parentValue.InverseTransformPoint(value) : value; }
-        }
-
-        public Quaternion rotation
-        {
-            get { return (object)parentValue != null ? parentValue.rotation * localRotationValue : localRotationValue; }
-            set { localRotationValue = (object)parentValue != null ? Quaternion.Inverse(parentValue.rotation) * value : value; }
+            get { return (object)parentValue != null ? parentValue.ToWorld(localPosition) : localPosition; }
+            set { localPosition = (object)parentValue != null ? parentValue.FromWorld(value) : value; }
         }
 
         /// <summary>
         /// The world scale (product of the local scales)
         /// </summary>
-        public Vector3 lossyScale
+        private Vector3 WorldScale
         {
-            get { return (object)parentValue != null ? Vector3.Scale(parentValue.lossyScale, localScaleValue) : localScaleValue; }
+            get { return (object)parentValue != null ? Vector3.Scale(parentValue.WorldScale, localScaleValue) : localScaleValue; }
         }
 
         /// <summary>
         /// A point of this transform's space in world space
         /// </summary>
-        public Vector3 TransformPoint(Vector3 point)
+        private Vector3 ToWorld(Vector3 point)
         {
-            Vector3 inParent = localPosition + localRotationValue * Vector3.Scale(localScaleValue, point);
-            return (object)parentValue != null ? parentValue.TransformPoint(inParent) : inParent;
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
+            Vector3 inParent = localPosition + Vector3.Scale(localScaleValue, point);
+            return (object)parentValue != null ? parentValue.ToWorld(inParent) : inParent;
         }
 
         /// <summary>
         /// A world point in this transform's space
         /// </summary>
-        public Vector3 InverseTransformPoint(Vector3 point)
+        private Vector3 FromWorld(Vector3 point)
         {
-            Vector3 inParent = (object)parentValue != null ? parentValue.InverseTransformPoint(point) : point;
-            Vector3 local = Quaternion.Inverse(localRotationValue) * (inParent - localPosition);
+            Vector3 inParent = (object)parentValue != null ? parentValue.FromWorld(point) : point;
+            Vector3 local = inParent - localPosition;
             return new Vector3(Divide(local.x, localScaleValue.x), Divide(local.y, localScaleValue.y), Divide(local.z, localScaleValue.z));
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
         }
     }
 
@@ -298,12 +200,6 @@ namespace UnityEngine
             set { anchorMaxValue = value; }
         }
 
-        public Vector2 pivot
-        {
-            get { return pivotValue; }
-            set { pivotValue = value; }
-        }
-
         /// <summary>
         /// Position of the pivot from the anchors' reference point
         /// </summary>
@@ -311,16 +207,6 @@ namespace UnityEngine
         {
             get { return anchoredPositionValue; }
             set { anchoredPositionValue = value; }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(anchoredPositionValue.x, anchoredPositionValue.y, localZ); }
-            set
-            {
-                anchoredPositionValue = value;
-                localZ = value.z;
-            }
         }
 
         /// <summary>
@@ -333,34 +219,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Lower left corner from the lower left anchor
-        /// </summary>
-        public Vector2 offsetMin
-        {
-            get { return anchoredPositionValue - Vector2.Scale(sizeDeltaValue, pivotValue); }
-            set
-            {
-                Vector2 max = offsetMax;
-                sizeDeltaValue = max - value;
-                anchoredPositionValue = value + Vector2.Scale(sizeDeltaValue, pivotValue);
-            }
-        }
-
-        /// <summary>
-        /// Upper right corner from the upper right anchor
-        /// </summary>
-        public Vector2 offsetMax
-        {
-            get { return anchoredPositionValue + Vector2.Scale(sizeDeltaValue, Vector2.one - pivotValue); }
-            set
-            {
-                Vector2 min = offsetMin;
-                sizeDeltaValue = value - min;
-                anchoredPositionValue = min + Vector2.Scale(sizeDeltaValue, pivotValue);
-            }
-        }
-
-        /// <summary>
         /// The rectangle in its own space (pivot at the origin)
         /// </summary>
         public Rect rect
@@ -369,7 +227,7 @@ namespace UnityEngine
             {
                 Vector2 size;
                 Canvas canvas = gameObject != null ? gameObject.GetComponent<Canvas>() : null;
-                if (canvas != null && canvas.isRootCanvas && canvas.renderMode != RenderMode.WorldSpace)
+                if (canvas != null && canvas.isRootCanvas)
                 {
                     float scale = canvas.scaleFactor > 0f ? canvas.scaleFactor : 1f;
                     size = new Vector2(Screen.width / scale, Screen.height / scale);
@@ -399,25 +257,6 @@ namespace UnityEngine
                 anchoredPositionValue = new Vector2(value.x - reference.x, value.y - reference.y);
                 localZ = value.z;
             }
-        }
-
-        /// <summary>
-        /// The four corners of the rect in its own space (lower left, upper left, upper right, lower right)
-        /// </summary>
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
 
         private Rect ParentRect()
