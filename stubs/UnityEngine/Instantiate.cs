@@ -39,10 +39,7 @@ namespace UnityEngine
             foreach (Component component in components)
                 Remap(component, map);
             foreach (Component component in components)
-            {
-                component.destroyed = false;
                 component.ResetAfterClone();
-            }
 
             // the copy starts at the root of the scene
             Transform rootTransform = rootCopy.transformValue;

@@ -425,17 +425,7 @@ namespace UnityEngine
         /// </summary>
         internal static List<MonoBehaviour> ActiveBehaviours()
         {
-            List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-            foreach (GameObject gameObject in GameObject.all)
-            {
-                if (!gameObject.activeInHierarchy) continue;
-                foreach (Component component in gameObject.components)
-                {
-                    MonoBehaviour behaviour = component as MonoBehaviour;
-                    if (behaviour != null) behaviours.Add(behaviour);
-                }
-            }
-            return behaviours;
+            return FindObjects(typeof(MonoBehaviour), false).Cast<MonoBehaviour>().ToList();
         }
 
         internal static void StepCoroutines(bool endOfFrame)

@@ -145,19 +145,20 @@ namespace QuickSize.WebApi
         }
 
         /// <summary>
-        /// A report or spec request: written to the outbox for its "email" field, answered "true"
+        /// A report or spec request: written to the outbox for its "email" field and answered "true"; refused (400) without an e-mail
         /// </summary>
         private static void MapMail(WebApplication app, WebApiStore store, string route, string kind)
         {
             Post(app, route, (request, body) =>
             {
-                JToken json = ParseToken(body);
-                JObject jObject = json as JObject;
-                string to = jObject == null ? null : Text(jObject, "email");
-                string subject = jObject == null ? null : Text(jObject, "reportName");
+                JObject jObject = ParseObject(body);
+                string to = Text(jObject, "email");
+                if (string.IsNullOrWhiteSpace(to))
+                    return new Answer(400, "text/plain", Encoding.UTF8.GetBytes("Bad request: no e-mail"));
+                string subject = Text(jObject, "reportName");
                 if (string.IsNullOrEmpty(subject))
-                    subject = kind.Substring("envoyer".Length) + (jObject != null && !string.IsNullOrEmpty(Text(jObject, "projectName")) ? " - " + Text(jObject, "projectName") : "");
-                store.WriteMail(route, kind, to, subject, json);
+                    subject = kind.Substring("envoyer".Length) + (!string.IsNullOrEmpty(Text(jObject, "projectName")) ? " - " + Text(jObject, "projectName") : "");
+                store.WriteMail(route, kind, to, subject, jObject);
                 return Answer.Text("true");
             });
         }
@@ -299,7 +300,7 @@ namespace QuickSize.WebApi
         {
             lock (gate)
             {
-                List<UserModel> users = Read<List<UserModel>>("users.json") ?? new List<UserModel>();
+                List<UserModel> users = Users();
                 SyncUserAccountResult result = new SyncUserAccountResult();
                 if (users.Any(u => SameLoginPassword(u, user.login, user.password)))
                 {
@@ -332,7 +333,7 @@ namespace QuickSize.WebApi
         {
             lock (gate)
             {
-                List<UserModel> users = Read<List<UserModel>>("users.json") ?? new List<UserModel>();
+                List<UserModel> users = Users();
                 SyncUserAccountResult result = new SyncUserAccountResult();
                 int index = user.id_web.HasValue ? users.FindIndex(u => u.id_web == user.id_web) : -1;
                 if (index < 0)
@@ -516,14 +517,14 @@ namespace QuickSize.WebApi
         }
 
         /// <summary>
-        /// Stores the project for the web user of toAddress and writes the share mail; false when no user has that e-mail
+        /// Stores the project for the web user of toAddress and writes the share mail; false when no user has that e-mail or the sender is unknown
         /// </summary>
         public bool SendProject(string name, int fromIdWeb, string fromAddress, string toAddress, JObject query, byte[] file)
         {
             lock (gate)
             {
                 UserModel recipient = FindUserByEmail(toAddress);
-                if (recipient == null || string.IsNullOrWhiteSpace(name) || file.Length == 0)
+                if (recipient == null || GetUser(fromIdWeb) == null || string.IsNullOrWhiteSpace(name) || file.Length == 0)
                     return false;
                 StoredProject project = StoreProject(recipient.id_web.Value, name, fromAddress, file);
                 WriteMail("project/SendAccessToProject", "SendAccessToProject", recipient.email, "QuickSize project " + name, query,

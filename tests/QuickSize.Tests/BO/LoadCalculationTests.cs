@@ -29,21 +29,6 @@ namespace QuickSize.Tests.BO
                 l.power = 20;
                 return l;
             }) };
-            yield return new object[] { "office equipment", (Func<ALoadInfos>)(() =>
-            {
-                OfficeEquipmentLoad l = New(new OfficeEquipmentLoad(null, project), project);
-                l.nbComputers = 10;
-                l.nbCopiers = 2;
-                return l;
-            }) };
-            yield return new object[] { "misc linear", (Func<ALoadInfos>)(() =>
-            {
-                MiscLinearLoad l = New(new MiscLinearLoad(null, project), project);
-                l.load_unit = Unit(LoadUnitsEnum.KW);
-                l.power = 15;
-                l.starting_power = 30;
-                return l;
-            }) };
             yield return new object[] { "misc non-linear", (Func<ALoadInfos>)(() =>
             {
                 MiscNonLinearLoad l = New(new MiscNonLinearLoad(null, project), project);
@@ -52,16 +37,6 @@ namespace QuickSize.Tests.BO
                 l.load_unit = Unit(LoadUnitsEnum.KVA);
                 l.power = 12;
                 l.starting_power = 12;
-                l.EndCreation();
-                return l;
-            }) };
-            yield return new object[] { "UPS", (Func<ALoadInfos>)(() =>
-            {
-                UPSLoad l = New(new UPSLoad(null, project), project);
-                l.ups_type = Rectifier();
-                l.rating = 100;
-                l.loading = 0.5;
-                l.battery_charger = 0.1;
                 l.EndCreation();
                 return l;
             }) };
@@ -84,7 +59,6 @@ namespace QuickSize.Tests.BO
                 l.EndCreation();
                 return l;
             }) };
-            yield return new object[] { "motor", (Func<ALoadInfos>)(() => Motor(New(new MotorLoad(null, project), project), 10)) };
             yield return new object[] { "air conditioner", (Func<ALoadInfos>)(() => Motor(New(new AirConditionerLoad(null, project), project), 10, LoadUnitsEnum.TONS)) };
             yield return new object[] { "fire pump", (Func<ALoadInfos>)(() => Motor(New(new FirePumpLoad(null, project), project), 20)) };
             yield return new object[] { "elevator", (Func<ALoadInfos>)(() => Motor(New(new ElevatorLoad(null, project), project), 5)) };

@@ -41,7 +41,7 @@ namespace QuickSize.Tests.BO
             return load;
         }
 
-        public static T Motor<T>(T load, double power, LoadUnitsEnum unit = LoadUnitsEnum.HP, string startingMethod = "ACROSS_THE_LINE") where T : BaseMotorLoad
+        public static T Motor<T>(T load, double power, LoadUnitsEnum unit = LoadUnitsEnum.HP) where T : BaseMotorLoad
         {
             MotorCodeLetterModel g = new MotorCodeLetterModel { letter = "G", nema_lrkva_hp = 6.0 };
             load.liste_letters = new List<MotorCodeLetterModel> { g, new MotorCodeLetterModel { letter = "H", nema_lrkva_hp = 6.7 } };
@@ -53,7 +53,7 @@ namespace QuickSize.Tests.BO
             };
             load.motor_single_phase_carac = new MotorSinglePhaseTypeModel { id = 1, name = "CAPACITOR_START", RPF = 0.75 };
             load.phase = 3;
-            load.starting_method = new MotorStartingMethodModel { id = 1, name = startingMethod, multiplier = 1.0 };
+            load.starting_method = new MotorStartingMethodModel { id = 1, name = "ACROSS_THE_LINE", multiplier = 1.0 };
             load.load_unit = Unit(unit);
             load.power = power;
             return load;

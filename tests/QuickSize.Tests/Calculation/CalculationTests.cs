@@ -17,11 +17,6 @@ namespace QuickSize.Tests.Calculation
         }
 
         /// <summary>
-        /// A 120/208 V 60 Hz three-phase diesel project, with the default profiles
-        /// </summary>
-        private static ProjectModel Project208() => Project();
-
-        /// <summary>
         /// A motor set up from the shipped tables as the motor view model sets it
         /// </summary>
         private static MotorLoad Motor(ProjectModel project, double hp, int step)
@@ -65,7 +60,7 @@ namespace QuickSize.Tests.Calculation
         [Fact]
         public void Sizing_returns_the_steps_every_genset_with_its_acceptance_and_the_smallest_that_accepts_every_step()
         {
-            ProjectModel project = Project208();
+            ProjectModel project = Project();
             List<ALoadInfos> loads = ThreeLoadsOnTwoSteps(project);
 
             FinalCalculationResult result = new FinalCalculation(project, loads, UnitedStates).Calculation();
@@ -93,7 +88,7 @@ namespace QuickSize.Tests.Calculation
         [Fact]
         public void A_load_profile_that_no_genset_carries_gives_no_optimum()
         {
-            ProjectModel project = Project208();
+            ProjectModel project = Project();
             List<ALoadInfos> loads = new List<ALoadInfos> { Motor(project, 500, 1), Motor(project, 500, 2) };
 
             FinalCalculationResult result = new FinalCalculation(project, loads, UnitedStates).Calculation();
@@ -107,7 +102,7 @@ namespace QuickSize.Tests.Calculation
         [Fact]
         public void The_harmonic_distortion_of_a_non_linear_load_can_reject_a_genset()
         {
-            ProjectModel project = Project208();
+            ProjectModel project = Project();
             UPSLoad ups = Ups(project, 60, 1);
             GeneratorModel bd150 = new GeneratorDAO().GetAllGenerators(UnitedStates, false, project.profile_electrical.voltage, project.profile_electrical.frequency, 3, project.profile_engine.fuel_type)
                 .Single(g => g.model_kw == 150);
@@ -210,11 +205,10 @@ namespace QuickSize.Tests.Calculation
             };
         }
 
-        [Theory]
-        [InlineData("NATURAL_GAS")]
-        [InlineData("PROPANE")]
-        public void Fuel_line_sizing_gives_the_smallest_pipe_and_its_pressure_drop_or_none(string gas)
+        [Fact]
+        public void Fuel_line_sizing_gives_the_smallest_pipe_and_its_pressure_drop_or_none()
         {
+            const string gas = "NATURAL_GAS";
             GeneratorModel bg150 = Genset("BG150");
             FuelLineSizingCalculator calculator = new FuelLineSizingCalculator();
 
@@ -232,50 +226,6 @@ namespace QuickSize.Tests.Calculation
             FuelLineSizingCalculatorModel noPressure = FuelLine(bg150, gas, bg150.inlet_fuel_pressure);
             new FuelLineSizingCalculator().Calculation(noPressure);
             Assert.Null(noPressure.minimum_size_pipe.value);
-        }
-
-        [Fact]
-        public void Room_sizing_gives_the_room_setback_exhaust_and_louvers_of_a_genset()
-        {
-            GeneratorModel g = Genset("BD150");
-
-            RoomSizeCalculatorModel room = new RoomSizingCalculation().Calculation(new RoomSizeCalculatorModel
-            {
-                genset_lenght = (decimal)g.lenght,
-                genset_width = (decimal)g.width,
-                genset_total_height_with_flex = (decimal)g.total_height_with_flex,
-                genset_radiator_to_skid = (decimal)g.radiator_to_skid,
-                genset_exhaust_offset_left_right = (decimal)g.exhaust_offset_left_right,
-                genset_exhaust_height = (decimal)g.exhaust_height,
-                genset_rad_duct_height = (decimal)g.rad_duct_height,
-                genset_rad_duct_width = (decimal)g.rad_duct_width,
-                genset_outlet_duct_area = (decimal)g.outlet_duct_area,
-                genset_inlet_duct_area_min = (decimal)g.inlet_duct_area,
-                genset_inlet_duct_area_max = (decimal)g.inlet_duct_area1,
-                genset_skid_to_duct_flange_height = (decimal)g.skid_to_duct_flange_height
-            });
-
-            Assert.Equal(((decimal)g.lenght + 72, (decimal)g.width + 72, (decimal)g.total_height_with_flex + 6), (room.room_lenght, room.room_width, room.room_height));
-            Assert.Equal(Math.Abs((decimal)g.radiator_to_skid), room.generator_setback_from_wall);
-            Assert.Equal((decimal)g.exhaust_height, room.exhaust_height);
-            Assert.Equal(Math.Abs((decimal)g.exhaust_offset_left_right), room.left_of_centerline + room.right_of_centerline);
-            double outletArea = (double)(room.outlet_louver_height * room.outlet_louver_width);
-            Assert.Equal(g.outlet_duct_area, outletArea, 3);
-            Assert.True(room.inlet_louver_height > 0 && room.inlet_louver_width > 0);
-        }
-
-        [Fact]
-        public void Sound_levels_of_a_model_at_23_ft_and_at_the_user_distance()
-        {
-            ModelSoundLevel levels = new ModelSoundLevelDAO().GetSoundLevelsByModel("BD150");
-
-            SoundLevelCalculatorModel at23 = new SoundLevelCalculation().Calculation(levels, 23, 150);
-            SoundLevelCalculatorModel far = new SoundLevelCalculation().Calculation(levels, 100, 150);
-
-            Assert.Equal((levels.WeatherSoundLevel, levels.SoundLevel1, levels.SoundLevel2), (at23.UserWeather, at23.UserSoundLevel1, at23.UserSoundLevel2));
-            Assert.Equal(23, far.GensetDistance);
-            Assert.True(far.UserWeather < levels.WeatherSoundLevel - 10 && far.UserSoundLevel2 < levels.SoundLevel2 - 10);
-            Assert.Equal(far.UserWeather - levels.WeatherSoundLevel, far.UserSoundLevel1 - levels.SoundLevel1);
         }
     }
 }

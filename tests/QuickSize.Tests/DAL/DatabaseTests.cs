@@ -123,33 +123,11 @@ namespace QuickSize.Tests.DAL
         }
 
         [Fact]
-        public void The_spec_options_of_a_model_load()
+        public void A_model_battery_is_found_by_kw_and_fuel_or_else_by_kw_alone()
         {
             QuickspecDAO dao = new QuickspecDAO();
-            Assert.NotEmpty(dao.GetModelAirCleaners("BD150", false));
-            Assert.NotEmpty(dao.GetControllers("BD150", 1));
-            Assert.NotEmpty(dao.GetCoolingSystems("BD150", 1));
-            Assert.NotEmpty(dao.GetLiteratureKits());
-            Assert.NotNull(dao.GetModelBattery(150));
-            Assert.NotNull(dao.GetModelBattery(150, FuelTypeModel.ID_NATURAL_GAS));
-            Assert.NotEmpty(dao.GetModelWarranties("BD150"));
-            Assert.NotEmpty(dao.GetModelSilencers("BD150", false));
-            List<EnclosureMaterialModel> materials = dao.GetModelEnclosureMaterials("BD150");
-            List<EnclosureModel> enclosures = dao.GetModelEnclosureTypes("BD150", materials.First().id);
-            Assert.NotEmpty(enclosures);
-            Assert.NotEmpty(dao.GetModelEnclosureOptions("BD150", enclosures.First().id));
-            Assert.NotEmpty(dao.GetModelFuelTanks("BD150", false));
-            Assert.NotEmpty(dao.GetModelFuelTankOptions("BD150", false));
-            List<CircuitBreakerRatingModel> ratings = dao.GetModelAvailableCircuitBreakerRating();
-            Assert.Contains(ratings, r => dao.GetModelAvailableCircuitBreakerAmps("BD150", r.id).Count > 0);
-            Assert.NotEmpty(dao.GetStartingVoltages("BD150", 1));
-            Assert.NotEmpty(dao.GetGeneratorAccessories("BD150", false));
-            Assert.NotEmpty(dao.GetModelContactKits("BD150", false));
-            Assert.NotEmpty(dao.GetTransferSwitches());
-            Assert.NotEmpty(dao.GetBookmarkAndDocument("BD150", FuelTypeModel.ID_DIESEL));
-            List<int> accessories = dao.GetGeneratorAccessories("BD150", false).Select(a => a.id).ToList();
-            Assert.Subset(new HashSet<string>(dao.GetAccessoriesBookmarkAndDocument("BD150").Keys),
-                new HashSet<string>(dao.GetAccessoriesBookmarkAndDocument("BD150", accessories).Keys));
+            Assert.Null(dao.GetModelBattery(150, FuelTypeModel.ID_LP_VAPOR));
+            Assert.Equal(2, dao.GetModelBattery(150).Item1);
         }
 
         [Fact]

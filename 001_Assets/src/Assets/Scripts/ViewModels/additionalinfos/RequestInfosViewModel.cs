@@ -1,33 +1,12 @@
-using Assets.App.Class.MVVM;
 using QuickSizeBO;
 
 namespace Assets.app.ViewModels.AdditionalInfos
 {
-    public class RequestInfosViewModel : BaseViewModel
+    // Comme la demande de soumission : le distributeur le plus proche de l'utilisateur
+    public class RequestInfosViewModel : RequestQuoteViewModel
     {
-        #region Variables
-        private DistributorModel distributor;
-        #endregion
-
-        #region Getter / Setter
-        // Le distributeur le plus proche de l'utilisateur, affiché par la vue Distributors
-        public DistributorModel Distributor
+        public RequestInfosViewModel(DistributorModel distributor) : base(distributor)
         {
-            get { return distributor; }
-            set
-            {
-                if (distributor != value)
-                {
-                    distributor = value;
-                    OnPropertyChanged("Distributor");
-                }
-            }
-        }
-        #endregion
-
-        public RequestInfosViewModel(DistributorModel distributor) : base()
-        {
-            Distributor = distributor;
         }
     }
 }
