@@ -7,7 +7,6 @@ namespace QuickSizeBO
     /// </summary>
     public class IndividualCurrentHarmonic : INotifyPropertyChanged
     {
-        private ALoadInfos _owner;
         private double? _value;
 
         public int index { get; set; }
@@ -30,7 +29,6 @@ namespace QuickSizeBO
 
         public IndividualCurrentHarmonic(ALoadInfos owner)
         {
-            _owner = owner;
         }
 
         public IndividualCurrentHarmonic Clone()

@@ -74,8 +74,8 @@ namespace Assets.App.Controllers.DataController.SubController
             BuildLineChart();
             AddToLastProjects(path);
             Events().ReceiveMessage("UpdateProject", null);
-            Events().ReceiveMessage("UpdateSelectGenset", null);
-            Renderer().ReceiveMessage("DisplayProjects", null);
+            Events().ReceiveMessage(AppEvents.UpdateSelectGenset, null);
+            Renderer().ReceiveMessage(RendererEvents.DisplayProjects, null);
         }
 
         /// <summary>
@@ -89,11 +89,11 @@ namespace Assets.App.Controllers.DataController.SubController
             loadTree = null;
             dataController.LineChart = null;
             Events().ReceiveMessage("UpdateProject", null);
-            Events().ReceiveMessage("UpdateSelectGenset", null);
+            Events().ReceiveMessage(AppEvents.UpdateSelectGenset, null);
             if (next != null)
                 next();
             else
-                Renderer().ReceiveMessage("DisplayProjects", null);
+                Renderer().ReceiveMessage(RendererEvents.DisplayProjects, null);
         }
 
         public void SaveProject()

@@ -58,7 +58,7 @@ namespace Assets.App.Controllers.DataController.SubController
             if (user.profile_site != null && user.profile_site.unit_category != null)
                 dataController.ChangeUnitCategory(user.profile_site.unit_category);
             AppEvents().ReceiveMessage("UserLoggedIn", null);
-            Renderer().ReceiveMessage(GetUserFirstOpening() == user.id ? "DisplayUserDefault" : "DisplayProjects", null);
+            Renderer().ReceiveMessage(GetUserFirstOpening() == user.id ? "DisplayUserDefault" : RendererEvents.DisplayProjects, null);
         }
 
         public void LogOut()
