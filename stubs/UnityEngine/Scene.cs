@@ -440,7 +440,7 @@ namespace UnityEngine
             }
             foreach (Coroutine coroutine in ready)
             {
-                if (!coroutine.finished && !coroutine.owner.destroyed) coroutine.Step();
+                if (!coroutine.finished && !coroutine.owner.destroyed) MainThread.Run(coroutine.Step);
             }
         }
 

@@ -217,13 +217,18 @@ namespace UnityEngine
         {
             Console.Error.WriteLine("Error: " + message);
         }
+
+        public static void LogException(Exception exception)
+        {
+            Console.Error.WriteLine(exception);
+        }
     }
 
     /// <summary>
     /// Stand-in of the player loop. RunFrame: the work posted from any thread (Post) runs on the main thread, then the
     /// active scripts' Update, the coroutines waiting for a frame, LateUpdate, and the coroutines waiting for the end
-    /// of the frame. A coroutine never resumes in the frame where it yielded. Exceptions of the scripts are not
-    /// caught: they stop RunFrame and reach its caller.
+    /// of the frame. A coroutine never resumes in the frame where it yielded. An exception of a script or of posted work
+    /// is logged (Debug.LogException) and the frame goes on, as in Unity.
     /// </summary>
     public static class MainThread
     {
@@ -248,19 +253,19 @@ namespace UnityEngine
                 int count = queue.Count;
                 Action action;
                 for (int i = 0; i < count && queue.TryDequeue(out action); i++)
-                    action();
+                    Run(action);
 
                 List<MonoBehaviour> behaviours = SceneGraph.ActiveBehaviours();
                 foreach (MonoBehaviour behaviour in behaviours)
                 {
                     if (!behaviour.destroyed && behaviour.enabledCalled)
-                        behaviour.Call("Update");
+                        Run(() => behaviour.Call("Update"));
                 }
                 SceneGraph.StepCoroutines(false);
                 foreach (MonoBehaviour behaviour in behaviours)
                 {
                     if (!behaviour.destroyed && behaviour.enabledCalled)
-                        behaviour.Call("LateUpdate");
+                        Run(() => behaviour.Call("LateUpdate"));
                 }
                 SceneGraph.StepCoroutines(true);
             }
@@ -271,6 +276,18 @@ namespace UnityEngine
                     inFrame = false;
                     Time.frameCount++;
                 }
+            }
+        }
+
+        internal static void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception exception)
+            {
+                Debug.LogException(exception);
             }
         }
 

@@ -40,9 +40,9 @@ namespace QuickSizeCalculation
                         this.CalculateSiteDeratedkW(generatorModel);
                         this.CheckForRejections(generatorModel, FinalCalculationResult.listeSteps);
                         this.CalculateAltTempRiseForGenerator(generatorModel);
-                        this.CalculateAltTempRiseBisForGenerator(generatorModel, FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW);
+                        this.CalculateAltTempRiseBisForGenerator(generatorModel, generatorModel.genset_loaded);
 
-                        if (FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW > generatorModel.rated_kw)
+                        if (generatorModel.genset_loaded > generatorModel.rated_kw)
                         {
                             generatorModel.calc_alt_temp_rise = " N/A ";
                             generatorModel.calc_alt_temp_rise_bis = " N/A ";

@@ -67,6 +67,7 @@ namespace QuickSize.Tests.App
             Assert.Equal(new[] { "BG150" }, Models(Tab<AdditionalToolsSoundPressureViewModel>("1").ListGensets));
             Assert.Equal(new[] { "BG150" }, Models(Tab<AdditionalToolsExhaustViewModel>("2").ParentVM.Gensets));
             Assert.Equal(new[] { "BG150" }, Models(Tab<AdditionalToolsPipeViewModel>("3").ListGensets));
+            Assert.True(Tools.NextButtonEnabled);
             Assert.Equal(new[] { "BG150" }, Models(Tab<AdditionalToolsRoomViewModel>("4").ListGensets));
             settings.Frequency = settings.Frequencies.Single(f => f.name == "50 Hz");
             Assert.Empty(Tab<AdditionalToolsRoomViewModel>("4").ListGensets);

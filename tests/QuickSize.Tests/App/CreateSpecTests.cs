@@ -130,6 +130,14 @@ namespace QuickSize.Tests.App
             Assert.Equal(Translation("CONTROLLER_ADVANCED"), (string)variables["CONTROLLER"]);
             Assert.Equal("400", (string)variables["CIRCUIT_BREAKER_1_AMPS"]);
             Assert.Equal(Translation("STEEL"), (string)variables["ENCLOSURE_MATERIAL"]);
+
+            (Data.User.CurrentUser.profile_site.max_ambiant_temp, Data.User.CurrentUser.profile_site.altitude) = (77, 1000);
+            Execute(program.Menu, "ChangeUnitCommand", "2");
+            int mails = program.Outbox.Count;
+            Execute(spec, "CreateSpecCommand");
+            Until(() => program.Outbox.Count > mails);
+            variables = (JObject)program.Outbox.Last()["body"]["data"]["variables"];
+            Assert.Equal(("25 °C", "304.8 m"), ((string)variables["MAX_AMBIENT_TEMP"], (string)variables["ALTITUDE"]));
         }
 
         [Fact]

@@ -148,6 +148,16 @@ namespace QuickSize.Tests.App
             WelderLoadViewModel welder = (WelderLoadViewModel)Drop(LineChartManager.WELDER, Root).LoadVM;
             welder.CurrentACDC = "DC";
             Assert.Equal("DC", ((WelderLoad)welder.LoadInfos).welder_specs.ACDC);
+            ((WelderLoad)welder.LoadInfos).running_kva = 25;
+            Assert.Equal(37.5, welder.LoadInfos.calculation_result.StartingLoadCalculation.kVA.Value, 6);
+
+            MiscLinearLoad heater = (MiscLinearLoad)Drop(LineChartManager.MISCLINEAR, Root).LoadVM.LoadInfos;
+            heater.power = 20;
+            Assert.Equal(20, heater.calculation_result.StartingLoadCalculation.kW);
+
+            OfficeEquipmentLoad office = (OfficeEquipmentLoad)Drop(LineChartManager.OFFICEEQUIPMENT, Root).LoadVM.LoadInfos;
+            (office.nbComputers, office.nbPrinters, office.nbFaxMachines, office.nbCopiers) = (10, 2, 1, 1);
+            Assert.Equal(0.82, office.calculation_result.RunningLoadCalculation.PF.Value, 2);
         }
 
         [Fact]
@@ -214,7 +224,8 @@ namespace QuickSize.Tests.App
         public void A_saved_project_opens_with_its_load_tree()
         {
             LineChartLoad transformer = Drop(LineChartManager.TRANSFORMER, Root);
-            ((MotorViewModel)Drop(LineChartManager.MOTOR, transformer).LoadVM).powerValue = 15;
+            MotorViewModel pump = (MotorViewModel)Drop(LineChartManager.MOTOR, transformer).LoadVM;
+            (pump.powerValue, pump.name) = (15, "Chiller pump");
             ((UPSLoad)Drop(LineChartManager.UPS, Root).LoadVM.LoadInfos).rating = 40;
             Execute(SideBar, "SaveProjectCommand");
             Execute(SideBar, "CloseProjectCommand");
@@ -224,6 +235,7 @@ namespace QuickSize.Tests.App
 
             List<LineChartLoad> top = Children(Root);
             Assert.Equal(new[] { "QuickSizeBO.TransformerLoad", "QuickSizeBO.UPSLoad" }, top.Select(t => t.LoadVM.LoadInfos.GetType().ToString()));
+            Assert.Equal("Chiller pump", Text(Children(top[0]).Single(), "Name"));
             MotorLoad motor = (MotorLoad)Children(top[0]).Single().LoadVM.LoadInfos;
             Assert.Equal(15, motor.power);
             Assert.True(motor.calculation_result.RunningLoadCalculation.kW > 10);

@@ -173,6 +173,12 @@ namespace QuickSize.Tests.App
             downloads = program.ViewModel<ProjectsDownloadViewModel>();
             Until(() => downloads.ListProjectsInfos != null);
             Assert.Empty(downloads.ListProjectsInfos);
+
+            string local = File.ReadAllText(Data.Project.GetProjectPath());
+            Execute(downloads, "DownloadProjectCommand", web);
+            Execute(program.Window.TempView.DataContext, "YesCommand");
+            Until(() => program.Banner?.Item1 == "Error");
+            Assert.Equal(local, File.ReadAllText(Data.Project.GetProjectPath()));
         }
 
         [Fact]
@@ -185,6 +191,9 @@ namespace QuickSize.Tests.App
             Assert.Equal(Visibility.Visible, download.Visibility);
 
             program.StopWebApi();
+            Execute(program.ViewModel<ProjectsViewModel>(), "DownloadProjectCommand");
+            Until(() => program.Banner?.Item1 == "Error");
+            Assert.Equal(Translation("FRM_AUTH_CREATE_NO_INTERNET"), program.Banner?.Item2);
             Until(() => download.Visibility == Visibility.Collapsed);
             Assert.Equal(Visibility.Collapsed, createSpec.Visibility);
             Execute(SideBar, "ProjectsCommand");

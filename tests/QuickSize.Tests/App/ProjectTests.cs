@@ -68,19 +68,27 @@ namespace QuickSize.Tests.App
         [Fact]
         public void Edited_settings_are_saved_in_the_project_file_and_shown_when_it_is_reopened()
         {
+            CreateProject("Plant 2");
             CreateProject("Plant 1");
+            string other = Path.Combine(Path.GetDirectoryName(Data.Project.GetProjectPath()), "Plant 2.qsp"), content = File.ReadAllText(other);
             Execute(program.ViewModel<ProjectsViewModel>(), "EditProjectCommand");
             ProjectsEditViewModel form = program.ViewModel<ProjectsEditViewModel>();
             form.Voltage = form.Voltages.Single(v => v.name == "277/480");
             form.MaxLoad = 0.8;
             form.Altitude = 1200;
             form.VoltageDip = 0.2;
+            form.Name = "Plant 2";
+            Execute(form, "SaveProjectCommand");
+            Assert.Equal(("Warning", Translation("PROJECT_DUPLICATE_NAME")), program.Banner);
+            Assert.Equal(content, File.ReadAllText(other));
+            form.Name = "Plant 3";
             Execute(form, "SaveProjectCommand");
 
             ProjectModel saved = Deserialize.Process(File.ReadAllText(Data.Project.GetProjectPath())).project;
             Assert.Equal(("277/480", 0.8, 1200.0, 0.2), (saved.profile_electrical.voltage.name, saved.profile_engine.max_load, saved.profile_site.altitude, saved.profile_requirements.voltage_dip));
+            Assert.Equal(new[] { "Plant 2", "Plant 3" }, Data.Project.GetLocalProjects(false).Select(p => p.name));
             Execute(SideBar, "CloseProjectCommand");
-            Execute(program.ViewModel<ProjectsViewModel>(), "OpenProjectCommand", "Plant 1");
+            Execute(program.ViewModel<ProjectsViewModel>(), "OpenProjectCommand", "Plant 3");
             Execute(program.ViewModel<ProjectsViewModel>(), "EditProjectCommand");
             Assert.Equal(("277/480", 0.8), (program.ViewModel<ProjectsEditViewModel>().Voltage.name, program.ViewModel<ProjectsEditViewModel>().MaxLoad));
         }
@@ -92,6 +100,7 @@ namespace QuickSize.Tests.App
             Execute(program.Menu, "ChangeUnitCommand", "2");
             Execute(program.ViewModel<ProjectsViewModel>(), "EditProjectCommand");
             ProjectsEditViewModel form = program.ViewModel<ProjectsEditViewModel>();
+            Assert.EndsWith("(m)", form.FRM_USERDEFAULT_SITE_ALTITUDE);
             form.Altitude = 1000;
             form.Temperature = 40;
             Execute(form, "SaveProjectCommand");

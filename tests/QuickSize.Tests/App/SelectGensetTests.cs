@@ -111,6 +111,16 @@ namespace QuickSize.Tests.App
         }
 
         [Fact]
+        public void A_profile_that_cannot_be_sized_keeps_its_error_on_the_selection_screen()
+        {
+            Drop(LineChartManager.MOTOR, Root);
+
+            OpenSelection(program);
+
+            Assert.Equal("Error", program.Banner?.Item1);
+        }
+
+        [Fact]
         public void Another_genset_picked_becomes_the_project_genset_until_the_optimum_is_chosen_again()
         {
             LoadsOnTwoSteps(25);

@@ -17,8 +17,9 @@ namespace QuickSize.Tests.App
 
         public UserDefaultTests()
         {
-            program.CreateAccount("jane01", "secret123");
-            program.LogIn("jane01", "secret123");
+            // a password whose stored (encrypted) form has no digit
+            program.CreateAccount("jane01", "Turbine301");
+            program.LogIn("jane01", "Turbine301");
             defaults = program.ViewModel<UserDefaultViewModel>();
         }
 
@@ -61,6 +62,15 @@ namespace QuickSize.Tests.App
             Assert.Equal(11, defaults.SelectedColumnIndex);
             Execute(defaults, "NavigateCommand", "prev");
             Assert.IsType<UserDefaultRequirementsViewModel>(defaults.CurrentView.DataContext);
+
+            UserDefaultSiteViewModel site = Tab<UserDefaultSiteViewModel>(3);
+            List<string> changed = new List<string>();
+            site.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            Execute(program.Menu, "ChangeUnitCommand", "2");
+            Assert.Equal(("(m)", "(°C)"), (site.ALTITUDE_LABEL[^3..], site.TEMP_LABEL[^4..]));
+            Assert.Contains("ALTITUDE_LABEL", changed);
+            Execute(program.Menu, "ChangeUnitCommand", "1");
+            Assert.EndsWith("(ft)", site.ALTITUDE_LABEL);
         }
 
         [Fact]
@@ -107,12 +117,12 @@ namespace QuickSize.Tests.App
             Execute(defaults, "SubmitCommand");
             Assert.Equal(("Error", Translation("FRM_USERDEFAULT_PASSWORD_ERROR")), program.Banner);
 
-            ((PasswordBox)tab.FindName("txt_old_password")).Password = "secret123";
+            ((PasswordBox)tab.FindName("txt_old_password")).Password = "Turbine301";
             Execute(defaults, "SubmitCommand");
             Until(() => program.CurrentView is Projects);
             Execute(program.Menu, "DisconnectCommand");
 
-            program.LogIn("jane01", "secret123");
+            program.LogIn("jane01", "Turbine301");
             Assert.Equal(("Error", Translation("FRM_AUTH_LOGIN_INCORRECT_PASSWORD")), program.Banner);
             program.LogIn("jane01", "newpass123");
             Assert.IsType<Projects>(program.CurrentView);

@@ -86,6 +86,22 @@ namespace QuickSize.Tests.Calculation
         }
 
         [Fact]
+        public void Parallel_gensets_take_the_alternator_temperature_rise_at_the_load_of_one_genset()
+        {
+            ProjectModel project = Project();
+            project.profile_electrical.qte_gens = 2;
+            MiscLinearLoad heaters = New(new MiscLinearLoad(null, project), project);
+            heaters.load_unit = Unit(LoadUnitsEnum.KW);
+            heaters.power = 179;
+
+            GeneratorModel bd150 = new FinalCalculation(project, new List<ALoadInfos> { heaters }, UnitedStates).Calculation().listeGenerators.Single(g => g.model_kw == 150);
+
+            Assert.Equal(89.5, bd150.genset_loaded);
+            Assert.Equal("80C", bd150.calc_alt_temp_rise_bis);
+            Assert.NotEqual(" N/A ", bd150.calc_alt_temp_rise);
+        }
+
+        [Fact]
         public void A_load_profile_that_no_genset_carries_gives_no_optimum()
         {
             ProjectModel project = Project();

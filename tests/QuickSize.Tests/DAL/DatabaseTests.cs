@@ -161,6 +161,7 @@ namespace QuickSize.Tests.DAL
             Assert.Equal(ZipOfFirstUsaRow(), exact.zipcode);
             DistributorModel near = dao.GetNearestDistributor(new UserModel { country = usa, zip_code = (int.Parse(ZipOfFirstUsaRow()) + 1).ToString("00000") });
             Assert.Equal(exact.id, near.id);
+            Assert.Equal("USA", Country(dao.GetNearestDistributor(new UserModel { country = usa, zip_code = "75008" })));
             Assert.Equal("Canada", Country(dao.GetNearestDistributor(new UserModel { country = new CountryModel { name = "Canada" }, state = "ZZ" })));
             Assert.Equal("USA", Country(dao.GetNearestDistributor(new UserModel { country = new CountryModel { name = "Nowhere" } })));
         }

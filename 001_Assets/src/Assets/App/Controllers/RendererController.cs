@@ -74,8 +74,11 @@ public class RendererController
                 ShowView(new LoadProfile { DataContext = Data().LineChart });
                 break;
             case "DisplaySelectGenset":
+                InfoMessage = null;
                 SelectGensetViewModel selectGenset = new SelectGensetViewModel();
                 ShowView(new SelectGenset(selectGenset) { DataContext = selectGenset });
+                // le message du calcul reste affiché sur la nouvelle vue
+                DisplayInfoMessage(InfoMessage);
                 break;
             case "DisplaySelectUnit":
                 ShowTempView(new SelectUnit { DataContext = new SelectUnitViewModel() });

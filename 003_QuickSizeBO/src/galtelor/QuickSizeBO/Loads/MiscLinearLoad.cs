@@ -40,6 +40,7 @@ namespace QuickSizeBO
             {
                 if (_power != value)
                 {
+                    _starting_power = null;
                     _power = value;
                     OnPropertyChanged("power");
                     LoadCalculation.Calculate(this, _projectSettings);

@@ -28,6 +28,8 @@ namespace QuickSizeBO
             {
                 if (_nbComputers != value)
                 {
+                    _rpf = null;
+                    _spf = null;
                     _nbComputers = value;
                     OnPropertyChanged("nbComputers");
                     LoadCalculation.Calculate(this, _projectSettings);
@@ -45,6 +47,8 @@ namespace QuickSizeBO
             {
                 if (_nbPrinters != value)
                 {
+                    _rpf = null;
+                    _spf = null;
                     _nbPrinters = value;
                     OnPropertyChanged("nbPrinters");
                     LoadCalculation.Calculate(this, _projectSettings);
@@ -62,6 +66,8 @@ namespace QuickSizeBO
             {
                 if (_nbFaxMachines != value)
                 {
+                    _rpf = null;
+                    _spf = null;
                     _nbFaxMachines = value;
                     OnPropertyChanged("nbFaxMachines");
                     LoadCalculation.Calculate(this, _projectSettings);
@@ -79,6 +85,8 @@ namespace QuickSizeBO
             {
                 if (_nbCopiers != value)
                 {
+                    _rpf = null;
+                    _spf = null;
                     _nbCopiers = value;
                     OnPropertyChanged("nbCopiers");
                     LoadCalculation.Calculate(this, _projectSettings);

@@ -50,6 +50,7 @@ namespace QuickSizeBO
             {
                 if (_running_kva != value)
                 {
+                    _peak_kva = null;
                     _running_kva = value;
                     OnPropertyChanged("running_kva");
                     LoadCalculation.Calculate(this, _projectSettings);

@@ -135,7 +135,7 @@ namespace QuicksizeDAL
         }
         private string QueryExactMatch()
         {
-            return string.Format("WHERE {0}.{1} = {2}", (object)DISTRIBUTOR_TABLE, (object)DISTRIB_ZIPCODE, (object)'?');
+            return string.Format("WHERE {0}.{1} = {2} AND {0}.{3} = 'USA'", (object)DISTRIBUTOR_TABLE, (object)DISTRIB_ZIPCODE, (object)'?', (object)DISTRIB_COUNTRY);
         }
         private string QueryCanada()
         {

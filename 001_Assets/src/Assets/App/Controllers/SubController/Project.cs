@@ -165,6 +165,16 @@ namespace Assets.App.Controllers.DataController.SubController
                 .Subscribe(file =>
                 {
                     Renderer().StopDisplayLoadingAnimation();
+                    try
+                    {
+                        Deserialize.Process(file);
+                    }
+                    catch (Exception)
+                    {
+                        // l'API web ne rend plus ce projet : la copie locale reste
+                        Renderer().DisplayInfoMessage(new InfoMessage(InfoMessageType.Error, Traductions.GetTraduction("UPLOAD_ERROR")));
+                        return;
+                    }
                     string path = PathOf(projectInfo.name);
                     File.WriteAllText(path, file);
                     OpenProject(path);
@@ -205,7 +215,9 @@ namespace Assets.App.Controllers.DataController.SubController
 
         private static void AddToLineChart(UnityEngine.Transform parent, FileLoadItem item)
         {
+            string name = item.LoadData.name;
             UnityEngine.Transform load = LineChartManager.Instance.AddLoad(parent, item.LoadData);
+            load.GetComponent<LineChartLoad>().LoadVM.name = name;
             foreach (FileLoadItem child in item.children)
                 AddToLineChart(load, child);
         }

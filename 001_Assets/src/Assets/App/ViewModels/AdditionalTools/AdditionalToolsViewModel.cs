@@ -352,7 +352,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                 case 3:
                     SelectedColumnIndex = 7;
                     PrevButtonEnabled = true;
-                    NextButtonEnabled = false;
+                    NextButtonEnabled = true;
                     break;
                 case 4:
                     SelectedColumnIndex = 9;

@@ -982,8 +982,8 @@ namespace Assets.App.ViewModels.Project
                 NewProject();
             }
 
-            FRM_USERDEFAULT_SITE_ALTITUDE = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(unitCategory) + ")";
-            FRM_USERDEFAULT_SITE_TEMPERATURE = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(unitCategory) + ")";
+            FRM_USERDEFAULT_SITE_ALTITUDE = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(dataController.CurrentUnit) + ")";
+            FRM_USERDEFAULT_SITE_TEMPERATURE = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(dataController.CurrentUnit) + ")";
 
             if (dataController.CurrentUnit.id == 2)
             {
@@ -1202,8 +1202,15 @@ namespace Assets.App.ViewModels.Project
 
                 if (Edition) // Edition : Save current project
                 {
+                    string oldName = dataController.Project.CurrentProject.name;
+                    if (Name != oldName && dataController.Project.ProjectExist(Name)) // Renamed : test if project already exist
+                    {
+                        rendererController.DisplayInfoMessage(new InfoMessage(InfoMessageType.Warning, PROJECT_DUPLICATE_NAME));
+                        return;
+                    }
                     dataController.Project.CurrentProject = project;
                     dataController.Project.SaveProject();
+                    if (Name != oldName) dataController.Project.DeleteProject(oldName);
                 }
                 else // Create new project
                 {

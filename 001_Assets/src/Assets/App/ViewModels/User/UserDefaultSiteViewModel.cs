@@ -49,6 +49,10 @@ namespace Assets.App.ViewModels.User
         /// </summary>
         private double temperature;
 
+        private string altitudeLabel;
+
+        private string temperatureLabel;
+
         /// <summary>
         /// Frms the userdefault site country.
         /// </summary>
@@ -86,13 +90,41 @@ namespace Assets.App.ViewModels.User
         /// Gets the altitude.
         /// </summary>
         /// <value>The altitude.</value>
-        public string ALTITUDE_LABEL { get; protected set; }
+        public string ALTITUDE_LABEL
+        {
+            get
+            {
+                return altitudeLabel;
+            }
+            protected set
+            {
+                if (altitudeLabel != value)
+                {
+                    altitudeLabel = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
 
         /// <summary>
         /// Gets the temperature.
         /// </summary>
         /// <value>The temperature.</value>
-        public string TEMP_LABEL { get; protected set; }
+        public string TEMP_LABEL
+        {
+            get
+            {
+                return temperatureLabel;
+            }
+            protected set
+            {
+                if (temperatureLabel != value)
+                {
+                    temperatureLabel = value;
+                    OnPropertyChanged();
+                }
+            }
+        }
 
         // PROPERTIES
         /// <summary>
@@ -288,8 +320,8 @@ namespace Assets.App.ViewModels.User
         /// <param name="e">The <see cref="EventArgs"/> instance containing the event data.</param>
         void appEventController_UpdateUnitCategoryEvent(object sender, EventArgs e)
         {
-            ALTITUDE_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(unitCategory) + ")";
-            TEMP_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(unitCategory) + ")";
+            ALTITUDE_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(dataController.CurrentUnit) + ")";
+            TEMP_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(dataController.CurrentUnit) + ")";
 
             if (dataController.CurrentUnit.id == 2)
             {
@@ -314,8 +346,8 @@ namespace Assets.App.ViewModels.User
             Altitude = dataController.User.CurrentUser.profile_site.altitude;
             Temperature = dataController.User.CurrentUser.profile_site.max_ambiant_temp;
 
-            ALTITUDE_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(unitCategory) + ")";
-            TEMP_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(unitCategory) + ")";
+            ALTITUDE_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(dataController.CurrentUnit) + ")";
+            TEMP_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(dataController.CurrentUnit) + ")";
 
             if (dataController.CurrentUnit.id == 2)
             {

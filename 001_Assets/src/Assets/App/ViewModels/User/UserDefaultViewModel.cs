@@ -333,7 +333,7 @@ namespace Assets.App.ViewModels.User
                     this.profileVM.Telephone,
                     this.profileVM.ZipCode
                 );
-            if (onlineResult.InvalidPasswordFormat)
+            if (onlineResult.InvalidPasswordFormat && newPassword != this.dataController.User.CurrentUser.password)
             {
                 this.DisplayInfoMessage(new InfoMessage(InfoMessageType.Error, Traductions.GetTraduction("FRM_AUTH_LOGIN_INCORRECT_PASSWORD_FORMAT")));
                 return false;

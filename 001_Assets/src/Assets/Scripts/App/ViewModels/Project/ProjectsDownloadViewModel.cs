@@ -226,6 +226,10 @@ namespace Assets.App.ViewModels.Project
                         ListProjectsInfos = listProject.ToList();
                         NbProjects = ListProjectsInfos.Count().ToString();
                     }
+                },
+                onError: onError =>
+                {
+                    DisplayInfoMessage(new InfoMessage(InfoMessageType.Error, Traductions.GetTraduction("FRM_AUTH_CREATE_NO_INTERNET")));
                 });
             }
         }
