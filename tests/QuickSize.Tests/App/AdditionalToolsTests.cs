@@ -158,6 +158,7 @@ namespace QuickSize.Tests.App
             pipe.GasType = pipe.ListeGasType.Single(g => g.name == "PROPANE");
             Assert.Equal("LP_VAPOR", settings.FuelType.name);
             Assert.False(Tools.IsPipeSizingCalculatorHidden);
+            Assert.Equal(("BG150", "LP_VAPOR", 2.0), (pipe.CurrentGenset?.model, pipe.CurrentGenset?.fuel_type.name, pipe.MinimumSizePipe));
         }
 
         [Fact]

@@ -34,6 +34,7 @@ namespace QuickSize.Tests.DAL
             Assert.All(france, g => Assert.Equal("230/400", g.voltage.name));
             Assert.All(new GeneratorDAO().GetAllGenerators(235, false, v120_208, hz60, 3, new FuelTypeModel { id = FuelTypeModel.ID_NATURAL_GAS }),
                 g => Assert.Equal(FuelTypeModel.NATURAL_GAS, g.fuel_type.name));
+            Assert.All(new FuelTypeDAO(null).GetFuelTypes(), f => Assert.NotEmpty(new GeneratorDAO().GetAllGenerators(235, false, v120_208, hz60, 3, f, emergency, standby150)));
         }
 
         [Fact]
