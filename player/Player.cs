@@ -22,8 +22,6 @@ public static class Player
         Application.persistentDataPath = persistentDataPath ?? Path.Combine(AppContext.BaseDirectory, "PersistentData");
         Directory.CreateDirectory(Application.persistentDataPath);
 
-        Directory.CreateDirectory(Path.Combine(Application.dataPath, "screenshots"));
-
         new GameObject("MainController").AddComponent<MainController>();
         LoadProfileScene.Build();
         Window = new MainWindow();

@@ -12,7 +12,7 @@ namespace QuickSizeBO
         public const String LP_LIQUID = "LP_LIQUID";
         public const String NATURAL_GAS = "NATURAL_GAS";
         public const String WELL_HEAD_GAS = "WELL_HEAD_GAS";
-        public const String DUAL_FUEL = "DUEL_FUEL";
+        public const String DUAL_FUEL = "DUAL_FUEL";
 
         public const Int32 ID_DIESEL = 1;
         public const Int32 ID_LP_VAPOR = 2;

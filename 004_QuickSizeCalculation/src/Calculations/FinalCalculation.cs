@@ -160,7 +160,8 @@ namespace QuickSizeCalculation
                 if (aloadInfos.GetType().ToString().Equals("QuickSizeBO.MedicalEquipmentLoad"))
                 {
                     MedicalEquipmentLoad med = (MedicalEquipmentLoad)aloadInfos;
-                    step.overridenMaxVoltageDip = new MaxVoltageDip(med.max_voltage_dip, med.name);
+                    if (step.overridenMaxVoltageDip == null || step.overridenMaxVoltageDip.Voltage > med.max_voltage_dip)
+                        step.overridenMaxVoltageDip = new MaxVoltageDip(med.max_voltage_dip, med.name);
                 }
                 if (aloadInfos.GetType().ToString().Equals("QuickSizeBO.WelderLoad") && (step.overridenMaxVoltageDip == null || step.overridenMaxVoltageDip.Voltage > 0.15))
                 {
@@ -171,7 +172,7 @@ namespace QuickSizeCalculation
                     step.overridenMaxVoltageDip = new MaxVoltageDip(0.15, aloadInfos.name);
                 }
                 BaseMotorLoad baseMotor = aloadInfos as BaseMotorLoad;
-                if (baseMotor != null && baseMotor.starting_method != null && baseMotor.starting_method.name == "SOFT_START_WITH_RAMP")
+                if (baseMotor != null && baseMotor.starting_method != null && baseMotor.starting_method.name == "SOFT_START_WITH_RAMP" && (step.overridenMaxVoltageDip == null || step.overridenMaxVoltageDip.Voltage > 0.15))
                 {
                     step.overridenMaxVoltageDip = new MaxVoltageDip(0.15, aloadInfos.name);
                 }
@@ -344,7 +345,7 @@ namespace QuickSizeCalculation
         }
         public List<GeneratorModel> LoadGenerators(ProjectModel projectSettings, int idCountry)
         {
-            return new GeneratorDAO(null).GetAllGenerators(idCountry, false, projectSettings.profile_electrical.voltage, projectSettings.profile_electrical.frequency, projectSettings.profile_electrical.phase, projectSettings.profile_engine.fuel_type, projectSettings.profile_engine.genset_application, projectSettings.profile_electrical.alt_temp_rise_duty, false, false, false);
+            return new GeneratorDAO(this.dbPath).GetAllGenerators(idCountry, false, projectSettings.profile_electrical.voltage, projectSettings.profile_electrical.frequency, projectSettings.profile_electrical.phase, projectSettings.profile_engine.fuel_type, projectSettings.profile_engine.genset_application, projectSettings.profile_electrical.alt_temp_rise_duty, false, false, false);
         }
         private void CalculateSiteDeratedkW(GeneratorModel genset)
         {
@@ -563,16 +564,16 @@ namespace QuickSizeCalculation
             }
             foreach (LoadStepModel load_step in liste_steps)
             {
-                var time_freq_dip = (genset.freq_t_X[3] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)),4) +
-                    genset.freq_t_X[2] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)),3) +
-                    genset.freq_t_X[1] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)),2) +
-                    genset.freq_t_X[0] * (load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)))
+                var time_freq_dip = (genset.freq_t_X[3] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)),4) +
+                    genset.freq_t_X[2] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)),3) +
+                    genset.freq_t_X[1] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)),2) +
+                    genset.freq_t_X[0] * (load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)))
                     * genset.freq_t;
 
-                var time_alt_dip = (genset.alt_t_X[3] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)), 4) +
-                         genset.alt_t_X[2] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)), 3) +
-                         genset.alt_t_X[1] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)), 2) +
-                         genset.alt_t_X[0] * (load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / (double)(genset.base_freq_dip_kw)))
+                var time_alt_dip = (genset.alt_t_X[3] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kVA.Value / genset.nb_gensets / genset.starting_kva), 4) +
+                         genset.alt_t_X[2] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kVA.Value / genset.nb_gensets / genset.starting_kva), 3) +
+                         genset.alt_t_X[1] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kVA.Value / genset.nb_gensets / genset.starting_kva), 2) +
+                         genset.alt_t_X[0] * (load_step.powerCalculationResult.StartingLoadCalculation.kVA.Value / genset.nb_gensets / genset.starting_kva))
                          * genset.alt_t;
 
                 genset.step_freq_time_dict.Add(load_step.id, time_freq_dip);

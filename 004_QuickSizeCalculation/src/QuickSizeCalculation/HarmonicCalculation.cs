@@ -30,15 +30,12 @@ namespace QuickSizeCalculation
                     }
                 }
 
-                if (l.CurrentHarmonics.Count > 8)
+                for (int i = 0; i < 9; i++)
                 {
-                    for (int i = 0; i < 9; i++)
-                    {
-                        IndividualCurrentHarmonic ich = new IndividualCurrentHarmonic(null);
-                        ich.index = i;
-                        ich.value = l.CurrentHarmonics[i] == null ? 0 : l.CurrentHarmonics[i].value ?? 0;
-                        l.individual_current_harmonics[i] = ich;
-                    }
+                    IndividualCurrentHarmonic ich = new IndividualCurrentHarmonic(null);
+                    ich.index = i;
+                    ich.value = i >= l.CurrentHarmonics.Count || l.CurrentHarmonics[i] == null ? 0 : l.CurrentHarmonics[i].value ?? 0;
+                    l.individual_current_harmonics[i] = ich;
                 }
                 // Calculate the filtered load IHD
                 if (l.GetType().ToString().Equals("QuickSizeBO.UPSLoad"))

@@ -263,6 +263,21 @@ namespace QuickSize.Tests.App
                 Until(() => program.Banner?.Item1 == "Info");
                 Assert.Equal(Assets.App.Class.Traductions.GetTraduction("FRM_ADDITIONAL_TOOLS_MAILED_DOCUMENT") + " jane@example.com", program.Banner.Value.Item2);
             }
+
+            // a genset without sound data, picked after one with it: its report carries no sound data
+            using (Microsoft.Data.Sqlite.SqliteConnection genset = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(program.DataFolder, "GensetData.db")))
+            {
+                genset.Open();
+                new Microsoft.Data.Sqlite.SqliteCommand("DELETE FROM model_sound_level WHERE id_model = (SELECT id FROM model WHERE name = 'BD60')", genset).ExecuteNonQuery();
+            }
+            settings.FuelType = settings.FuelTypes.Single(f => f.name == "DIESEL");
+            Execute(tools, "NavigateCommand", "1");
+            AdditionalToolsSoundPressureViewModel sound = (AdditionalToolsSoundPressureViewModel)tools.CurrentView.DataContext;
+            sound.CurrentGenset = tools.Gensets.Single(g => g.model == "BD150");
+            sound.CurrentGenset = tools.Gensets.Single(g => g.model == "BD60");
+            Execute(tools, "ReportCommand");
+            Until(() => program.Outbox.Count == 5);
+            Assert.Equal(("BD60", Newtonsoft.Json.Linq.JTokenType.Null), ((string)program.Outbox.Last()["body"]["generator"]["model"], program.Outbox.Last()["body"]["model"].Type));
         }
     }
 }

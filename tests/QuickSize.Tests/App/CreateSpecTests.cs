@@ -80,6 +80,8 @@ namespace QuickSize.Tests.App
             Assert.Equal(new[] { "BD60", "BD150", "BD300", "BD500" }, model.Gensets.Select(x => x.model));
             model.Genset = model.Gensets.Single(x => x.model == "BD150");
             Assert.Equal(new[] { 12, 24 }, model.StartingVoltages);
+            Assert.Equal(new[] { "4UA13", "4UA15" }, model.Alternators);
+            model.Alternator = "4UA15";
             model.StartingVoltage = 24;
 
             Execute(spec, "NavigateCommand", "3");
@@ -123,7 +125,7 @@ namespace QuickSize.Tests.App
             Assert.Equal("ENCLOSURE_HEATER.docx", (string)documents["ENCLOSURE_OPTIONS"].Single());
             Assert.Equal("TANK_LEAK_DETECTION.docx", (string)documents["FUEL_TANK_OPTIONS"].Single());
             JObject variables = (JObject)body["data"]["variables"];
-            Assert.Equal("BD150", (string)variables["MODEL"]);
+            Assert.Equal(("BD150", "4UA15"), ((string)variables["MODEL"], (string)variables["ALTERNATOR"]));
             Assert.Equal("144", (string)variables["RATED_KW"]);
             Assert.Equal(Translation("HOSPITAL_SILENCER"), (string)variables["SILENCER"]);
             Assert.Equal("24", (string)variables["STARTING_VOLTAGE"]);

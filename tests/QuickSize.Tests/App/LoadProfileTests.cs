@@ -191,8 +191,11 @@ namespace QuickSize.Tests.App
             copiedMotor.LoadVM.LoadInfos.quantity = 3;
             Assert.Equal(1, motor.LoadVM.LoadInfos.quantity);
             Assert.NotSame(motor.LoadVM.LoadInfos.calculation_result, copiedMotor.LoadVM.LoadInfos.calculation_result);
+            Assert.NotSame(motor.LoadVM.LoadInfos.individual_current_harmonics, copiedMotor.LoadVM.LoadInfos.individual_current_harmonics);
 
             LineChartManager.Instance.LoadSelected(breaker);
+            breaker.OnReparentClicked();
+            Assert.Equal((true, false), (copy.ReparentingChildBtn.activeInHierarchy, breaker.ReparentingChildBtn.activeInHierarchy));
             LineChartManager.Instance.ReparentChildren(copy);
             Assert.Equal(2, Children(copy).Count);
             Assert.Empty(Children(transformer));
@@ -226,6 +229,8 @@ namespace QuickSize.Tests.App
             LineChartLoad transformer = Drop(LineChartManager.TRANSFORMER, Root);
             MotorViewModel pump = (MotorViewModel)Drop(LineChartManager.MOTOR, transformer).LoadVM;
             (pump.powerValue, pump.name) = (15, "Chiller pump");
+            pump.StartingMethod = pump.MotorStartingMethods.Single(m => m.name == "VFD");
+            pump.VFDType = pump.MotorVFDTypes.Single(v => v.name == "TWELVE_PULSE");
             ((UPSLoad)Drop(LineChartManager.UPS, Root).LoadVM.LoadInfos).rating = 40;
             Execute(SideBar, "SaveProjectCommand");
             Execute(SideBar, "CloseProjectCommand");
@@ -237,7 +242,7 @@ namespace QuickSize.Tests.App
             Assert.Equal(new[] { "QuickSizeBO.TransformerLoad", "QuickSizeBO.UPSLoad" }, top.Select(t => t.LoadVM.LoadInfos.GetType().ToString()));
             Assert.Equal("Chiller pump", Text(Children(top[0]).Single(), "Name"));
             MotorLoad motor = (MotorLoad)Children(top[0]).Single().LoadVM.LoadInfos;
-            Assert.Equal(15, motor.power);
+            Assert.Equal((15.0, "TWELVE_PULSE"), (motor.power, motor.vfd_type.name));
             Assert.True(motor.calculation_result.RunningLoadCalculation.kW > 10);
             Assert.Equal(40, ((UPSLoad)top[1].LoadVM.LoadInfos).rating);
             Assert.Equal(3, ProjectHelper.GetAllLoads(Deserialize.Process(File.ReadAllText(Data.Project.GetProjectPath())).root).Count);
@@ -248,12 +253,12 @@ namespace QuickSize.Tests.App
         {
             Drop(LineChartManager.MOTOR, Root);
             string folder = Path.Combine(Application.dataPath, "screenshots");
-            string[] before = Directory.GetFiles(folder);
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
 
             LineChartManager.Instance.CreatePicture();
             Frames(2);
 
-            string picture = Directory.GetFiles(folder).Except(before).Single();
+            string picture = Directory.GetFiles(folder).Single();
             byte[] png = File.ReadAllBytes(picture);
             File.Delete(picture);
             int width = (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19], height = (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23];

@@ -133,12 +133,12 @@ namespace QuickSize.Tests.App
         [Fact]
         public void Projects_are_uploaded_listed_downloaded_deleted_and_sent()
         {
-            CreateOnline("john01", "john@example.com");
+            CreateOnline("john01", "john+qs@example.com");
             CreateOnline("jane01", "jane@example.com");
             LogInToProjects("jane01", "secret123");
             Execute(program.ViewModel<ProjectsViewModel>(), "CreateProjectCommand");
             ProjectsEditViewModel form = program.ViewModel<ProjectsEditViewModel>();
-            form.Name = "Plant 1";
+            form.Name = "R&D #1";
             Execute(form, "SaveProjectCommand");
 
             Execute(program.ViewModel<ProjectsViewModel>(), "UploadProjectCommand");
@@ -150,7 +150,7 @@ namespace QuickSize.Tests.App
             ProjectsDownloadViewModel downloads = program.ViewModel<ProjectsDownloadViewModel>();
             Until(() => downloads.ListProjectsInfos != null);
             ProjectInfoModel web = downloads.ListProjectsInfos.Single();
-            Assert.Equal("Plant 1", web.name);
+            Assert.Equal("R&D #1", web.name);
             Execute(downloads, "DownloadProjectCommand", web);
             Execute(program.Window.TempView.DataContext, "YesCommand");
             Until(() => program.CurrentView is Projects && Data.Project.CurrentProject != null);
@@ -160,9 +160,9 @@ namespace QuickSize.Tests.App
             Until(() => program.Banner != null);
             Assert.Equal(("Warning", Translation("FRM_PROJECTS_EMAIL_NOT_EXISTS")), program.Banner);
             Execute(program.ViewModel<ProjectsViewModel>(), "SendProjectCommand");
-            AnswerDialog("john@example.com");
+            AnswerDialog("john+qs@example.com");
             Until(() => program.Banner?.Item1 == "Success");
-            Assert.Equal("john@example.com", (string)program.Outbox.Last()["to"]);
+            Assert.Equal(("john+qs@example.com", "R&D #1"), ((string)program.Outbox.Last()["to"], (string)program.Outbox.Last()["body"]["projectname"]));
 
             Execute(SideBar, "ProjectsCommand");
             Execute(program.ViewModel<ProjectsViewModel>(), "DownloadProjectCommand");

@@ -146,10 +146,14 @@ namespace QuickSize.Tests.App
         public void The_side_bar_saves_and_closes_the_current_project()
         {
             CreateProject("Plant 1");
+            string original = Data.Project.GetProjectPath(), copy = Path.Combine(Path.GetDirectoryName(original), "Plant 1 copy.qsp");
+            File.Copy(original, copy);
+            Execute(program.ViewModel<ProjectsViewModel>(), "OpenProjectCommand", "Plant 1 copy");
             Data.Project.CurrentProject.description = "changed";
 
             Execute(SideBar, "SaveProjectCommand");
-            Assert.Equal("changed", Deserialize.Process(File.ReadAllText(Data.Project.GetProjectPath())).project.description);
+            Assert.Equal("changed", Deserialize.Process(File.ReadAllText(copy)).project.description);
+            Assert.NotEqual("changed", Deserialize.Process(File.ReadAllText(original)).project.description);
             Execute(SideBar, "CloseProjectCommand");
 
             Assert.Null(Data.Project.CurrentProject);

@@ -108,6 +108,11 @@ namespace QuickSize.Tests.App
             Assert.All(selection.GensetItems, g => Assert.DoesNotContain("NOT_FOUND", g.Acceptance));
             Assert.Null(Data.Project.CurrentGenset);
             Assert.Null(selection.SelectedItem);
+
+            selection.SelectedItem = selection.GensetItems.First();
+            Execute(selection, "OptimumGensetCommand");
+            Assert.Null(selection.SelectedItem);
+            Assert.Equal("-", SideBar.SelectedGenset);
         }
 
         [Fact]

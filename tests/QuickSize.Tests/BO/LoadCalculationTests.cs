@@ -40,6 +40,15 @@ namespace QuickSize.Tests.BO
                 l.EndCreation();
                 return l;
             }) };
+            yield return new object[] { "misc non-linear without rectifier type", (Func<ALoadInfos>)(() =>
+            {
+                MiscNonLinearLoad l = New(new MiscNonLinearLoad(null, project), project);
+                l.SetCurrentHarmonics(RectifierICHD);
+                l.load_unit = Unit(LoadUnitsEnum.KVA);
+                l.power = 12;
+                l.EndCreation();
+                return l;
+            }) };
             yield return new object[] { "medical equipment", (Func<ALoadInfos>)(() =>
             {
                 MedicalEquipmentLoad l = New(new MedicalEquipmentLoad(null, project), project);

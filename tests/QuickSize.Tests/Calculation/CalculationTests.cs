@@ -83,6 +83,35 @@ namespace QuickSize.Tests.Calculation
             Assert.False(result.listeGenerators.Single(g => g.model_kw == 20).generator_acceptance.accepted);
             Assert.Equal("REJECT_REASON_LOWER_MIN_LOAD", result.listeGenerators.Single(g => g.model_kw == 500).generator_acceptance.reject_reason);
             Assert.True(optimum.max_voltage_dip <= project.profile_requirements.voltage_dip);
+
+            // the gensets of the database that the caller names
+            string other = Path.Combine(Path.GetTempPath(), "quicksize-other-" + Guid.NewGuid().ToString("N"));
+            BaseDAO.CreateMissingDatabases(other, Path.Combine(Databases.Assets, "StreamingAssets"));
+            using (Microsoft.Data.Sqlite.SqliteConnection genset = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(other, "GensetData.db")))
+            {
+                genset.Open();
+                new Microsoft.Data.Sqlite.SqliteCommand("DELETE FROM generator WHERE model = 'BD500'", genset).ExecuteNonQuery();
+            }
+            Assert.Equal(new[] { 20.0, 60, 150, 300 }, new FinalCalculation(project, ThreeLoadsOnTwoSteps(project), UnitedStates, other).Calculation().listeGenerators.Select(g => g.model_kw).OrderBy(kw => kw));
+            Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+            Directory.Delete(other, true);
+        }
+
+        [Fact]
+        public void A_step_keeps_its_strictest_voltage_dip_limit()
+        {
+            ProjectModel project = Project();
+            WelderLoad welder = New(new WelderLoad(null, project), project);
+            welder.SetCurrentHarmonics(new double[9]);
+            welder.welder_specs = new WelderSpecs { phase = 3, ACDC = "AC", RPF = 0.6, SPF = 0.5, ITHD = 0.4, ICHD = RectifierICHD };
+            (welder.running_kva, welder.peak_kva) = (20, 35);
+            welder.EndCreation();
+            MedicalEquipmentLoad scanner = New(new MedicalEquipmentLoad(null, project), project);
+            (scanner.continuous_kva, scanner.continuous_PF, scanner.max_peak_kva, scanner.max_peak_pf, scanner.max_voltage_dip) = (5, 0.9, 60, 0.5, 0.3);
+
+            LoadStepModel step = new FinalCalculation(project, new List<ALoadInfos> { welder, scanner }, UnitedStates).Calculation().listeSteps.Single();
+
+            Assert.Equal(0.15, step.overridenMaxVoltageDip.Voltage);
         }
 
         [Fact]
@@ -99,6 +128,15 @@ namespace QuickSize.Tests.Calculation
             Assert.Equal(89.5, bd150.genset_loaded);
             Assert.Equal("80C", bd150.calc_alt_temp_rise_bis);
             Assert.NotEqual(" N/A ", bd150.calc_alt_temp_rise);
+
+            // the dip recovery times of one genset carrying its share
+            ProjectModel single = Project();
+            MiscLinearLoad share = New(new MiscLinearLoad(null, single), single);
+            share.load_unit = Unit(LoadUnitsEnum.KW);
+            share.power = 89.5;
+            GeneratorModel alone = new FinalCalculation(single, new List<ALoadInfos> { share }, UnitedStates).Calculation().listeGenerators.Single(g => g.model_kw == 150);
+            Assert.Equal(alone.step_freq_time_dict.Values.Single().Value, bd150.step_freq_time_dict.Values.Single().Value, 6);
+            Assert.Equal(alone.step_volt_time_dict.Values.Single().Value, bd150.step_volt_time_dict.Values.Single().Value, 6);
         }
 
         [Fact]
@@ -129,6 +167,10 @@ namespace QuickSize.Tests.Calculation
 
             Assert.True(vthd > 0);
             Assert.Equal(vthd * 0.6, filtered, 6);
+            UPSLoad twoHarmonics = Ups(project, 60, 1), nineHarmonics = Ups(project, 60, 1);
+            twoHarmonics.SetCurrentHarmonics(new[] { 0.3, 0.1 });
+            nineHarmonics.SetCurrentHarmonics(new[] { 0.3, 0.1, 0, 0, 0, 0, 0, 0, 0 });
+            Assert.Equal(HarmonicCalculation.Calculate(project, bd150, new List<ALoadInfos> { nineHarmonics }, 1), HarmonicCalculation.Calculate(project, bd150, new List<ALoadInfos> { twoHarmonics }, 1), 6);
 
             ups.input_filtering = false;
             project.profile_requirements.harmonic_distorsion = vthd / 2;

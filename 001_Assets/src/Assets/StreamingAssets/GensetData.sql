@@ -22,7 +22,7 @@ INSERT INTO fuel_type (id, name) VALUES (2, 'LP_VAPOR');
 INSERT INTO fuel_type (id, name) VALUES (3, 'LP_LIQUID');
 INSERT INTO fuel_type (id, name) VALUES (4, 'NATURAL_GAS');
 INSERT INTO fuel_type (id, name) VALUES (5, 'WELL_HEAD_GAS');
-INSERT INTO fuel_type (id, name) VALUES (6, 'DUEL_FUEL');
+INSERT INTO fuel_type (id, name) VALUES (6, 'DUAL_FUEL');
 
 -- model: the genset models, model.name = generator.model
 CREATE TABLE model (id INTEGER PRIMARY KEY, name TEXT NOT NULL UNIQUE);
@@ -235,7 +235,7 @@ INSERT INTO bookmark_document (id, id_model, id_fuel_type, id_model_battery, id_
 (25, 7, 2, NULL, NULL, NULL, NULL, 'GENSET_SPECIFICATION', 'BG150_LP_VAPOR.docx'),
 (26, 7, 3, NULL, NULL, NULL, NULL, 'GENSET_SPECIFICATION', 'BG150_LP_LIQUID.docx'),
 (27, 7, 5, NULL, NULL, NULL, NULL, 'GENSET_SPECIFICATION', 'BG150_WELL_HEAD_GAS.docx'),
-(28, 3, 6, NULL, NULL, NULL, NULL, 'GENSET_SPECIFICATION', 'BD150_DUEL_FUEL.docx');
+(28, 3, 6, NULL, NULL, NULL, NULL, 'GENSET_SPECIFICATION', 'BD150_DUAL_FUEL.docx');
 
 -- CONTROL, TEMPLATE_DOC, OPTION: the ATS spec controls (ATS_*) and the switchgear spec controls (SWG_*), in screen order, each with its options
 CREATE TABLE CONTROL (ID_CONTROL INTEGER PRIMARY KEY, CONTROL_NAME TEXT NOT NULL);

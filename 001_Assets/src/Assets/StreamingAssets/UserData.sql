@@ -39,7 +39,7 @@ INSERT INTO fuel_type (id, name) VALUES (2, 'LP_VAPOR');
 INSERT INTO fuel_type (id, name) VALUES (3, 'LP_LIQUID');
 INSERT INTO fuel_type (id, name) VALUES (4, 'NATURAL_GAS');
 INSERT INTO fuel_type (id, name) VALUES (5, 'WELL_HEAD_GAS');
-INSERT INTO fuel_type (id, name) VALUES (6, 'DUEL_FUEL');
+INSERT INTO fuel_type (id, name) VALUES (6, 'DUAL_FUEL');
 
 -- genset_application: ids of GensetApplicationModel (GetAllGenerators filters on them)
 CREATE TABLE genset_application (id INTEGER PRIMARY KEY, name TEXT NOT NULL);

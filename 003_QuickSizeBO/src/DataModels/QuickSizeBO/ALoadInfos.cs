@@ -579,7 +579,7 @@ namespace QuickSizeBO
                 {
                     result.LoadConnections.Add(connection.Clone());
                 }
-                result.load_connection = load_connection.Clone();
+                result.load_connection = load_connection == null ? null : load_connection.Clone();
             }
             if (_voltages != null && _voltages.Count > 0)
             {
@@ -602,12 +602,14 @@ namespace QuickSizeBO
                 foreach (IndividualCurrentHarmonic current in CurrentHarmonics)
                 {
                     if (current == null)
-                        objs.Add(new IndividualCurrentHarmonic(this));
+                        objs.Add(new IndividualCurrentHarmonic(newLoad));
                     else
                         objs.Add(current.Clone());
                 }
                 newLoad.CurrentHarmonics = objs;
             }
+            if (individual_current_harmonics != null)
+                newLoad.individual_current_harmonics = individual_current_harmonics.Select(x => x == null ? null : x.Clone()).ToArray();
 
         }
 

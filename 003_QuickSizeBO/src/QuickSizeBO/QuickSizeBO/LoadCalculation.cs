@@ -488,7 +488,7 @@ namespace QuickSizeBO
         {
             if (load.CurrentHarmonics == null) return;
 
-            var EqualitySequence = load.type_rectifier.ICHD.SequenceEqual(
+            var EqualitySequence = load.type_rectifier != null && load.type_rectifier.ICHD.SequenceEqual(
                 load.CurrentHarmonics.Select(x => x.value.Value));
 
             if (EqualitySequence) load.ithd = load.type_rectifier.ITHD.ToString();

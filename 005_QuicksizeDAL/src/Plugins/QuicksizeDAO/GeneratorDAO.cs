@@ -278,9 +278,9 @@ namespace QuicksizeDAL
 
                     return GetLastRowID(_connexion);
                 }
-                catch (Exception be)
+                catch (Exception)
                 {
-                    throw be;
+                    throw;
                 }
 
             }
@@ -378,6 +378,8 @@ namespace QuicksizeDAL
                         break;
                 }
             }
+
+            _queryBuilder.AppendFormat("GROUP BY {0}.{1} ", GENERATOR_TABLE, ID);
 
             //Execute
             _dataTable = new SqliteDatabase(_connectionString).ExecuteQuery(_queryBuilder.ToString());

@@ -488,6 +488,7 @@ namespace Assets.App.ViewModels.SelectGenset
                     }
                     catch (Exception)
                     {
+                        SelectedItem = null;
                         SelectedGenerator = null;
                         DebugLog("Aucun genset optimum");
                         return;

@@ -92,22 +92,28 @@ public class LineChartCapture : MonoBehaviour
             {
                 for (int j = 0; j <= nbXscreens; j++)
                 {
+                    NewX = x - (int)(j * _canvasRectTransform.rect.width);
+                    NewY = (int)(i * _canvasRectTransform.rect.height) + y;
+                    _managerRectTransform.anchoredPosition = new Vector2(NewX, NewY);
+
                     MyCam.enabled = false;
                     MyCam.enabled = true;
 
+                    Destroy(rt);
                     rt = new RenderTexture((int)_canvasRectTransform.rect.width, (int)_canvasRectTransform.rect.height, 32, RenderTextureFormat.ARGB32);
                     ColCompleted = false;
 
                     MyCam.targetTexture = rt;
                     MyCam.Render();
+                    Destroy(screenShot);
                     screenShot = GetRTPixels(rt);
                     oldX = j * screenShot.width;
                     oldY = i * screenShot.height;
                     Debug.Log("FPos X = " + oldX + " - Y = " + oldY);
                     if (oldX + screenShot.width > ResWidth)
                     {
-                        width = screenShot.width - updatedScreenShot.width - oldX;
-                        ColCompleted = true;
+                        width = updatedScreenShot.width - oldX;
+                        ColCompleted = width <= 0;
                     }
                     else
                     {
@@ -116,8 +122,8 @@ public class LineChartCapture : MonoBehaviour
                      
                     if (Mathf.Abs(oldY) + screenShot.height > ResHeight)
                     {
-                        height = screenShot.height - updatedScreenShot.height - Mathf.Abs(oldY);
-                        ColCompleted = true;
+                        height = updatedScreenShot.height - Mathf.Abs(oldY);
+                        ColCompleted = ColCompleted || height <= 0;
                     }
                     else
                     {
@@ -129,21 +135,19 @@ public class LineChartCapture : MonoBehaviour
                         var Colmap = screenShot.GetPixels(0, 0, width, height);
                         updatedScreenShot.SetPixels(oldX, oldY, width, height, Colmap);
                     }
-
-                    NewX = x - (int)(j * _canvasRectTransform.rect.width);
-                    NewY = (int)(i * _canvasRectTransform.rect.height) + y;
-                    _managerRectTransform.anchoredPosition = new Vector2(NewX, NewY);
-
                 }
             }
 
 
             byte[] bytes = updatedScreenShot.EncodeToPNG();
+            Directory.CreateDirectory(Application.dataPath + "/screenshots");
             File.WriteAllBytes(ScreenShotName(ResWidth, ResHeight), bytes);
 
             MyCam.targetTexture = null;
             RenderTexture.active = null;
             Destroy(rt);
+            Destroy(screenShot);
+            Destroy(updatedScreenShot);
             takeHiResShot = false;
 
             _manager.RestaureCanvas();

@@ -91,17 +91,17 @@ namespace Assets.App.Class
 
         public static bool NameFormatIsValid(string name)
         {
-            return Regex.IsMatch(name, @"^[A-zÀ-ú ,.'-]{2,20}$");
+            return Regex.IsMatch(name, @"^[A-Za-zÀ-ú ,.'-]{2,20}$");
         }
 
         public static bool IsInt(string text)
         {
-            return Regex.IsMatch(text, "^[0-9]$");
+            return Regex.IsMatch(text, "^[0-9]+$");
         }
 
         public static bool IsStringWithNoSpecialChars(string text)
         {
-            return Regex.IsMatch(text, "^[a-zA-Z0-9]$");
+            return Regex.IsMatch(text, "^[a-zA-Z0-9]+$");
         }
 
     }

@@ -193,6 +193,7 @@ namespace QuickSizeBO{
 		}
 		public LightingTypeModel Clone() {
 			LightingTypeModel clone = (LightingTypeModel)this.MemberwiseClone();
+			clone.list_ballast = new List<LightingBallastModel>();
 			foreach(LightingBallastModel item in _list_ballast.ToList())
 				clone.list_ballast.Add(item.Clone());
 			return clone;

@@ -26,6 +26,8 @@ namespace Assets.App.Controllers.DataController.SubController
 
         private readonly global::DataController dataController;
         private FileLoadItem loadTree;
+        private string openedPath;
+        private string openedName;
 
         public ProjectModel CurrentProject { get; set; }
         public GeneratorModel CurrentGenset { get; set; }
@@ -68,6 +70,7 @@ namespace Assets.App.Controllers.DataController.SubController
             string path = File.Exists(nameOrPath) ? nameOrPath : PathOf(nameOrPath);
             SerialisationObject file = Deserialize.Process(File.ReadAllText(path));
             CurrentProject = file.project;
+            (openedPath, openedName) = (path, CurrentProject.name);
             loadTree = file.root ?? new FileLoadItem();
             CurrentGenset = null;
             CalculationResult = null;
@@ -100,8 +103,9 @@ namespace Assets.App.Controllers.DataController.SubController
         {
             if (CurrentProject == null) return;
             CurrentProject.last_update = DateTime.Now;
-            string path = PathOf(CurrentProject.name);
+            string path = GetProjectPath();
             File.WriteAllText(path, Serialize.Process(CurrentProject, GetFullChartData().root));
+            (openedPath, openedName) = (path, CurrentProject.name);
             AddToLastProjects(path);
             Events().ReceiveMessage("UpdateProject", null);
         }
@@ -188,7 +192,9 @@ namespace Assets.App.Controllers.DataController.SubController
 
         public string GetProjectPath()
         {
-            return CurrentProject == null ? null : PathOf(CurrentProject.name);
+            if (CurrentProject == null) return null;
+            // le fichier ouvert, tant que le projet garde son nom
+            return CurrentProject.name == openedName ? openedPath : PathOf(CurrentProject.name);
         }
 
         /// <summary>

@@ -205,7 +205,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                 CustomerName = project.customer_name;
                 CustomerContact = project.customer_contact;
             }
-            ReportUnit = UnitCategories.FirstOrDefault(x => x.id == site.unit_category.id);
+            ReportUnit = UnitCategories.FirstOrDefault(x => x.id == (site.unit_category ?? dataController.CurrentUnit).id);
 
             Voltage = Voltages.FirstOrDefault(x => x.id == electrical.voltage.id);
             Phase = Phases.FirstOrDefault(x => x == electrical.phase);

@@ -233,7 +233,7 @@ namespace Assets.App.ViewModels.AdditionalTools
             JObject jObjectTest = new JObject();
 
             jObjectTest["email"] = dataController.User.CurrentUser.email;
-            jObjectTest["model"] = JToken.FromObject(result, serializer);
+            jObjectTest["model"] = result == null ? null : JToken.FromObject(result, serializer);
             jObjectTest["generator"] = JToken.FromObject(CurrentGenset);
             jObjectTest["languageIso2letters"] = dataController.CurrentLanguage.iso_two_letters;
             jObjectTest["userFirstName"] = dataController.User.CurrentUser.first_name;
@@ -287,6 +287,7 @@ namespace Assets.App.ViewModels.AdditionalTools
 
         private void ResetValues()
         {
+            this.result = null;
             this.GensetDistance = null;
             this.GensetWeather = null;
             this.GensetSoundLevel1 = null;

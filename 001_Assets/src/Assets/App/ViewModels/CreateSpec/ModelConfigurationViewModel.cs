@@ -653,7 +653,7 @@ namespace Assets.App.ViewModels.CreateSpec
 
                 QuickSizeBO.GeneratorModel selectedGenerator = ModelConfigFirstSectionVM.Genset;
 
-                List<QuickSizeBO.GeneratorModel> temp = ModelConfigFirstSectionVM.Gensets.Where(x => x.model == selectedGenerator.model && x.alternator == ModelConfigFirstSectionVM.Alternator).ToList();
+                List<QuickSizeBO.GeneratorModel> temp = ModelConfigFirstSectionVM.Generators.Where(x => x.model == selectedGenerator.model && x.alternator == ModelConfigFirstSectionVM.Alternator).ToList();
 
                 selectedGenerator = temp.First();
 

@@ -349,9 +349,10 @@ namespace Assets.App.Views.LoadProfile.ViewModels
             LoadUnit = LoadUnits.FirstOrDefault(x => x.id == thisLoad.load_unit.id);
             thisLoad.voltage = Voltages.FirstOrDefault(x => x.id == thisLoad.voltage.id);
             thisLoad.letter_code = MotorCodeLetters.FirstOrDefault(x => x.letter == thisLoad.letter_code.letter);
+            var savedVfdType = thisLoad.vfd_type;
             StartingMethod = MotorStartingMethods.FirstOrDefault(x => x.id == thisLoad.starting_method.id);
-            if (thisLoad.vfd_type != null)
-                VFDType = MotorVFDTypes.FirstOrDefault(x => x.id == thisLoad.vfd_type.id);
+            if (savedVfdType != null)
+                VFDType = MotorVFDTypes.FirstOrDefault(x => x.id == savedVfdType.id);
             VfdStartingMethod = StartingMethod.name.Equals("VFD");
             ShowCurrentHarmonics = StartingMethod.name.Equals("VFD");
             SolidStateCurrentLimitStartingMethod = StartingMethod.name.Equals("SOLID_STATE_CURRENT_LIMIT");

@@ -193,7 +193,7 @@ namespace Assets.App.ViewModels.Project
                 {
                         dataController.Project.SaveProject();//To save and force refresh index
 
-                        var uploadUrl = new Uri(string.Format(WebController.WEBAPIURL + "project/UploadProject?projectname={0}&idweb={1}", dataController.Project.CurrentProject.name, dataController.User.CurrentUser.id_web.Value));
+                        var uploadUrl = new Uri(string.Format(WebController.WEBAPIURL + "project/UploadProject?projectname={0}&idweb={1}", Uri.EscapeDataString(dataController.Project.CurrentProject.name), dataController.User.CurrentUser.id_web.Value));
                         var projectPath = dataController.Project.GetProjectPath();
 
                         DisplayLoadingAnimation();
@@ -271,12 +271,12 @@ namespace Assets.App.ViewModels.Project
             dataController.Project.SaveProject();//To save and force refresh index
 
             var sendUrl = new Uri(string.Format(WebController.WEBAPIURL + "project/SendAccessToProject?projectname={0}&idweb={1}&fromaddress={2}&firstname={3}&lastname={4}&toaddress={5}&idlng={6}",
-                                            dataController.Project.CurrentProject.name,
+                                            Uri.EscapeDataString(dataController.Project.CurrentProject.name),
                                             dataController.User.CurrentUser.id_web.Value,
-                                            dataController.User.CurrentUser.email,
-                                            dataController.User.CurrentUser.first_name,
-                                            dataController.User.CurrentUser.last_name,
-                                            email,
+                                            Uri.EscapeDataString(dataController.User.CurrentUser.email),
+                                            Uri.EscapeDataString(dataController.User.CurrentUser.first_name),
+                                            Uri.EscapeDataString(dataController.User.CurrentUser.last_name),
+                                            Uri.EscapeDataString(email),
                                             dataController.CurrentLanguage.id));
 
             var projectPath = dataController.Project.GetProjectPath();

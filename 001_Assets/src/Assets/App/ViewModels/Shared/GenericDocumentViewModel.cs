@@ -70,7 +70,7 @@ namespace Assets.App.ViewModels.Shared
                 while (true)
                 {
                     imageTemp++;
-                    string temp1 = ("" + pattern).Replace(imageIndex + "", imageTemp + "");
+                    string temp1 = ("" + pattern).Replace(matches[0].Value, imageTemp.ToString().PadLeft(matches[0].Value.Length, '0'));
                     string img = ("" + firstFile).Replace(pattern, temp1);
                     if (!File.Exists(img))
                     {

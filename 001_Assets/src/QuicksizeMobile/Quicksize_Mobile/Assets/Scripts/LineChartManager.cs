@@ -590,6 +590,7 @@ public class LineChartManager: MonoBehaviour{
     public void ShowChildReparenting(LineChartLoad Load){
         LineChartLoad ParentLoad = RootLoad.GetComponent<LineChartLoad>();
         RecurseShowChildrens(ParentLoad, true);
+        RecurseShowChildrens(Load, false);
     }
 
     /// <summary>
@@ -741,7 +742,7 @@ public class LineChartManager: MonoBehaviour{
             if (Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved) {
                 scroller.enabled = false;
                 DeltaMouse = GetDeltaTouch();
-                valueStart += DeltaMouse;
+                valueStart = Mathf.Clamp(valueStart + DeltaMouse, MinZoom, MaxZoom);
                 float NewZoom = Mathf.Clamp(valueStart, MinZoom, MaxZoom);
                 RootLoad.localScale = new Vector3(NewZoom, NewZoom, 1);
             }
@@ -776,6 +777,7 @@ public class LineChartManager: MonoBehaviour{
 
     public void ReinitZoom() {
         RootLoad.localScale = new Vector3(1, 1, 1);
+        valueStart = 1;
         Debug.Log("toucher");
         (this.gameObject.transform as RectTransform).anchoredPosition = new Vector3(0, 0, 0);
     }

@@ -60,6 +60,7 @@ namespace QuickSizeBO
         public object Clone()
         {
             UserModel ShallowCopy = (UserModel)this.MemberwiseClone();
+            ShallowCopy.PropertyChanged = null;
             ShallowCopy.profile_electrical = (ProfileElectricalModel)this.profile_electrical.Clone();
             ShallowCopy.profile_engine = (ProfileEngineModel)this.profile_engine.Clone();
             ShallowCopy.profile_requirements = (ProfileRequirementsModel)this.profile_requirements.Clone();

@@ -106,6 +106,11 @@ namespace Assets.App.ViewModels.CreateSpec
             }
         }
 
+        /// <summary>
+        /// Every generator of the filters, one per model and alternator
+        /// </summary>
+        public List<GeneratorModel> Generators { get; private set; }
+
         public GeneratorModel Genset
         {
             get { return genset; }
@@ -339,7 +344,7 @@ namespace Assets.App.ViewModels.CreateSpec
                 UL2200 = dataController.Project.CurrentProject.profile_requirements.ul_2200 ?
                     RequiredOrNot.FirstOrDefault(x => x.Key == "REQUIRED") : RequiredOrNot.FirstOrDefault(x => x.Key == "NOT_REQUIRED");
             }
-            if (dataController.Project.CurrentGenset != null)
+            if (dataController.Project.CurrentGenset != null && Gensets != null)
             {
                 Genset = Gensets.FirstOrDefault(x => x.id == dataController.Project.CurrentGenset.id || x.model == dataController.Project.CurrentGenset.model);
             }
@@ -354,11 +359,11 @@ namespace Assets.App.ViewModels.CreateSpec
             if (Voltage != null && Frequency != null
                 && FuelType != null && AltTempRiseDuty != null && UL2200 != null && Seismic != null && EPA != null)
             {
-                var generators = new GeneratorDAO().GetAllGenerators(
+                Generators = new GeneratorDAO().GetAllGenerators(
                     dataController.User.CurrentUser.country.id, false, Voltage, Frequency, Phase,
                     FuelType, null, AltTempRiseDuty, UL2200.Key == "REQUIRED", Seismic.Key == "REQUIRED", EPA.Key == "REQUIRED");
 
-                Gensets = generators.GroupBy(x => x.model).Select(y => y.First()).OrderBy(x => x.model_kw).ToList();
+                Gensets = Generators.GroupBy(x => x.model).Select(y => y.First()).OrderBy(x => x.model_kw).ToList();
 
                 if(!string.IsNullOrEmpty(selectedGeneratorModel))
                 {
@@ -374,7 +379,7 @@ namespace Assets.App.ViewModels.CreateSpec
 
             GensetKW = Genset.cstandby_130;
 
-            Alternators = Gensets.Where(x => x.model.Equals(Genset.model)).Select(x => x.alternator).ToList();
+            Alternators = Generators.Where(x => x.model.Equals(Genset.model)).Select(x => x.alternator).Distinct().ToList();
             Alternator = Alternators.FirstOrDefault();
 
             StartingVoltages = new QuickspecDAO().GetStartingVoltages(Genset.model, Frequency.id);

@@ -32,7 +32,7 @@ public class LightRenderer : GenericPowerLoadRenderer
     public override void SetEnabled(bool isEnabled) {
         LightingLoad loadInfos = MyViewModel.LoadInfos as LightingLoad;
         if (loadInfos.lighting_type == null) {
-            LightTypeImage.sprite = IncandescentSprite;
+            LightTypeImage.sprite = isEnabled ? IncandescentSprite : IncandescentSpriteDisabled;
             return;
         }
         switch (loadInfos.lighting_type.name)

@@ -95,6 +95,7 @@ namespace Assets.App.Views.LoadProfile
 
         private void CurrentVM_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
+            if (e.PropertyName != "CurrentLoad" && e.PropertyName != "ShowProperties") return;
             _childControlsPanel.Children.Clear();
 
             if (CurrentVM.ShowProperties)
@@ -173,7 +174,7 @@ namespace Assets.App.Views.LoadProfile
         /// </summary>
         private void DisplayProperties()
         {
-            if (_stepControlPanel.Visibility == Visibility.Visible && !(_data.LineChart.CurrentLoad.LoadVM is GroupViewModel))
+            if (_stepControlPanel.Visibility == Visibility.Visible && _data.LineChart.CurrentLoad != null && !(_data.LineChart.CurrentLoad.LoadVM is GroupViewModel))
             {
                 _data.LineChart.CurrentLoad.LoadVM.InitStep();
             }

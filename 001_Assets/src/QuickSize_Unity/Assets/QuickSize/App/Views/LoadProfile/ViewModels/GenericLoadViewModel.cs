@@ -103,6 +103,7 @@ namespace Assets.App.Views.LoadProfile.ViewModels
                 {
                     this.LoadInfos.quantity = value;
                     _quantity = value;
+                    OnPropertyChanged("quantity");
                     if (Renderer != null && this.Renderer.GetType() == typeof(MotorRenderer))
                     {
                         ((MotorRenderer)this.Renderer).RefreshQuantityUnitsPower();
