@@ -154,6 +154,10 @@ namespace QuickSize.Tests.App
             Execute(SideBar, "SaveProjectCommand");
             Assert.Equal("changed", Deserialize.Process(File.ReadAllText(copy)).project.description);
             Assert.NotEqual("changed", Deserialize.Process(File.ReadAllText(original)).project.description);
+            Execute(program.ViewModel<ProjectsViewModel>(), "EditProjectCommand");
+            program.ViewModel<ProjectsEditViewModel>().Name = "Plant 5";
+            Execute(program.ViewModel<ProjectsEditViewModel>(), "SaveProjectCommand");
+            Assert.Equal((true, false), (File.Exists(original), File.Exists(copy)));
             Execute(SideBar, "CloseProjectCommand");
 
             Assert.Null(Data.Project.CurrentProject);

@@ -145,11 +145,11 @@ namespace Assets.App.Controllers.DataController.SubController
         }
 
         /// <summary>
-        /// Supprime le fichier d'un projet
+        /// Supprime le fichier d'un projet (un nom du dossier des projets ou un chemin)
         /// </summary>
-        public void DeleteProject(string name)
+        public void DeleteProject(string nameOrPath)
         {
-            string path = PathOf(name);
+            string path = File.Exists(nameOrPath) ? nameOrPath : PathOf(nameOrPath);
             if (File.Exists(path)) File.Delete(path);
             SaveLastProjects(GetLastProjects().Where(x => x.path != path).ToList());
         }

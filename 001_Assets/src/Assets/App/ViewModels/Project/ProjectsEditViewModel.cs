@@ -1202,7 +1202,7 @@ namespace Assets.App.ViewModels.Project
 
                 if (Edition) // Edition : Save current project
                 {
-                    string oldName = dataController.Project.CurrentProject.name;
+                    string oldName = dataController.Project.CurrentProject.name, oldPath = dataController.Project.GetProjectPath();
                     if (Name != oldName && dataController.Project.ProjectExist(Name)) // Renamed : test if project already exist
                     {
                         rendererController.DisplayInfoMessage(new InfoMessage(InfoMessageType.Warning, PROJECT_DUPLICATE_NAME));
@@ -1210,7 +1210,7 @@ namespace Assets.App.ViewModels.Project
                     }
                     dataController.Project.CurrentProject = project;
                     dataController.Project.SaveProject();
-                    if (Name != oldName) dataController.Project.DeleteProject(oldName);
+                    if (Name != oldName) dataController.Project.DeleteProject(oldPath);
                 }
                 else // Create new project
                 {
