@@ -102,11 +102,17 @@ namespace QuickSize.Tests.App
         [Fact]
         public void Exhaust_pipe_sizing_gives_the_diameter_and_pressure_drop_of_each_silencer_clamps_its_input_or_says_NA()
         {
+            program.GensetSql("UPDATE generator SET hospital_silencer_inlet_diameter_in = 0 WHERE model = 'BD20'");
             OpenTools();
             AdditionalToolsExhaustViewModel exhaust = Tab<AdditionalToolsExhaustViewModel>("2");
             exhaust.CurrentGenset = Model(exhaust.ParentVM.Gensets, "BD60");
             exhaust.Silencer = exhaust.ListSilencer.Single(s => s.name == "HOSPITAL");
             Assert.Equal(3.5, exhaust.GensetSilencerInlet);
+            exhaust.CurrentGenset = Model(exhaust.ParentVM.Gensets, "BD20");
+            Assert.Equal(new[] { "CRITICAL", "USER" }, exhaust.ListSilencer.Select(s => s.name));
+            Assert.Equal("CRITICAL", exhaust.Silencer.name);
+            exhaust.CurrentGenset = Model(exhaust.ParentVM.Gensets, "BD60");
+            exhaust.Silencer = exhaust.ListSilencer.Single(s => s.name == "HOSPITAL");
             exhaust.CurrentGenset = Model(exhaust.ParentVM.Gensets, "BD150");
             Assert.Equal(new[] { "CRITICAL", "HOSPITAL", "USER" }, exhaust.ListSilencer.Select(s => s.name));
             Assert.Equal((5.0, 2.2 * 0.295), (exhaust.GensetSilencerInlet, exhaust.CurrentSilencerBackPressure));
@@ -265,11 +271,7 @@ namespace QuickSize.Tests.App
             }
 
             // a genset without sound data, picked after one with it: its report carries no sound data
-            using (Microsoft.Data.Sqlite.SqliteConnection genset = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(program.DataFolder, "GensetData.db")))
-            {
-                genset.Open();
-                new Microsoft.Data.Sqlite.SqliteCommand("DELETE FROM model_sound_level WHERE id_model = (SELECT id FROM model WHERE name = 'BD60')", genset).ExecuteNonQuery();
-            }
+            program.GensetSql("DELETE FROM model_sound_level WHERE id_model = (SELECT id FROM model WHERE name = 'BD60')");
             settings.FuelType = settings.FuelTypes.Single(f => f.name == "DIESEL");
             Execute(tools, "NavigateCommand", "1");
             AdditionalToolsSoundPressureViewModel sound = (AdditionalToolsSoundPressureViewModel)tools.CurrentView.DataContext;

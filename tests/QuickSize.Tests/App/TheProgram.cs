@@ -44,6 +44,18 @@ namespace QuickSize.Tests.App
 
         public string WebApiFolder => Path.Combine(DataFolder, "webapi");
 
+        /// <summary>
+        /// Changes the genset database of the program's data folder
+        /// </summary>
+        public void GensetSql(string command)
+        {
+            using (Microsoft.Data.Sqlite.SqliteConnection genset = new Microsoft.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(DataFolder, "GensetData.db")))
+            {
+                genset.Open();
+                new Microsoft.Data.Sqlite.SqliteCommand(command, genset).ExecuteNonQuery();
+            }
+        }
+
         public WebController Web => (WebController)MainController.Instance.GetController("WebController");
 
         public void StartWebApi() => webApi = QuickSize.WebApi.WebApiServer.Start(webApiPort, WebApiFolder);

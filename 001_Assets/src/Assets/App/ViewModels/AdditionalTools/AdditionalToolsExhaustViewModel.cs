@@ -781,7 +781,7 @@ namespace Assets.App.ViewModels.AdditionalTools
 
             ListSilencer = sList;
 
-            if (Silencer == null)
+            if (Silencer == null || !ListSilencer.Any(x => x.name == Silencer.name))
             {
                 Silencer = ListSilencer.FirstOrDefault();
             }
