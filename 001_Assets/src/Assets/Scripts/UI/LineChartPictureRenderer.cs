@@ -140,8 +140,9 @@ public class LineChartCapture : MonoBehaviour
 
 
             byte[] bytes = updatedScreenShot.EncodeToPNG();
-            Directory.CreateDirectory(Application.dataPath + "/screenshots");
-            File.WriteAllBytes(ScreenShotName(ResWidth, ResHeight), bytes);
+            string fileName = ScreenShotName(ResWidth, ResHeight);
+            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+            File.WriteAllBytes(fileName, bytes);
 
             MyCam.targetTexture = null;
             RenderTexture.active = null;
