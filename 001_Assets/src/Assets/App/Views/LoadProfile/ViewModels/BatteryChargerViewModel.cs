@@ -67,7 +67,7 @@ namespace Assets.App.Views.LoadProfile.ViewModels {
 
         public override void InitCreatedLoad() {
             base.InitCreatedLoad();
-            var tmpH = thisLoad.CurrentHarmonics;
+            var harmonics = thisLoad.CurrentHarmonics;
 
             thisLoad.load_unit = LoadUnits.FirstOrDefault(x => x.id == thisLoad.load_unit.id);
             thisLoad.voltage = Voltages.FirstOrDefault(x => x.id == thisLoad.voltage.id);
@@ -76,7 +76,7 @@ namespace Assets.App.Views.LoadProfile.ViewModels {
             thisLoad.battery_charger_type = BatteryChargerTypes.FirstOrDefault(x => x.id == thisLoad.battery_charger_type.id);
             thisLoad.battery_charger_rectifier = thisLoad.battery_charger_type.list_type_rectifiers.FirstOrDefault(x => x.id == thisLoad.battery_charger_rectifier.id);
 
-            thisLoad.CurrentHarmonics = tmpH;
+            thisLoad.CurrentHarmonics = harmonics;
 
             SetViewModelValues();
             ValidateLoadStatus();

@@ -78,14 +78,14 @@ namespace Assets.App.Views.LoadProfile.ViewModels
         public override void InitCreatedLoad()
         {
             base.InitCreatedLoad();
-            var yo = thisLoad.CurrentHarmonics;
+            var harmonics = thisLoad.CurrentHarmonics;
             thisLoad.load_unit = LoadUnits.FirstOrDefault(x => x.id == thisLoad.load_unit.id);
             thisLoad.voltage = Voltages.FirstOrDefault(x => x.id == thisLoad.voltage.id);
             thisLoad.type_rectifier = UpsTypeModels.FirstOrDefault(x => x.id == thisLoad.type_rectifier.id);
 
             SetViewModelValues();
             ValidateLoadStatus();
-            thisLoad.CurrentHarmonics = yo;
+            thisLoad.CurrentHarmonics = harmonics;
         }
 
         protected void ValidateLoadStatus()

@@ -29,10 +29,10 @@ namespace Assets.App.Views.LoadProfile.ViewModels
         public override void InitCreatedLoad()
         {
             base.InitCreatedLoad();
-            var yo = thisLoad.CurrentHarmonics;
+            var harmonics = thisLoad.CurrentHarmonics;
             thisLoad.voltage = Voltages.FirstOrDefault(x => x.id == thisLoad.voltage.id);
             ValidateLoadStatus();
-            thisLoad.CurrentHarmonics = yo;
+            thisLoad.CurrentHarmonics = harmonics;
         }
 
         protected void ValidateLoadStatus()

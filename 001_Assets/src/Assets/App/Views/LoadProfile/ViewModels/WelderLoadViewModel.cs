@@ -104,11 +104,11 @@ namespace Assets.App.Views.LoadProfile.ViewModels
         public override void InitCreatedLoad()
         {
             base.InitCreatedLoad();
-            var updatedInfos = thisLoad.CurrentHarmonics;
+            var harmonics = thisLoad.CurrentHarmonics;
             thisLoad.voltage = Voltages.FirstOrDefault(x => x.id == thisLoad.voltage.id);
             SetViewModelValues();
             ValidateLoadStatus();
-            thisLoad.CurrentHarmonics = updatedInfos;
+            thisLoad.CurrentHarmonics = harmonics;
         }
 
         #region Others methods
