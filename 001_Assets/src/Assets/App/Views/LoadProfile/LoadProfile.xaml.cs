@@ -306,10 +306,10 @@ namespace Assets.App.Views.LoadProfile
             miscLinearProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
             _childControlsPanel.Children.Add(miscLinearProperties);
 
-            var lightingAdvanceSettings = new MiscLinearAdvancedSettings();
-            lightingAdvanceSettings.DataContext = CurrentVM.CurrentLoad.LoadVM;
+            var miscLinearAdvanceSettings = new MiscLinearAdvancedSettings();
+            miscLinearAdvanceSettings.DataContext = CurrentVM.CurrentLoad.LoadVM;
 
-            List<FrameworkElement> AdvancedSettingsChildren = new List<FrameworkElement> { lightingAdvanceSettings };
+            List<FrameworkElement> AdvancedSettingsChildren = new List<FrameworkElement> { miscLinearAdvanceSettings };
 
             AddAdvancedSettings(AdvancedSettingsChildren);
             AddCalculationResults();
@@ -333,12 +333,12 @@ namespace Assets.App.Views.LoadProfile
             miscNonLinearProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
             _childControlsPanel.Children.Add(miscNonLinearProperties);
 
-            var lightingAdvanceSettings = new MiscNonLinearAdvancedSettings();
-            lightingAdvanceSettings.DataContext = CurrentVM.CurrentLoad.LoadVM;
+            var miscNonLinearAdvanceSettings = new MiscNonLinearAdvancedSettings();
+            miscNonLinearAdvanceSettings.DataContext = CurrentVM.CurrentLoad.LoadVM;
 
             var individualCurrentHarmonics = new IndividualCurrentHarmonics();
             individualCurrentHarmonics.DataContext = CurrentVM.CurrentLoad.LoadVM;
-            List<FrameworkElement> AdvancedSettingsChildren = new List<FrameworkElement> { lightingAdvanceSettings, individualCurrentHarmonics };
+            List<FrameworkElement> AdvancedSettingsChildren = new List<FrameworkElement> { miscNonLinearAdvanceSettings, individualCurrentHarmonics };
 
             AddAdvancedSettings(AdvancedSettingsChildren);
             AddCalculationResults();
@@ -537,30 +537,30 @@ namespace Assets.App.Views.LoadProfile
         {
             DisplayProperties();
 
-            var commonProperties = new ATSLoadProperties();
-            commonProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
+            var atsLoadProperties = new ATSLoadProperties();
+            atsLoadProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
 
-            _childControlsPanel.Children.Add(commonProperties);
+            _childControlsPanel.Children.Add(atsLoadProperties);
         }
 
         private void DisplayTransformer()
         {
             DisplayProperties();
 
-            var commonProperties = new TransformerProperties();
-            commonProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
+            var transformerProperties = new TransformerProperties();
+            transformerProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
 
-            _childControlsPanel.Children.Add(commonProperties);
+            _childControlsPanel.Children.Add(transformerProperties);
         }
 
         private void DisplayCircuitBreaker()
         {
             DisplayProperties();
 
-            var commonProperties = new CircuitBreakerProperties();
-            commonProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
+            var circuitBreakerProperties = new CircuitBreakerProperties();
+            circuitBreakerProperties.DataContext = CurrentVM.CurrentLoad.LoadVM;
 
-            _childControlsPanel.Children.Add(commonProperties);
+            _childControlsPanel.Children.Add(circuitBreakerProperties);
         }
         /// <summary>
         /// Adds a new <see cref="CalculationResult"/> to the childControlsPanel
