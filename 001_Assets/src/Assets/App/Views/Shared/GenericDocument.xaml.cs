@@ -12,10 +12,10 @@ namespace Assets.App.Views.Shared
 
         public void OnPostInit()
         {
-            StackPanel t = FindName("Stack") as StackPanel;
-            foreach(Image im in (Singleton<MainController>.Instance.GetController("RendererController") as RendererController).GetUserManualUnprocessedImages())
+            StackPanel stack = FindName("Stack") as StackPanel;
+            foreach(Image image in (Singleton<MainController>.Instance.GetController("RendererController") as RendererController).GetUserManualUnprocessedImages())
             {
-                t.Children.Add(im);
+                stack.Children.Add(image);
             }
         }
     }
