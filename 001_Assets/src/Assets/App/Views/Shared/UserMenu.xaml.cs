@@ -15,11 +15,7 @@ namespace Assets.App.Views.Shared
 
         private void UserMenu_Loaded(object sender, Noesis.RoutedEventArgs e)
         {
-            var ViewModel = new UserMenuViewModel();
-
-            DataContext = ViewModel;
-
-            var _RendererController = Singleton<MainController>.Instance.GetController("RendererController");
+            DataContext = new UserMenuViewModel();
         }
 
         public void OnPostInit()
