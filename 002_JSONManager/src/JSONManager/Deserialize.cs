@@ -56,7 +56,7 @@ namespace JSONManager
                     if (b.starting_method.name.Equals("VFD") && b.vfd_type == null)
                         b.vfd_type = b.VfdTypes.FirstOrDefault();
                     if (!b.starting_method.name.Equals("VFD"))
-                        ((ALoadInfos)b).ResetCurrentHarmonics();
+                        b.ResetCurrentHarmonics();
                 }
 
             }

@@ -22,8 +22,7 @@ namespace JSONManager
             {
                 TypeNameHandling = TypeNameHandling.Objects
             };
-            string res = JsonConvert.SerializeObject(obj, Formatting.Indented, settings);
-            return res;
+            return JsonConvert.SerializeObject(obj, Formatting.Indented, settings);
         }
 
         public static SerialisationObject GetSerializationObject(ProjectModel project, FileLoadItem root)
