@@ -18,8 +18,8 @@ namespace QuickSizeBO
 
         public object Clone()
         {
-            GensetApplicationModel clonedGensetdutyModel = (GensetApplicationModel)this.MemberwiseClone();
-            return clonedGensetdutyModel;
+            GensetApplicationModel clone = (GensetApplicationModel)this.MemberwiseClone();
+            return clone;
         }
 		
 		public string GetApplicationNameFromID()

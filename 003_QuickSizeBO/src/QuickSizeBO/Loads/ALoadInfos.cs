@@ -380,18 +380,18 @@ namespace QuickSizeBO
         {
             add
             {
-                DummyInvoker += value;
+                propertyChanged += value;
             }
             remove
             {
-                DummyInvoker -= value;
+                propertyChanged -= value;
             }
         }
 
-        private PropertyChangedEventHandler DummyInvoker;
+        private PropertyChangedEventHandler propertyChanged;
         public void OnPropertyChanged(string name)
         {
-            PropertyChangedEventHandler handler = DummyInvoker;
+            PropertyChangedEventHandler handler = propertyChanged;
             if (handler != null)
             {
                 handler(this, new PropertyChangedEventArgs(name));
@@ -594,7 +594,7 @@ namespace QuickSizeBO
         protected void CloneHarmonics(ALoadInfos newLoad)
         {
             // la copie a ses propres résultats et ses propres abonnés
-            newLoad.DummyInvoker = null;
+            newLoad.propertyChanged = null;
             newLoad.calculation_result = new CalculationResult(newLoad, _projectSettings);
             if (CurrentHarmonics != null)
             {

@@ -14,7 +14,7 @@ namespace QuickSizeBO{
 		private double? spf;
 		private ObservableCollection<LightingTypeModel> _lighting_types;
 		private LightingTypeModel _lighting_type;
-		private string _lightingType;
+		private string _lightingTypeSectionHeader;
 		private LightingBallastModel _lighting_ballast;
 		private bool _has_ballast;
 		private bool? _input_filtering;
@@ -86,10 +86,10 @@ namespace QuickSizeBO{
 			 }
 		}
 		public string LightingTypeSectionHeader {
-			get { return _lightingType; }
-			set {	if (_lightingType != value) {
+			get { return _lightingTypeSectionHeader; }
+			set {	if (_lightingTypeSectionHeader != value) {
 					
-					_lightingType = value;
+					_lightingTypeSectionHeader = value;
 					OnPropertyChanged("LightingTypeSectionHeader");
 				}
 			 }
