@@ -764,15 +764,15 @@ namespace QuickSizeBO
                 var vltg = load.voltage.name;
                 try
                 {
-                    var ret = System.Convert.ToDouble(vltg.Split('/')[0]);
-                    var ret2 = System.Convert.ToDouble(vltg.Split('/')[1]);
+                    var phaseToNeutral = System.Convert.ToDouble(vltg.Split('/')[0]);
+                    var phaseToPhase = System.Convert.ToDouble(vltg.Split('/')[1]);
                     if (load.load_connection.IsPhaseToNeutral())
                     {
-                        return ret;
+                        return phaseToNeutral;
                     }
                     else
                     {
-                        return ret2;
+                        return phaseToPhase;
                     }
                 }
                 catch (System.Exception)
@@ -931,7 +931,7 @@ namespace QuickSizeBO
 
             motorData = GetMotorDataByHP(motorHP, load);
 
-            load.bhp = (double)motorHP;
+            load.bhp = motorHP;
 
             if (motorData == null) return;
 
@@ -1131,10 +1131,10 @@ namespace QuickSizeBO
             {
                 if (res != null)
                 {
-                    double diff = (res.running_kw + chd.running_kw) / 2;
+                    double midpoint = (res.running_kw + chd.running_kw) / 2;
                         if (value >= res.running_kw && value < chd.running_kw)
                         {
-                            if (value < diff)
+                            if (value < midpoint)
                             {
                                 return res;
                             }
@@ -1162,10 +1162,10 @@ namespace QuickSizeBO
             {
                 if (res != null)
                 {
-                    double diff = (res.running_kva + chd.running_kva) / 2;
+                    double midpoint = (res.running_kva + chd.running_kva) / 2;
                     if (res != null && value >= res.running_kva && value < chd.running_kva)
                         {
-                            if (value < diff)
+                            if (value < midpoint)
                             {
                                 return res;
                             }
@@ -1191,10 +1191,10 @@ namespace QuickSizeBO
             {
                 if (res != null)
                 {
-                    double diff = (res.hp + chd.hp) / 2;
+                    double midpoint = (res.hp + chd.hp) / 2;
                     if (res != null && HP >= res.hp && HP < chd.hp)
                         {
-                            if (HP < diff)
+                            if (HP < midpoint)
                             {
                                 return res;
                             }
