@@ -1,7 +1,7 @@
 namespace QuickSizeBO
 {
     /// <summary>
-    /// Load units; each name is the load_unit_name of the database (the DAL names it LoadUnity)
+    /// Load units; each name is the load_unit_name of the database
     /// </summary>
     public enum LoadUnitsEnum
     {
