@@ -1,5 +1,4 @@
 using Assets.App.Views.Authentication;
-using Assets.App.Views.Welcome;
 using Noesis;
 using System;
 using Assets.App.Class;

@@ -1,4 +1,3 @@
-using DAO;
 using System;
 using System.Collections;
 using System.Collections.Generic;

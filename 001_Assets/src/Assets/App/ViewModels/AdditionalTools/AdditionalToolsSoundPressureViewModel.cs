@@ -1,6 +1,5 @@
 using Assets.App.Class;
 using Assets.App.Class.MVVM;
-using Assets.App.Views.Template;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using QuickSizeBO;

@@ -1,7 +1,6 @@
 using Assets.App.Class;
 using Assets.App.Class.MVVM;
 using Assets.App.Views.AdditionalTools;
-using Assets.App.Views.Template;
 using Noesis;
 using QuickSizeBO;
 using QuickSizeBO.AdditionalTools;

@@ -1,6 +1,5 @@
 using Assets.App.Class;
 using Assets.App.Class.MVVM;
-using Assets.App.Views.Step0_Projects;
 using JSONManager;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,5 @@
 using Assets.App.Class;
 using Assets.App.Class.MVVM;
-using Assets.App.Pages;
 using QuickSizeBO.Quickspec;
 using QuicksizeDAL;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Assets.App.Pages;
 using QuickSizeBO;
 using UnityEngine;
 using System;

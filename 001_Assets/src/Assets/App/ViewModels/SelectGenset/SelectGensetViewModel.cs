@@ -2,7 +2,6 @@ using Assets.App.Class;
 using Assets.App.Class.MVVM;
 using Assets.App.Controllers;
 using QuickSizeBO;
-using QuicksizeDAO.ModelsDAO;
 using QuickSizeCalculation;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Assets.App.Class.MVVM;
 
 using Assets.App.ViewModels.Shared;
 using Assets.App.Views.User;
-using Assets.App.Views.Provider;
 
 using Newtonsoft.Json;
 

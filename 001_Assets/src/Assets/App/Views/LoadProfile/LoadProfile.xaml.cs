@@ -5,7 +5,6 @@ using QuickSizeBO;
 using System.Collections.Generic;
 using Assets.App.Views.LoadProfile.Load_UCs;
 using Assets.App.Views.LoadProfile.ViewModels;
-using Assets.App.Class.NClass.Login;
 using Assets.App.Class;
 using Assets.App.ViewModels.Shared;
 

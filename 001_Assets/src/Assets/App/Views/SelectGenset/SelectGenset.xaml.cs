@@ -1,7 +1,6 @@
 using Assets.App.Class;
 using Assets.App.ViewModels.SelectGenset;
 using Noesis;
-using QuickSizeCalculation.Controllers.WebService;
 using System;
 using System.Linq;
 

@@ -1,7 +1,6 @@
 using Assets.App.Views.LoadProfile.ViewModels;
 using Assets.App.Class;
 using QuickSizeBO;
-using QuickSizeDAO;
 using Noesis;
 using System.Runtime.CompilerServices;
 

@@ -1,7 +1,6 @@
 using Assets.App.Views.LoadProfile.ViewModels;
 using Assets.App.Class;
 using QuickSizeBO;
-using QuickSizeDAO;
 using System.Runtime.CompilerServices;
 
 namespace Assets.App.Views.LoadProfile.ViewModels

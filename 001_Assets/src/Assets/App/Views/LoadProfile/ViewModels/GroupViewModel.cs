@@ -1,8 +1,6 @@
 using Assets.App.Class;
-using Assets.App.Views.LoadProfile.Views;
 using Newtonsoft.Json;
 using QuickSizeBO;
-using QuickSizeBO.CommandPattern;
 using QuickSizeCalculation;
 using System;
 using System.Collections.Generic;
