@@ -32,7 +32,7 @@ namespace Assets.App.Class
             }
             catch (Exception)
             {
-                ((Singleton<MainController>.Instance.GetController("DataController") as DataController)).Log("#Traductions non trouvées");
+                (Singleton<MainController>.Instance.GetController("DataController") as DataController).Log("#Traductions non trouvées");
 
                 throw;
             }
@@ -46,7 +46,7 @@ namespace Assets.App.Class
                 if (node.Name == "data")
                 {
                     //Récupération de la clé
-                    string key = ((XmlAttribute)node.Attributes["name"]).Value.ToString().ToUpper();
+                    string key = node.Attributes["name"].Value.ToUpper();
 
                     string value = node.InnerText.Replace(@"\r\n", string.Empty).Trim();
 

@@ -540,7 +540,7 @@ public class LineChartManager: MonoBehaviour{
                 Transform Child = Load.ChildrensParent.GetChild(i);
                 Child.SetParent(Load.transform.parent);
                 Child.SetSiblingIndex(Load.transform.GetSiblingIndex());
-                ParentLoad.LineRenderer.Lines.Add((RectTransform)Child.GetComponent<RectTransform>());
+                ParentLoad.LineRenderer.Lines.Add(Child.GetComponent<RectTransform>());
             }
         }
         Load.LoadVM.DestroyLoad();
