@@ -17,8 +17,7 @@ public class MainController : Singleton<MainController>
 
         controllers["AppEventController"] = new AppEventController();
         controllers["WebController"] = new WebController();
-        DataController dataController = new DataController();
-        controllers["DataController"] = dataController;
+        controllers["DataController"] = new DataController();
         RendererController rendererController = new RendererController();
         controllers["RendererController"] = rendererController;
 
