@@ -49,24 +49,24 @@ namespace QuicksizeDAL
             switch (load.GetType().ToString())
             {
                 case "QuickSizeBO.LightingLoad":
-                    return result.Where(x => x.name == LoadUnity.KW.ToString() ||
-                                      x.name == LoadUnity.KVA.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                    return result.Where(x => x.name == LoadUnitsEnum.KW.ToString() ||
+                                      x.name == LoadUnitsEnum.KVA.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
                 case "QuickSizeBO.BatteryChargerLoad":
-                    return result.Where(x => x.name == LoadUnity.KW.ToString() ||
-                                      x.name == LoadUnity.KVA.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString() ||
-                                      x.name == LoadUnity.DC_VOLTAGE.ToString()).ToList();
+                    return result.Where(x => x.name == LoadUnitsEnum.KW.ToString() ||
+                                      x.name == LoadUnitsEnum.KVA.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString() ||
+                                      x.name == LoadUnitsEnum.DC_VOLTAGE.ToString()).ToList();
                 case "QuickSizeBO.OfficeEquipmentLoad":
                     return result;
                 case "QuickSizeBO.MiscLinearLoad":
-                    return result.Where(x => x.name == LoadUnity.KW.ToString() ||
-                                      x.name == LoadUnity.KVA.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                    return result.Where(x => x.name == LoadUnitsEnum.KW.ToString() ||
+                                      x.name == LoadUnitsEnum.KVA.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
                 case "QuickSizeBO.MiscNonLinearLoad":
-                    return result.Where(x => x.name == LoadUnity.KW.ToString() ||
-                                      x.name == LoadUnity.KVA.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                    return result.Where(x => x.name == LoadUnitsEnum.KW.ToString() ||
+                                      x.name == LoadUnitsEnum.KVA.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
                 case "QuickSizeBO.UPSLoad":
                     return result;
                 case "QuickSizeBO.MedicalEquipmentLoad":
@@ -78,34 +78,34 @@ namespace QuicksizeDAL
                         MotorLoad motorload = (MotorLoad)load;
                         if (motorload.phase == 3)
                         {
-                            return result.Where(x => x.name == LoadUnity.HP.ToString() ||
-                                      x.name == LoadUnity.KWE.ToString() ||
-                                      x.name == LoadUnity.KWM.ToString() ||
-                                      x.name == LoadUnity.KVA.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                            return result.Where(x => x.name == LoadUnitsEnum.HP.ToString() ||
+                                      x.name == LoadUnitsEnum.KWE.ToString() ||
+                                      x.name == LoadUnitsEnum.KWM.ToString() ||
+                                      x.name == LoadUnitsEnum.KVA.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
                         }
-                        return result.Where(x => x.name == LoadUnity.HP.ToString() ||
-                                      x.name == LoadUnity.KWE.ToString() ||
-                                      x.name == LoadUnity.KWM.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                        return result.Where(x => x.name == LoadUnitsEnum.HP.ToString() ||
+                                      x.name == LoadUnitsEnum.KWE.ToString() ||
+                                      x.name == LoadUnitsEnum.KWM.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
 
                     }
                 case "QuickSizeBO.AirConditionerLoad":
-                    return result.Where(x => x.name == LoadUnity.BTU_HR.ToString() ||
-                                      x.name == LoadUnity.TONS.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                    return result.Where(x => x.name == LoadUnitsEnum.BTU_HR.ToString() ||
+                                      x.name == LoadUnitsEnum.TONS.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
                 case "QuickSizeBO.FirePumpLoad":
                     {
                         FirePumpLoad firepumpload = (FirePumpLoad)load;
                         if (firepumpload.phase == 3)
                         {
-                            return result.Where(x => x.name == LoadUnity.HP.ToString() ||
-                                      x.name == LoadUnity.KWE.ToString() ||
-                                      x.name == LoadUnity.KWM.ToString() ||
-                                      x.name == LoadUnity.KVA.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                            return result.Where(x => x.name == LoadUnitsEnum.HP.ToString() ||
+                                      x.name == LoadUnitsEnum.KWE.ToString() ||
+                                      x.name == LoadUnitsEnum.KWM.ToString() ||
+                                      x.name == LoadUnitsEnum.KVA.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
                         }
-                        return result.Where(x => x.name == LoadUnity.HP.ToString()).ToList();
+                        return result.Where(x => x.name == LoadUnitsEnum.HP.ToString()).ToList();
 
                     }
                 case "QuickSizeBO.ElevatorLoad":
@@ -113,13 +113,13 @@ namespace QuicksizeDAL
                         ElevatorLoad elevLoad = (ElevatorLoad)load;
                         if (elevLoad.phase == 3)
                         {
-                            return result.Where(x => x.name == LoadUnity.HP.ToString() ||
-                                      x.name == LoadUnity.KWE.ToString() ||
-                                      x.name == LoadUnity.KWM.ToString() ||
-                                      x.name == LoadUnity.KVA.ToString() ||
-                                      x.name == LoadUnity.AMPS.ToString()).ToList();
+                            return result.Where(x => x.name == LoadUnitsEnum.HP.ToString() ||
+                                      x.name == LoadUnitsEnum.KWE.ToString() ||
+                                      x.name == LoadUnitsEnum.KWM.ToString() ||
+                                      x.name == LoadUnitsEnum.KVA.ToString() ||
+                                      x.name == LoadUnitsEnum.AMPS.ToString()).ToList();
                         }
-                        return result.Where(x => x.name == LoadUnity.HP.ToString()).ToList();
+                        return result.Where(x => x.name == LoadUnitsEnum.HP.ToString()).ToList();
                     }
             }
             return result;
