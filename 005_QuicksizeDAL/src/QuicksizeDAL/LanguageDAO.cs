@@ -28,7 +28,7 @@ namespace QuicksizeDAL
             {
                 LanguageModel ckm = new LanguageModel()
                 {
-                    id = (int)Convert.ToInt16(row["language_id"]),
+                    id = Convert.ToInt16(row["language_id"]),
                     name = row["language_name"].ToString(),
                     iso_two_letters = row["language_iso_two_letters"].ToString(),
                     iso_three_letters = row["language_iso_three_letters"].ToString()
@@ -56,7 +56,7 @@ namespace QuicksizeDAL
 
             foreach (DataRow row in this._dataTable.Rows)
             {
-                result.id = (int)Convert.ToInt16(row["language_id"]);
+                result.id = Convert.ToInt16(row["language_id"]);
                 result.name = row["language_name"].ToString();
                 result.iso_two_letters = row["language_iso_two_letters"].ToString();
                 result.iso_three_letters = row["language_iso_three_letters"].ToString();

@@ -135,23 +135,23 @@ namespace QuicksizeDAL
         }
         private string QueryExactMatch()
         {
-            return string.Format("WHERE {0}.{1} = {2} AND {0}.{3} = 'USA'", (object)DISTRIBUTOR_TABLE, (object)DISTRIB_ZIPCODE, (object)'?', (object)DISTRIB_COUNTRY);
+            return string.Format("WHERE {0}.{1} = {2} AND {0}.{3} = 'USA'", DISTRIBUTOR_TABLE, DISTRIB_ZIPCODE, '?', DISTRIB_COUNTRY);
         }
         private string QueryCanada()
         {
-            return string.Format("WHERE {0}.{1} = 'Canada' AND {2}.{3} = {4}", (object)DISTRIBUTOR_TABLE, (object)DISTRIB_COUNTRY, (object)DISTRIBUTOR_TABLE, ("state"), (object)'?');
+            return string.Format("WHERE {0}.{1} = 'Canada' AND {2}.{3} = {4}", DISTRIBUTOR_TABLE, DISTRIB_COUNTRY, DISTRIBUTOR_TABLE, "state", '?');
         }
         private string QueryFirstCanada()
         {
-            return string.Format("WHERE {0}.{1} = 'Canada' LIMIT 1", (object)DISTRIBUTOR_TABLE, (object)DISTRIB_COUNTRY);
+            return string.Format("WHERE {0}.{1} = 'Canada' LIMIT 1", DISTRIBUTOR_TABLE, DISTRIB_COUNTRY);
         }
         private string QueryCountryExactMatch()
         {
-            return string.Format("WHERE {0}.{1} = {2}", (object)DISTRIBUTOR_TABLE, (object)DISTRIB_COUNTRY, (object)'?');
+            return string.Format("WHERE {0}.{1} = {2}", DISTRIBUTOR_TABLE, DISTRIB_COUNTRY, '?');
         }
         private string QueryFirstUS()
         {
-            return string.Format("WHERE {0}.{1} = 'USA' LIMIT 1", (object)DISTRIBUTOR_TABLE, (object)DISTRIB_COUNTRY);
+            return string.Format("WHERE {0}.{1} = 'USA' LIMIT 1", DISTRIBUTOR_TABLE, DISTRIB_COUNTRY);
         }
         private string OrderedDifferential(string zipCode, string DBcountry)
         {
