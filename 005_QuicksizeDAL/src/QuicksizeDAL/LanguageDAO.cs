@@ -26,7 +26,7 @@ namespace QuicksizeDAL
 
             foreach (DataRow row in this._dataTable.Rows)
             {
-                LanguageModel ckm = new LanguageModel()
+                LanguageModel language = new LanguageModel()
                 {
                     id = Convert.ToInt16(row["language_id"]),
                     name = row["language_name"].ToString(),
@@ -34,7 +34,7 @@ namespace QuicksizeDAL
                     iso_three_letters = row["language_iso_three_letters"].ToString()
                 };
 
-                result.Add(ckm);
+                result.Add(language);
             }
 
             return result;

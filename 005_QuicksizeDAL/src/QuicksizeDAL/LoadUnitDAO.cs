@@ -32,12 +32,12 @@ namespace QuicksizeDAL
 
             foreach (DataRow row in this._dataTable.Rows)
             {
-                LoadUnitModel ckm = new LoadUnitModel()
+                LoadUnitModel loadUnit = new LoadUnitModel()
                 {
                     id = Convert.ToInt32(row["load_unit_id"]),
                     name = row["load_unit_name"].ToString()
                 };
-                result.Add(ckm);
+                result.Add(loadUnit);
             }
             return result;
         }

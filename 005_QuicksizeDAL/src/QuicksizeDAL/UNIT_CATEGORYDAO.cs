@@ -28,12 +28,12 @@ namespace QuicksizeDAL
             var result = new List<QuickSizeBO.UnitCategoryModel>();
             foreach (DataRow row in _dataTable.Rows)
             {
-                QuickSizeBO.UnitCategoryModel region = new QuickSizeBO.UnitCategoryModel()
+                QuickSizeBO.UnitCategoryModel unitCategory = new QuickSizeBO.UnitCategoryModel()
                 {
                     id = Convert.ToInt32(row["unit_category_id"]),
                     name = row["unit_category_name"].ToString()
                 };
-                result.Add(region);
+                result.Add(unitCategory);
             }
             return result;
         }
