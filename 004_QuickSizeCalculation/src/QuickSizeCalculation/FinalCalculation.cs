@@ -354,7 +354,7 @@ namespace QuickSizeCalculation
             {
                 altitude_derate = this.project_settings.profile_site.altitude - (double)genset.base_alt;
                 altitude_derate /= (double)genset.base_alt_derate;
-                altitude_derate = altitude_derate * (double)genset.slope_alt_derate / 100.0;
+                altitude_derate = altitude_derate * genset.slope_alt_derate / 100.0;
             }
             genset.generator_derate.altitude_derate = altitude_derate;
             double temperature_derate = 0.0;
@@ -362,7 +362,7 @@ namespace QuickSizeCalculation
             {
                 temperature_derate = this.project_settings.profile_site.max_ambiant_temp - genset.base_temp;
                 temperature_derate /= (double)genset.base_temp_derate;
-                temperature_derate = temperature_derate * (double)genset.slope_temp_derate / 100.0;
+                temperature_derate = temperature_derate * genset.slope_temp_derate / 100.0;
             }
             genset.generator_derate.temperature_derate = temperature_derate;
             genset.SetRatedkW(this.project_settings.profile_electrical.alt_temp_rise_duty);
@@ -439,7 +439,7 @@ namespace QuickSizeCalculation
                 double frequency_dip = (genset.freq_X[3] * Math.Pow(dividingkWLoadStepGenerator, 4) +
                                         genset.freq_X[2] * Math.Pow(dividingkWLoadStepGenerator, 3) +
                                         genset.freq_X[1] * Math.Pow(dividingkWLoadStepGenerator, 2) +
-                                        genset.freq_X[0] * dividingkWLoadStepGenerator) * (double)genset.base_freq_dip;
+                                        genset.freq_X[0] * dividingkWLoadStepGenerator) * genset.base_freq_dip;
 
                 frequency_dip /= 100.0;
                 genset.step_freq_dip_dict.Add(load_step.id, frequency_dip);
@@ -550,7 +550,7 @@ namespace QuickSizeCalculation
                         ElevatorLoad elevatorLoad = (ElevatorLoad)load_at_step;
                         if (elevatorLoad.regenerative_drive)
                         {
-                            if ((double)genset.regen_KW < elevatorLoad.final_regenerative_drive_kw)
+                            if (genset.regen_KW < elevatorLoad.final_regenerative_drive_kw)
                             {
                                 genset.generator_acceptance.accepted = false;
                                 genset.generator_acceptance.phase_overloaded = true;
@@ -564,10 +564,10 @@ namespace QuickSizeCalculation
             }
             foreach (LoadStepModel load_step in liste_steps)
             {
-                var time_freq_dip = (genset.freq_t_X[3] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)),4) +
-                    genset.freq_t_X[2] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)),3) +
-                    genset.freq_t_X[1] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)),2) +
-                    genset.freq_t_X[0] * (load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / (double)(genset.base_freq_dip_kw)))
+                var time_freq_dip = (genset.freq_t_X[3] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / genset.base_freq_dip_kw),4) +
+                    genset.freq_t_X[2] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / genset.base_freq_dip_kw),3) +
+                    genset.freq_t_X[1] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / genset.base_freq_dip_kw),2) +
+                    genset.freq_t_X[0] * (load_step.powerCalculationResult.StartingLoadCalculation.kW.Value / genset.nb_gensets / genset.base_freq_dip_kw))
                     * genset.freq_t;
 
                 var time_alt_dip = (genset.alt_t_X[3] * Math.Pow((load_step.powerCalculationResult.StartingLoadCalculation.kVA.Value / genset.nb_gensets / genset.starting_kva), 4) +

@@ -59,7 +59,7 @@ namespace QuickSizeCalculation
             double[] total_pressure_result = new double[nbDiametersStep];
             for (int z = 0; z < nbDiametersStep; z++)
             {
-                total_pressure_result[z] = Convert.ToDouble(CalculateUknownValue(pipe_diameter_mm[z], z));
+                total_pressure_result[z] = CalculateUknownValue(pipe_diameter_mm[z], z);
             }
 
             var total_pressure_result_filtered_by_positive_number = total_pressure_result.Where(x => x >= 0).ToArray();

@@ -42,13 +42,13 @@ namespace QuickSizeCalculation
             /*
             Louver height and width based on radiator duct x & y and the smallest opening area between the opening for supply and return of combustion air
              */
-            try { calculatorModel.outlet_louver_height = (decimal)Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_height / (double)(double)calculatorModel.genset_rad_duct_width * (double)(double)calculatorModel.genset_outlet_duct_area); }
+            try { calculatorModel.outlet_louver_height = (decimal)Math.Sqrt((double)calculatorModel.genset_rad_duct_height / (double)calculatorModel.genset_rad_duct_width * (double)calculatorModel.genset_outlet_duct_area); }
             catch (Exception) { calculatorModel.outlet_louver_height = 0; }
-            try { calculatorModel.outlet_louver_width = (decimal)Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_width / (double)(double)calculatorModel.genset_rad_duct_height * (double)(double)calculatorModel.genset_outlet_duct_area); }
+            try { calculatorModel.outlet_louver_width = (decimal)Math.Sqrt((double)calculatorModel.genset_rad_duct_width / (double)calculatorModel.genset_rad_duct_height * (double)calculatorModel.genset_outlet_duct_area); }
             catch (Exception) { calculatorModel.outlet_louver_width = 0; }
-            try { calculatorModel.inlet_louver_height = (decimal)(Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_height / (double)(double)calculatorModel.genset_rad_duct_width * (double)(double)calculatorModel.genset_inlet_duct_area_min) + Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_height / (double)(double)calculatorModel.genset_rad_duct_width * (double)(double)calculatorModel.genset_inlet_duct_area_max)) / 2; }
+            try { calculatorModel.inlet_louver_height = (decimal)(Math.Sqrt((double)calculatorModel.genset_rad_duct_height / (double)calculatorModel.genset_rad_duct_width * (double)calculatorModel.genset_inlet_duct_area_min) + Math.Sqrt((double)calculatorModel.genset_rad_duct_height / (double)calculatorModel.genset_rad_duct_width * (double)calculatorModel.genset_inlet_duct_area_max)) / 2; }
             catch (Exception) { calculatorModel.inlet_louver_height = 0; }
-            try { calculatorModel.inlet_louver_width = (decimal)(Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_width / (double)(double)calculatorModel.genset_rad_duct_height * (double)(double)calculatorModel.genset_inlet_duct_area_min) + Math.Sqrt((double)(double)calculatorModel.genset_rad_duct_width / (double)(double)calculatorModel.genset_rad_duct_height * (double)(double)calculatorModel.genset_inlet_duct_area_max)) / 2; }
+            try { calculatorModel.inlet_louver_width = (decimal)(Math.Sqrt((double)calculatorModel.genset_rad_duct_width / (double)calculatorModel.genset_rad_duct_height * (double)calculatorModel.genset_inlet_duct_area_min) + Math.Sqrt((double)calculatorModel.genset_rad_duct_width / (double)calculatorModel.genset_rad_duct_height * (double)calculatorModel.genset_inlet_duct_area_max)) / 2; }
             catch (Exception) { calculatorModel.inlet_louver_width = 0; }
             
             // Distance from the floor slab on grade to center of radiator duct.
