@@ -83,8 +83,7 @@ namespace QuickSizeCalculation
                     }
                 }
             }
-            var returnList = list.OrderBy(x => x.id).ToList();
-            return returnList;
+            return list.OrderBy(x => x.id).ToList();
         }
         private void AddingLoadsWithinAStep(LoadStepModel step)
         {
@@ -99,9 +98,7 @@ namespace QuickSizeCalculation
             foreach (ALoadInfos aloadInfos in step.listeLoads)
             {
                 step.powerCalculationResult.RunningLoadCalculation.kW = step.powerCalculationResult.RunningLoadCalculation.kW + aloadInfos.calculation_result.RunningLoadCalculation.kW;
-                double? stepkVARs = step.powerCalculationResult.RunningLoadCalculation.kVARs;
-                double? kVARs = aloadInfos.calculation_result.RunningLoadCalculation.kVARs;
-                step.powerCalculationResult.RunningLoadCalculation.kVARs = stepkVARs + kVARs;
+                step.powerCalculationResult.RunningLoadCalculation.kVARs = step.powerCalculationResult.RunningLoadCalculation.kVARs + aloadInfos.calculation_result.RunningLoadCalculation.kVARs;
                 step.powerCalculationResult.StartingLoadCalculation.kW = step.powerCalculationResult.StartingLoadCalculation.kW + aloadInfos.calculation_result.StartingLoadCalculation.kW;
                 step.powerCalculationResult.StartingLoadCalculation.kVARs = step.powerCalculationResult.StartingLoadCalculation.kVARs + aloadInfos.calculation_result.StartingLoadCalculation.kVARs;
                 if (aloadInfos.threePhase)
@@ -201,11 +198,8 @@ namespace QuickSizeCalculation
             this.FinalCalculationResult.phase_A += step.phase_A;
             this.FinalCalculationResult.phase_B += step.phase_B;
             this.FinalCalculationResult.phase_C += step.phase_C;
-            double? totalkVARs = this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kVARs;
-            double? kVARs = step.powerCalculationResult.RunningLoadCalculation.kVARs;
-            this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kVARs = totalkVARs + kVARs;
-            double? kW = step.powerCalculationResult.RunningLoadCalculation.kW;
-            this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW = this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW + kW;
+            this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kVARs = this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kVARs + step.powerCalculationResult.RunningLoadCalculation.kVARs;
+            this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW = this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW + step.powerCalculationResult.RunningLoadCalculation.kW;
             this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kVA = new double?(Math.Sqrt(Math.Pow(this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW.Value, 2.0) + Math.Pow(this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kVARs.Value, 2.0)));
             this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.PF = ((this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW != null) ? new double?(this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kW.GetValueOrDefault() / this.FinalCalculationResult.powerCalculationResult.RunningLoadCalculation.kVA.GetValueOrDefault()) : null);
             step.cumulative_phase_A = FinalCalculationResult.phase_A;
