@@ -590,42 +590,42 @@ namespace QuickSizeCalculation
         }
         private void CalculateAltTempRiseForGenerator(GeneratorModel generator)
         {
-            double? nullable = generator?.generator_derate.derated_kw;
-            if (nullable != null)
+            double? deratedKw = generator?.generator_derate.derated_kw;
+            if (deratedKw != null)
             {
-                double? alt_temp_rise_80C = generator.alt_temp_rise_80C;
-                if (alt_temp_rise_80C != null && nullable.Value <= alt_temp_rise_80C.Value)
+                double? altTempRiseKw = generator.alt_temp_rise_80C;
+                if (altTempRiseKw != null && deratedKw.Value <= altTempRiseKw.Value)
                 {
                      generator.calc_alt_temp_rise = "80C";
 
                 }
                 else
                 {
-                    alt_temp_rise_80C = generator.alt_temp_rise_105C;
-                    if (alt_temp_rise_80C != null && nullable.Value <= alt_temp_rise_80C.Value)
+                    altTempRiseKw = generator.alt_temp_rise_105C;
+                    if (altTempRiseKw != null && deratedKw.Value <= altTempRiseKw.Value)
                     {
                         generator.calc_alt_temp_rise = "105C";
 
                     }
                     else
                     {
-                        alt_temp_rise_80C = generator.alt_temp_rise_125C;
-                        if (alt_temp_rise_80C != null && nullable.Value <= alt_temp_rise_80C.Value)
+                        altTempRiseKw = generator.alt_temp_rise_125C;
+                        if (altTempRiseKw != null && deratedKw.Value <= altTempRiseKw.Value)
                         {
                             generator.calc_alt_temp_rise = "125C";
 
                         }
                         else
                         {
-                            alt_temp_rise_80C = generator.alt_temp_rise_130C;
-                            if (alt_temp_rise_80C != null && nullable.Value <= alt_temp_rise_80C.Value)
+                            altTempRiseKw = generator.alt_temp_rise_130C;
+                            if (altTempRiseKw != null && deratedKw.Value <= altTempRiseKw.Value)
                             {
                                 generator.calc_alt_temp_rise = "130C";
                             }
                             else
                             {
-                                alt_temp_rise_80C = generator.alt_temp_rise_150C;
-                                if (alt_temp_rise_80C != null && nullable.Value <= alt_temp_rise_80C.Value)
+                                altTempRiseKw = generator.alt_temp_rise_150C;
+                                if (altTempRiseKw != null && deratedKw.Value <= altTempRiseKw.Value)
                                 {
                                     generator.calc_alt_temp_rise = "150C";
                                 }

@@ -132,10 +132,10 @@ namespace QuickSizeCalculation
         private double CalculateUknownValue(double initial_diameter_mm, int index)
         {
             double totalPressureDrop = CalculateTotalSystemPressureDrop(initial_diameter_mm);
-            double random_initial_x = totalPressureDrop;
-            double totalPressureDropH2o = random_initial_x * 4.01474213311;
-            double totalPressureDropHg = random_initial_x * 0.295;
-            double[] total_system_pressure_drop_result_arr = new double[3] { random_initial_x, totalPressureDropH2o, totalPressureDropHg };
+            double totalPressureDropKpa = totalPressureDrop;
+            double totalPressureDropH2o = totalPressureDropKpa * 4.01474213311;
+            double totalPressureDropHg = totalPressureDropKpa * 0.295;
+            double[] total_system_pressure_drop_result_arr = new double[3] { totalPressureDropKpa, totalPressureDropH2o, totalPressureDropHg };
             total_system_pressure_drop_result[index] = total_system_pressure_drop_result_arr;
 
             double maximalPressureDrop = CalculateMaximumPressureDropAllowed();
