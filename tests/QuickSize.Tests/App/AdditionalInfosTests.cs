@@ -1,4 +1,3 @@
-using Assets.app.ViewModels.AdditionalInfos;
 using Assets.App.ViewModels.AdditionalInfos;
 using Assets.App.ViewModels.User;
 using Assets.App.Views.AdditionalInfos;

@@ -1,6 +1,5 @@
 using Assets.App.Class.MVVM;
 using Assets.App.Views.AdditionalInfos;
-using Assets.app.ViewModels.AdditionalInfos;
 using Newtonsoft.Json;
 using QuickSizeBO;
 using QuicksizeDAL;

@@ -1,6 +1,6 @@
 using QuickSizeBO;
 
-namespace Assets.app.ViewModels.AdditionalInfos
+namespace Assets.App.ViewModels.AdditionalInfos
 {
     // Comme la demande de soumission : le distributeur le plus proche de l'utilisateur
     public class RequestInfosViewModel : RequestQuoteViewModel

@@ -1,7 +1,7 @@
 using Assets.App.Class.MVVM;
 using QuickSizeBO;
 
-namespace Assets.app.ViewModels.AdditionalInfos
+namespace Assets.App.ViewModels.AdditionalInfos
 {
     public class RequestQuoteViewModel : BaseViewModel
     {

@@ -1,6 +1,6 @@
 using Assets.App.Class.MVVM;
 
-namespace Assets.app.ViewModels.AdditionalInfos
+namespace Assets.App.ViewModels.AdditionalInfos
 {
     public class TechnicalDocumentsViewModel : BaseViewModel
     {
