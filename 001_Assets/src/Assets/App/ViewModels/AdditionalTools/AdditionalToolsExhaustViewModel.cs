@@ -662,7 +662,7 @@ namespace Assets.App.ViewModels.AdditionalTools
             double convertedSilencerInlet;
             double convertedExhaustFlow;
 
-            if (dataController.CurrentUnit.id == 2)
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 convertedPipeLenght = uc.GetLenghtFeet(PipeLenght);
                 convertedSilencerBackPressure = CurrentSilencerBackPressure;
@@ -723,7 +723,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                 var eps = new ExhaustPipeCalculation();
                 eps.Calculation(calculationModel);
 
-                if (dataController.CurrentUnit.id == 2)
+                if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
                 {
                     if (calculationModel.minimum_size_pipe.value != null)
                     {
@@ -791,7 +791,7 @@ namespace Assets.App.ViewModels.AdditionalTools
         {
             var uc = new UnitConverter();
 
-            if (dataController.CurrentUnit.id == 2)
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 PipeLenght = uc.GetLenghtMeter(PipeLenght);
                 if (Silencer != null && Silencer.name.Equals("USER"))
@@ -813,7 +813,7 @@ namespace Assets.App.ViewModels.AdditionalTools
         {
             var uc = new UnitConverter();
 
-            if (dataController.CurrentUnit.id == 2)
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 LittleLenghtUnit = Traductions.GetTraduction("MILLIMETERS");
                 LenghtUnit = Traductions.GetTraduction("METERS");
@@ -885,8 +885,8 @@ namespace Assets.App.ViewModels.AdditionalTools
             ["customerContact"] = parentVM.BaseAdditionalTools.CustomerContact,
             ["applicationVersion"] = dataController.GetApplicationVersion(),
             ["fuel_type"] = parentVM.BaseAdditionalTools.FuelType.traduction,
-            ["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == 1,
-            ["dataInEnglishMetrics"] = dataController.CurrentUnit.id == 1,
+            ["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID,
+            ["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID,
             ["dictionnaries"] = JToken.FromObject(dico, se)
             };
             string myJsonText = JsonConvert.SerializeObject(rapportObject);

@@ -134,7 +134,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                         ListInletFuelPressure.Add(new InletFuelPressure { id = 1, Value = inletFuelPressure2 });
                         ListInletFuelPressure.Add(new InletFuelPressure { id = 2, Value = inletFuelPressure3 });
                         CurrentInletFuelPressure = ListInletFuelPressure[2];
-                        FuelSupplyInletPressure = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetMMOfH2O(12) : 12;
+                        FuelSupplyInletPressure = dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? new UnitConverter().GetMMOfH2O(12) : 12;
                         if (new string[] { "500REZK", "750REZK", "1000REZK" }.Contains(CurrentGenset.model))
                         {
                             inletFuelPressure1 = 32;
@@ -145,7 +145,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                             ListInletFuelPressure.Add(new InletFuelPressure { id = 1, Value = inletFuelPressure2 });
                             ListInletFuelPressure.Add(new InletFuelPressure { id = 2, Value = inletFuelPressure3 });
                             CurrentInletFuelPressure = ListInletFuelPressure[0];
-                            FuelSupplyInletPressure = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetMMOfH2O(32) : 32;
+                            FuelSupplyInletPressure = dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? new UnitConverter().GetMMOfH2O(32) : 32;
                         }
 
                         ConversionAndCalculation();
@@ -556,7 +556,7 @@ namespace Assets.App.ViewModels.AdditionalTools
         {
             ConversionAndCalculation();
             UnitConverter unitConverter = new UnitConverter();
-            if (dataController.CurrentUnit.id == 2)//metric
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 PipeLenght = unitConverter.GetLenghtMeter(PipeLenght);
                 FuelSupplyInletPressure = unitConverter.GetMMOfH2O(FuelSupplyInletPressure);
@@ -571,7 +571,7 @@ namespace Assets.App.ViewModels.AdditionalTools
         private void ConvertListInletFuelPressure()
         {
             UnitConverter unitConverter = new UnitConverter();
-            if (dataController.CurrentUnit.id == 2)//metric
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 foreach (var row in ListInletFuelPressure)
                 {
@@ -619,7 +619,7 @@ namespace Assets.App.ViewModels.AdditionalTools
             {
                 FuelLineSizingCalculatorModel flsC = BuildCalculationModel();
                 new FuelLineSizingCalculator().Calculation(flsC);
-                if (dataController.CurrentUnit.id == 2)//metric
+                if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
                 {
                     if (flsC.minimum_size_pipe.value != null)
                         MinimumSizePipe = new UnitConverter().GetLenghtMillimeter((double)flsC.minimum_size_pipe.value);
@@ -647,7 +647,7 @@ namespace Assets.App.ViewModels.AdditionalTools
         {
             double lenght, fuelPressure, inputPressure;
             UnitConverter unitConverter = new UnitConverter();
-            if (dataController.CurrentUnit.id == 2)//metric
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 lenght = unitConverter.GetLenghtFeet(PipeLenght);
                 fuelPressure = unitConverter.GetInchesOfH2O(FuelSupplyInletPressure);
@@ -720,7 +720,7 @@ namespace Assets.App.ViewModels.AdditionalTools
         public void ConversionAndCalculation()
         {
             UnitConverter converter = new UnitConverter();
-            if (dataController.CurrentUnit.id == 2)//metric
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 MilliLenghtUnit = Traductions.GetTraduction("MILLIMETERS");
                 LenghtUnit = Traductions.GetTraduction("METERS");
@@ -773,8 +773,8 @@ namespace Assets.App.ViewModels.AdditionalTools
             reportJObject["customerName"] = parentVM.BaseAdditionalTools.CustomerName;
             reportJObject["customerContact"] = parentVM.BaseAdditionalTools.CustomerContact;
             reportJObject["applicationVersion"] = dataController.GetApplicationVersion();
-            reportJObject["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == 1;
-            reportJObject["dataInEnglishMetrics"] = dataController.CurrentUnit.id == 1;
+            reportJObject["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID;
+            reportJObject["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID;
             reportJObject["dictionnaries"] = JToken.FromObject(dictionnaries, js);
             DisplayLoadingAnimation();
             ObservableWWW.Post(WebController.WEBAPIURL + "ReportGenerator/envoyerFuelLineSizingReport", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reportJObject)), WwwUtility.GetWwwHeaders()).Timeout(TimeSpan.FromSeconds(45)).Subscribe(onSuccess =>

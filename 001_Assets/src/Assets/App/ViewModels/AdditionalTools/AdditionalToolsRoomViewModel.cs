@@ -180,7 +180,7 @@ namespace Assets.App.ViewModels.AdditionalTools
                 var model = BuildCalculationModel();
                 Result = new RoomSizingCalculation().Calculation(model);
 
-                if (this.dataController.CurrentUnit.id == 2)
+                if (this.dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
                 {
                     LenghtUnit = Traductions.GetTraduction("MILLIMETERS");
 
@@ -315,8 +315,8 @@ namespace Assets.App.ViewModels.AdditionalTools
             json["customerName"] = parentVM.BaseAdditionalTools.CustomerName;
             json["customerContact"] = parentVM.BaseAdditionalTools.CustomerContact;
             json["applicationVersion"] = dataController.GetApplicationVersion();
-            json["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == 1;
-            json["dataInEnglishMetrics"] = dataController.CurrentUnit.id == 1;
+            json["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID;
+            json["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID;
             json["dictionnaries"] = JToken.FromObject(dicts, serializer);
 
             DisplayLoadingAnimation();

@@ -133,7 +133,7 @@ namespace Assets.App.ViewModels.AdditionalTools
             if (Distance != null)
             {
                 UnitConverter converter = new UnitConverter();
-                Distance = (decimal)(dataController.CurrentUnit.id == 2 ? converter.GetLenghtMeter((double)Distance.Value) : converter.GetLenghtFeet((double)Distance.Value));
+                Distance = (decimal)(dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? converter.GetLenghtMeter((double)Distance.Value) : converter.GetLenghtFeet((double)Distance.Value));
             }
             Calculation();
         }
@@ -162,11 +162,11 @@ namespace Assets.App.ViewModels.AdditionalTools
                 if(modelSoundLevel != null)
                 {
                     // Calcul
-                    decimal? distanceFeet = Distance != null && dataController.CurrentUnit.id == 2 ? (decimal)new UnitConverter().GetLenghtFeet((double)Distance.Value) : Distance;
+                    decimal? distanceFeet = Distance != null && dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? (decimal)new UnitConverter().GetLenghtFeet((double)Distance.Value) : Distance;
                     result = new SoundLevelCalculation().Calculation(modelSoundLevel, distanceFeet, CurrentGenset.model_kw);
 
                     // Check whether to use meters or feet
-                    if (dataController.CurrentUnit.id == 2)
+                    if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
                     {
                         LenghtUnit = Traductions.GetTraduction("METERS");
 
@@ -242,8 +242,8 @@ namespace Assets.App.ViewModels.AdditionalTools
             jObjectTest["customerName"] = parentVM.BaseAdditionalTools.CustomerName;
             jObjectTest["customerContact"] = parentVM.BaseAdditionalTools.CustomerContact;
             jObjectTest["applicationVersion"] = dataController.GetApplicationVersion();
-            jObjectTest["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == 1;
-            jObjectTest["dataInEnglishMetrics"] = dataController.CurrentUnit.id == 1;
+            jObjectTest["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID;
+            jObjectTest["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID;
             jObjectTest["dictionnaries"] = JToken.FromObject(dictionnaries, serializer);
 
             //Loading animation

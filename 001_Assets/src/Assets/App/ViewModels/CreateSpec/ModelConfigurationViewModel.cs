@@ -669,8 +669,8 @@ namespace Assets.App.ViewModels.CreateSpec
                 QuickSizeBO.Quickspec.CoolingSystemModel coolingSystem = ModelConfigSecondSectionVM.CoolingSystem;
                 QuickSizeBO.Quickspec.AirCleanerModel fuelTypeAhirCleaner = ModelConfigSecondSectionVM.AirCleaner;
                 int fuelType = ModelConfigFirstSectionVM.FuelType.id;
-                QuicksizeDAL.Tuple<double, string> maxTemp = new QuicksizeDAL.Tuple<double, string>(dataController.CurrentUnit.id == 2 ? new UnitConverter().GetTempCelcius(profile_site.max_ambiant_temp) : profile_site.max_ambiant_temp, new QuickSizeBO.UnitModel().GetTempLibelle(dataController.CurrentUnit));
-                QuicksizeDAL.Tuple<double, string> altitude = new QuicksizeDAL.Tuple<double, string>(dataController.CurrentUnit.id == 2 ? new UnitConverter().GetLenghtMeter(profile_site.altitude) : profile_site.altitude, new QuickSizeBO.UnitModel().GetLenghtLibelle(dataController.CurrentUnit));
+                QuicksizeDAL.Tuple<double, string> maxTemp = new QuicksizeDAL.Tuple<double, string>(dataController.CurrentUnit.id == QuickSizeBO.UnitCategoryModel.METRIC_ID ? new UnitConverter().GetTempCelcius(profile_site.max_ambiant_temp) : profile_site.max_ambiant_temp, new QuickSizeBO.UnitModel().GetTempLibelle(dataController.CurrentUnit));
+                QuicksizeDAL.Tuple<double, string> altitude = new QuicksizeDAL.Tuple<double, string>(dataController.CurrentUnit.id == QuickSizeBO.UnitCategoryModel.METRIC_ID ? new UnitConverter().GetLenghtMeter(profile_site.altitude) : profile_site.altitude, new QuickSizeBO.UnitModel().GetLenghtLibelle(dataController.CurrentUnit));
                 QuicksizeDAL.Tuple<QuickSizeBO.Quickspec.CircuitBreakerRatingModel, int?> CB1 = null;
                 QuicksizeDAL.Tuple<QuickSizeBO.Quickspec.CircuitBreakerRatingModel, int?> CB2 = null;
                 QuicksizeDAL.Tuple<QuickSizeBO.Quickspec.CircuitBreakerRatingModel, int?> CB3 = null;

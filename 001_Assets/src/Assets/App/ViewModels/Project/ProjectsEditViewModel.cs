@@ -985,7 +985,7 @@ namespace Assets.App.ViewModels.Project
             FRM_USERDEFAULT_SITE_ALTITUDE = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(dataController.CurrentUnit) + ")";
             FRM_USERDEFAULT_SITE_TEMPERATURE = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(dataController.CurrentUnit) + ")";
 
-            if (dataController.CurrentUnit.id == 2)
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 this.Altitude = new UnitConverter().GetLenghtMeter(this.Altitude);
                 this.Temperature = new UnitConverter().GetTempCelcius(this.Temperature);
@@ -1003,7 +1003,7 @@ namespace Assets.App.ViewModels.Project
 
             // Update altitude and temperature Values
 
-            if (dataController.CurrentUnit.id == 2)
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 this.Altitude = new UnitConverter().GetLenghtMeter(this.Altitude);
                 this.Temperature = new UnitConverter().GetTempCelcius(this.Temperature);
@@ -1186,8 +1186,8 @@ namespace Assets.App.ViewModels.Project
                 project.profile_site.country = Country;
                 project.profile_site.application = Application;
                 project.profile_site.unit_category = UnitCategory;
-                project.profile_site.altitude = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetLenghtFeet(Altitude) : Altitude;
-                project.profile_site.max_ambiant_temp = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetTempFahrenheit(Temperature) : Temperature;
+                project.profile_site.altitude = dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? new UnitConverter().GetLenghtFeet(Altitude) : Altitude;
+                project.profile_site.max_ambiant_temp = dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? new UnitConverter().GetTempFahrenheit(Temperature) : Temperature;
                 #endregion
 
                 #region Requirements profile

@@ -264,7 +264,7 @@ namespace Assets.App.ViewModels.Shared
                 jObj["customerContact"] = dataController.Project.CurrentProject.customer_contact;
                 jObj["applicationVersion"] = dataController.GetApplicationVersion();
                 jObj["englishMetrics"] = UnitType.Key == DUTY_ENGLISH;
-                jObj["dataInEnglishMetrics"] = dataController.CurrentUnit.id == 1;
+                jObj["dataInEnglishMetrics"] = dataController.CurrentUnit.id == QuickSizeBO.UnitCategoryModel.IMPERIAL_ID;
                 jObj["dictionnaries"] = dict != null ? JToken.FromObject(dict) : null;
             }
 
@@ -315,7 +315,7 @@ namespace Assets.App.ViewModels.Shared
                 jobj["customerContact"] = dataController.Project.CurrentProject.customer_contact;
                 jobj["applicationVersion"] = dataController.GetApplicationVersion();
                 jobj["reportInEnglishMetrics"] = UnitType.Key == DUTY_ENGLISH;
-                jobj["dataInEnglishMetrics"] = dataController.CurrentUnit.id == 1;
+                jobj["dataInEnglishMetrics"] = dataController.CurrentUnit.id == QuickSizeBO.UnitCategoryModel.IMPERIAL_ID;
                 jobj["dictionnaries"] = dict != null ? JToken.FromObject(dict) : null;
 
                 // On récupère le graphique du projet ouvert et on le transforme en JSON

@@ -323,7 +323,7 @@ namespace Assets.App.ViewModels.User
             ALTITUDE_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(dataController.CurrentUnit) + ")";
             TEMP_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(dataController.CurrentUnit) + ")";
 
-            if (dataController.CurrentUnit.id == 2)
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 Altitude = new UnitConverter().GetLenghtMeter(Altitude);
                 Temperature = new UnitConverter().GetTempCelcius(Temperature);
@@ -349,7 +349,7 @@ namespace Assets.App.ViewModels.User
             ALTITUDE_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_ALTITUDE") + " (" + new UnitModel().GetLenghtLibelle(dataController.CurrentUnit) + ")";
             TEMP_LABEL = Traductions.GetTraduction("FRM_USERDEFAULT_SITE_MAX_AMBIANT_TEMP") + " (" + new UnitModel().GetTempLibelle(dataController.CurrentUnit) + ")";
 
-            if (dataController.CurrentUnit.id == 2)
+            if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
             {
                 Altitude = new UnitConverter().GetLenghtMeter(Altitude);
                 Temperature = new UnitConverter().GetTempCelcius(Temperature);

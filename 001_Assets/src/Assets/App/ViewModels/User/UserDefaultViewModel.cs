@@ -465,10 +465,10 @@ namespace Assets.App.ViewModels.User
             user.profile_engine.genset_application = this.engineVM.GensetApplication;
             user.profile_engine.min_load = this.engineVM.MinLoad;
             user.profile_engine.max_load = this.engineVM.MaxLoad;
-            user.profile_site.altitude = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetLenghtFeet(this.siteVM.Altitude) : this.siteVM.Altitude;
+            user.profile_site.altitude = dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? new UnitConverter().GetLenghtFeet(this.siteVM.Altitude) : this.siteVM.Altitude;
             user.profile_site.application = this.siteVM.Application;
             user.profile_site.country = this.siteVM.Country; 
-            user.profile_site.max_ambiant_temp = dataController.CurrentUnit.id == 2 ? new UnitConverter().GetTempFahrenheit(this.siteVM.Temperature) : this.siteVM.Temperature;
+            user.profile_site.max_ambiant_temp = dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID ? new UnitConverter().GetTempFahrenheit(this.siteVM.Temperature) : this.siteVM.Temperature;
             user.profile_site.unit_category = this.siteVM.UnitCategory;
             user.profile_requirements.csa = this.requirementsVM.CSA.Key == "REQUIRED";
             user.profile_requirements.frequency_dip = this.requirementsVM.FrequencyDip;
