@@ -696,10 +696,10 @@ namespace Assets.App.ViewModels.AdditionalTools
             MinimumSizePipe = 0;
             switch (parentVM.BaseAdditionalTools.FuelType.id)
             {
-                case 2:
+                case FuelTypeModel.ID_LP_VAPOR:
                     GasType = ListeGasType.FirstOrDefault(x => x.name.Equals("PROPANE"));
                     break;
-                case 4:
+                case FuelTypeModel.ID_NATURAL_GAS:
                     GasType = ListeGasType.FirstOrDefault(x => x.name.Equals("NATURAL_GAS"));
                     break;
             }
