@@ -653,9 +653,9 @@ namespace Assets.App.ViewModels.CreateSpec
 
                 QuickSizeBO.GeneratorModel selectedGenerator = ModelConfigFirstSectionVM.Genset;
 
-                List<QuickSizeBO.GeneratorModel> temp = ModelConfigFirstSectionVM.Generators.Where(x => x.model == selectedGenerator.model && x.alternator == ModelConfigFirstSectionVM.Alternator).ToList();
+                List<QuickSizeBO.GeneratorModel> matchingGenerators = ModelConfigFirstSectionVM.Generators.Where(x => x.model == selectedGenerator.model && x.alternator == ModelConfigFirstSectionVM.Alternator).ToList();
 
-                selectedGenerator = temp.First();
+                selectedGenerator = matchingGenerators.First();
 
                 selectedGenerator.SetRatedkW(ModelConfigFirstSectionVM.AltTempRiseDuty);
 
@@ -667,7 +667,7 @@ namespace Assets.App.ViewModels.CreateSpec
                 List<QuickSizeBO.Quickspec.LiteratureKitModel> literatureKits = ModelConfigSecondSectionVM.LiteratureKits;
                 QuickSizeBO.Quickspec.ControllerModel controller = ModelConfigSecondSectionVM.ControllerModel;
                 QuickSizeBO.Quickspec.CoolingSystemModel coolingSystem = ModelConfigSecondSectionVM.CoolingSystem;
-                QuickSizeBO.Quickspec.AirCleanerModel fuelTypeAhirCleaner = ModelConfigSecondSectionVM.AirCleaner;
+                QuickSizeBO.Quickspec.AirCleanerModel airCleaner = ModelConfigSecondSectionVM.AirCleaner;
                 int fuelType = ModelConfigFirstSectionVM.FuelType.id;
                 QuicksizeDAL.Tuple<double, string> maxTemp = new QuicksizeDAL.Tuple<double, string>(dataController.CurrentUnit.id == QuickSizeBO.UnitCategoryModel.METRIC_ID ? new UnitConverter().GetTempCelcius(profile_site.max_ambiant_temp) : profile_site.max_ambiant_temp, new QuickSizeBO.UnitModel().GetTempLibelle(dataController.CurrentUnit));
                 QuicksizeDAL.Tuple<double, string> altitude = new QuicksizeDAL.Tuple<double, string>(dataController.CurrentUnit.id == QuickSizeBO.UnitCategoryModel.METRIC_ID ? new UnitConverter().GetLenghtMeter(profile_site.altitude) : profile_site.altitude, new QuickSizeBO.UnitModel().GetLenghtLibelle(dataController.CurrentUnit));
@@ -702,7 +702,7 @@ namespace Assets.App.ViewModels.CreateSpec
                 }
                 QuickSizeBO.Quickspec.EnclosureMaterialModel enclosureMaterial = ModelConfigFourthSectionVM.EnclosureMaterial;
                 //Valider les valeurs qui dépendent d'un générateur spécifique
-                int? sendedestinationId = null;
+                int? batteryId = null;
                 List<QuickSizeBO.Quickspec.OptionModel> selectedAccessories = null;
 
                 #region Accessories
@@ -710,11 +710,11 @@ namespace Assets.App.ViewModels.CreateSpec
                 {
                     selectedAccessories = GeneratorAccessoriesConfigVM.Accessories.Where(x => x.is_selected).ToList();
 
-                    IEnumerable<QuickSizeBO.Quickspec.OptionModel> destinationOption = selectedAccessories.Where(x => !x.is_accessory);
-                    if (destinationOption.Count() > 0)
+                    IEnumerable<QuickSizeBO.Quickspec.OptionModel> batteryOption = selectedAccessories.Where(x => !x.is_accessory);
+                    if (batteryOption.Count() > 0)
                     {
-                        sendedestinationId = destinationOption.First().id;
-                        selectedAccessories.Remove(destinationOption.First());
+                        batteryId = batteryOption.First().id;
+                        selectedAccessories.Remove(batteryOption.First());
                     }
                 }
                 #endregion
@@ -739,8 +739,8 @@ namespace Assets.App.ViewModels.CreateSpec
                 //Send the data
                 SpecGeneration specGeneration = new SpecGeneration();
                 QuickSizeBO.AltTempRiseDutyModel AltTempRise = altTempTiseDuty;
-                int? destinationIdToSend = sendedestinationId == null ? (int?)null : sendedestinationId.Value;
-                QuickSizeBO.QuickspecData.QSD_DonneesDeGeneration specData = specGeneration.GetGenSpecData(AltTempRise, destinationIdToSend, literatureKits, warranty, controller, coolingSystem, fuelTank, fuelTypeAhirCleaner, selectedAccessoriIDs, enclosureOptions, tankOptions, UL2200, seismic, fuelType, selectedGenerator, dataController.CurrentLanguage.iso_two_letters, "FILE", maxTemp, altitude, CB1, CB2, CB3, CB4, enclosureMaterial, enclosure, ModelConfigFourthSectionVM.Silencer, ModelConfigFirstSectionVM.StartingVoltage);
+                int? destinationIdToSend = batteryId == null ? (int?)null : batteryId.Value;
+                QuickSizeBO.QuickspecData.QSD_DonneesDeGeneration specData = specGeneration.GetGenSpecData(AltTempRise, destinationIdToSend, literatureKits, warranty, controller, coolingSystem, fuelTank, airCleaner, selectedAccessoriIDs, enclosureOptions, tankOptions, UL2200, seismic, fuelType, selectedGenerator, dataController.CurrentLanguage.iso_two_letters, "FILE", maxTemp, altitude, CB1, CB2, CB3, CB4, enclosureMaterial, enclosure, ModelConfigFourthSectionVM.Silencer, ModelConfigFirstSectionVM.StartingVoltage);
 
                 Newtonsoft.Json.Linq.JObject json = new Newtonsoft.Json.Linq.JObject();
                 json["email"] = dataController.User.CurrentUser.email;
