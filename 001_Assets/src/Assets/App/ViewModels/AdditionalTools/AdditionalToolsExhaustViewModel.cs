@@ -867,14 +867,14 @@ namespace Assets.App.ViewModels.AdditionalTools
 
         public void GenerateRapport()
         {
-            var se = new JsonSerializer { TypeNameHandling = TypeNameHandling.Objects };
+            var serializer = new JsonSerializer { TypeNameHandling = TypeNameHandling.Objects };
 
             if (CurrentGenset == null) return;
             var dico = CurrentGenset.ReplaceDictionnaries();
 
             var rapportObject = new JObject { 
             ["email"] = dataController.User.CurrentUser.email,
-            ["exhaustPipeSizingCalculatorData"] = JToken.FromObject(BuildCalculationModel(), se),
+            ["exhaustPipeSizingCalculatorData"] = JToken.FromObject(BuildCalculationModel(), serializer),
             ["generator"] = JToken.FromObject(CurrentGenset),
             ["languageIso2letters"] = dataController.CurrentLanguage.iso_two_letters,
             ["userFirstName"] = dataController.User.CurrentUser.first_name,
@@ -887,7 +887,7 @@ namespace Assets.App.ViewModels.AdditionalTools
             ["fuel_type"] = parentVM.BaseAdditionalTools.FuelType.traduction,
             ["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID,
             ["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID,
-            ["dictionnaries"] = JToken.FromObject(dico, se)
+            ["dictionnaries"] = JToken.FromObject(dico, serializer)
             };
             string myJsonText = JsonConvert.SerializeObject(rapportObject);
             DisplayLoadingAnimation();

@@ -617,23 +617,23 @@ namespace Assets.App.ViewModels.AdditionalTools
         {
             if (CurrentGenset != null && GasType != null)
             {
-                FuelLineSizingCalculatorModel flsC = BuildCalculationModel();
-                new FuelLineSizingCalculator().Calculation(flsC);
+                FuelLineSizingCalculatorModel calculationModel = BuildCalculationModel();
+                new FuelLineSizingCalculator().Calculation(calculationModel);
                 if (dataController.CurrentUnit.id == UnitCategoryModel.METRIC_ID)
                 {
-                    if (flsC.minimum_size_pipe.value != null)
-                        MinimumSizePipe = new UnitConverter().GetLenghtMillimeter((double)flsC.minimum_size_pipe.value);
+                    if (calculationModel.minimum_size_pipe.value != null)
+                        MinimumSizePipe = new UnitConverter().GetLenghtMillimeter((double)calculationModel.minimum_size_pipe.value);
                     else
                         MinimumSizePipe = null;
                 }
                 else
                 {
-                    MinimumSizePipe = (double?)flsC.minimum_size_pipe.value;
+                    MinimumSizePipe = (double?)calculationModel.minimum_size_pipe.value;
                 }
 
-                PressureDropKpa = (double?)flsC.total_system_pressure_drop_kpa.value;
-                PressureDropH2o = (double?)flsC.total_system_pressure_drop_h2o.value;
-                PressureDropHg = (double?)flsC.total_system_pressure_drop_hg.value;
+                PressureDropKpa = (double?)calculationModel.total_system_pressure_drop_kpa.value;
+                PressureDropH2o = (double?)calculationModel.total_system_pressure_drop_h2o.value;
+                PressureDropHg = (double?)calculationModel.total_system_pressure_drop_hg.value;
             }
             else
             {
@@ -758,12 +758,12 @@ namespace Assets.App.ViewModels.AdditionalTools
             {
                 return;
             }
-            JsonSerializer js = new JsonSerializer();
-            js.TypeNameHandling = TypeNameHandling.Objects;
+            JsonSerializer serializer = new JsonSerializer();
+            serializer.TypeNameHandling = TypeNameHandling.Objects;
             List<double?[,]> dictionnaries = CurrentGenset.ReplaceDictionnaries();
             JObject reportJObject = new JObject();
             reportJObject["email"] = dataController.User.CurrentUser.email;
-            reportJObject["fuelLineSizingCalculatorData"] = JToken.FromObject(BuildCalculationModel(), js);
+            reportJObject["fuelLineSizingCalculatorData"] = JToken.FromObject(BuildCalculationModel(), serializer);
             reportJObject["generator"] = JToken.FromObject(CurrentGenset);
             reportJObject["languageIso2letters"] = dataController.CurrentLanguage.iso_two_letters;
             reportJObject["userFirstName"] = dataController.User.CurrentUser.first_name;
@@ -775,7 +775,7 @@ namespace Assets.App.ViewModels.AdditionalTools
             reportJObject["applicationVersion"] = dataController.GetApplicationVersion();
             reportJObject["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID;
             reportJObject["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID;
-            reportJObject["dictionnaries"] = JToken.FromObject(dictionnaries, js);
+            reportJObject["dictionnaries"] = JToken.FromObject(dictionnaries, serializer);
             DisplayLoadingAnimation();
             ObservableWWW.Post(WebController.WEBAPIURL + "ReportGenerator/envoyerFuelLineSizingReport", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reportJObject)), WwwUtility.GetWwwHeaders()).Timeout(TimeSpan.FromSeconds(45)).Subscribe(onSuccess =>
             {

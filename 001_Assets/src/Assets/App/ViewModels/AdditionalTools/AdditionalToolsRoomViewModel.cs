@@ -320,12 +320,12 @@ namespace Assets.App.ViewModels.AdditionalTools
             json["dictionnaries"] = JToken.FromObject(dicts, serializer);
 
             DisplayLoadingAnimation();
-            string s = WebController.WEBAPIURL + "ReportGenerator/envoyerRoomSizingReport";
-            string txt = JsonConvert.SerializeObject(json);
-            byte[] data = System.Text.Encoding.UTF8.GetBytes(txt);
+            string url = WebController.WEBAPIURL + "ReportGenerator/envoyerRoomSizingReport";
+            string jsonText = JsonConvert.SerializeObject(json);
+            byte[] data = System.Text.Encoding.UTF8.GetBytes(jsonText);
             var d = Observable.Timeout(
                 ObservableWWW.Post(
-                    s, 
+                    url, 
                     data, 
                     WwwUtility.GetWwwHeaders(), 
                     null

@@ -229,28 +229,28 @@ namespace Assets.App.ViewModels.AdditionalTools
             List<double?[,]> dictionnaries = CurrentGenset.ReplaceDictionnaries();
 
             // Do the post
-            JObject jObjectTest = new JObject();
+            JObject reportJObject = new JObject();
 
-            jObjectTest["email"] = dataController.User.CurrentUser.email;
-            jObjectTest["model"] = result == null ? null : JToken.FromObject(result, serializer);
-            jObjectTest["generator"] = JToken.FromObject(CurrentGenset);
-            jObjectTest["languageIso2letters"] = dataController.CurrentLanguage.iso_two_letters;
-            jObjectTest["userFirstName"] = dataController.User.CurrentUser.first_name;
-            jObjectTest["userLastName"] = dataController.User.CurrentUser.last_name;
-            jObjectTest["reportName"] = Traductions.GetTraduction("SOUND_PRESSURE_REPORT");
-            jObjectTest["projectName"] = parentVM.BaseAdditionalTools.ProjectName;
-            jObjectTest["customerName"] = parentVM.BaseAdditionalTools.CustomerName;
-            jObjectTest["customerContact"] = parentVM.BaseAdditionalTools.CustomerContact;
-            jObjectTest["applicationVersion"] = dataController.GetApplicationVersion();
-            jObjectTest["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID;
-            jObjectTest["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID;
-            jObjectTest["dictionnaries"] = JToken.FromObject(dictionnaries, serializer);
+            reportJObject["email"] = dataController.User.CurrentUser.email;
+            reportJObject["model"] = result == null ? null : JToken.FromObject(result, serializer);
+            reportJObject["generator"] = JToken.FromObject(CurrentGenset);
+            reportJObject["languageIso2letters"] = dataController.CurrentLanguage.iso_two_letters;
+            reportJObject["userFirstName"] = dataController.User.CurrentUser.first_name;
+            reportJObject["userLastName"] = dataController.User.CurrentUser.last_name;
+            reportJObject["reportName"] = Traductions.GetTraduction("SOUND_PRESSURE_REPORT");
+            reportJObject["projectName"] = parentVM.BaseAdditionalTools.ProjectName;
+            reportJObject["customerName"] = parentVM.BaseAdditionalTools.CustomerName;
+            reportJObject["customerContact"] = parentVM.BaseAdditionalTools.CustomerContact;
+            reportJObject["applicationVersion"] = dataController.GetApplicationVersion();
+            reportJObject["englishMetrics"] = parentVM.BaseAdditionalTools.UnitCat.id == UnitCategoryModel.IMPERIAL_ID;
+            reportJObject["dataInEnglishMetrics"] = dataController.CurrentUnit.id == UnitCategoryModel.IMPERIAL_ID;
+            reportJObject["dictionnaries"] = JToken.FromObject(dictionnaries, serializer);
 
             //Loading animation
             DisplayLoadingAnimation();
 
             ObservableWWW.Post(WebController.WEBAPIURL + "ReportGenerator/envoyerSoundPressureReport",
-                               Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(jObjectTest)),
+                               Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reportJObject)),
                                WwwUtility.GetWwwHeaders())
                                .Timeout(TimeSpan.FromSeconds(45))
                                .Subscribe(

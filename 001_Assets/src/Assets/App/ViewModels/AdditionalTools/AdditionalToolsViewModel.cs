@@ -270,11 +270,11 @@ namespace Assets.App.ViewModels.AdditionalTools
 
         public void FuelChanged()
         {
-            FuelTypeModel fuelTypeModels = BaseAdditionalTools.FuelType;
-            IsPipeSizingCalculatorHidden = fuelTypeModels.id == (int)AttributeType.Fuel_Diesel
-                || fuelTypeModels.id == (int)AttributeType.Fuel_CarbonMonoxyde
-                || fuelTypeModels.id == (int)AttributeType.Fuel_Gasoline
-                || fuelTypeModels.id == (int)AttributeType.Fuel_Maritime;
+            FuelTypeModel fuelType = BaseAdditionalTools.FuelType;
+            IsPipeSizingCalculatorHidden = fuelType.id == (int)AttributeType.Fuel_Diesel
+                || fuelType.id == (int)AttributeType.Fuel_CarbonMonoxyde
+                || fuelType.id == (int)AttributeType.Fuel_Gasoline
+                || fuelType.id == (int)AttributeType.Fuel_Maritime;
             Debug.Log(IsPipeSizingCalculatorHidden);
             Debug.Log(PipeSizingEnabled);
 

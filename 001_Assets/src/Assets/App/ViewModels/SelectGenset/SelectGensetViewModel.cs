@@ -509,15 +509,15 @@ namespace Assets.App.ViewModels.SelectGenset
         {
             if (input.Contains('$'))
             {
-                string str1 = input.Split('$')[0];
-                string str2 = input.Split('$')[1];
+                string key = input.Split('$')[0];
+                string argument = input.Split('$')[1];
 
-                return Traductions.GetTraduction(str1).Replace("{0}", str2);
+                return Traductions.GetTraduction(key).Replace("{0}", argument);
             }
             else if (input.Contains('£'))
             {
-                string str3 = input.Split('£')[1];
-                return input.Replace("£" + str3 + "£", Traductions.GetTraduction(str3));
+                string key = input.Split('£')[1];
+                return input.Replace("£" + key + "£", Traductions.GetTraduction(key));
             }
 
             return Traductions.GetTraduction(input);

@@ -70,8 +70,8 @@ namespace Assets.App.ViewModels.Shared
                 while (true)
                 {
                     imageTemp++;
-                    string temp1 = ("" + pattern).Replace(matches[0].Value, imageTemp.ToString().PadLeft(matches[0].Value.Length, '0'));
-                    string img = ("" + firstFile).Replace(pattern, temp1);
+                    string nextPattern = ("" + pattern).Replace(matches[0].Value, imageTemp.ToString().PadLeft(matches[0].Value.Length, '0'));
+                    string img = ("" + firstFile).Replace(pattern, nextPattern);
                     if (!File.Exists(img))
                     {
                         break;
