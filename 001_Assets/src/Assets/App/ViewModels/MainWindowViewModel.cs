@@ -241,8 +241,7 @@ namespace Assets.App.ViewModels
         #region Command methods
         private void Help(object parameter)
         {
-            object param = null;
-            SendMessageToRendererController("DisplayUserManual", param);
+            SendMessageToRendererController("DisplayUserManual", null);
         }
         #endregion
 

@@ -121,16 +121,14 @@ namespace Assets.App.ViewModels.AdditionalInfos
                 case "next":
                     if(CurrentViewIndex < (Views.Count - 1))
                     {
-                        var nextvIndex = (CurrentViewIndex + 1);
-                        ChangeView(nextvIndex);
+                        ChangeView(CurrentViewIndex + 1);
                     }
                     break;
 
                 case "prev":
                     if (CurrentViewIndex > 0)
                     {
-                        var previousIndex = (CurrentViewIndex - 1);
-                        ChangeView(previousIndex);
+                        ChangeView(CurrentViewIndex - 1);
                     }
                     break;
                 case "0":

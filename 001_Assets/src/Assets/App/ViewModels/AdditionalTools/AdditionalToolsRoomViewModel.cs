@@ -323,7 +323,7 @@ namespace Assets.App.ViewModels.AdditionalTools
             string url = WebController.WEBAPIURL + "ReportGenerator/envoyerRoomSizingReport";
             string jsonText = JsonConvert.SerializeObject(json);
             byte[] data = System.Text.Encoding.UTF8.GetBytes(jsonText);
-            var d = Observable.Timeout(
+            Observable.Timeout(
                 ObservableWWW.Post(
                     url, 
                     data, 

@@ -484,16 +484,14 @@ namespace Assets.App.ViewModels.CreateSpec
         {
             if (SelectedColumnIndex < nbTabsColumns)
             {
-                int column = SelectedColumnIndex + 1 + 1;
-                NavigateProcess(column);
+                NavigateProcess(SelectedColumnIndex + 1 + 1);
             }
         }
         void PreviousTab()
         {
             if (SelectedColumnIndex > 1)
             {
-                int column = SelectedColumnIndex - 1 - 1;
-                NavigateProcess(column);
+                NavigateProcess(SelectedColumnIndex - 1 - 1);
             }
         }
         void NavigateProcess(int targetColumn)
@@ -738,9 +736,7 @@ namespace Assets.App.ViewModels.CreateSpec
 
                 //Send the data
                 SpecGeneration specGeneration = new SpecGeneration();
-                QuickSizeBO.AltTempRiseDutyModel AltTempRise = altTempTiseDuty;
-                int? destinationIdToSend = batteryId == null ? (int?)null : batteryId.Value;
-                QuickSizeBO.QuickspecData.QSD_DonneesDeGeneration specData = specGeneration.GetGenSpecData(AltTempRise, destinationIdToSend, literatureKits, warranty, controller, coolingSystem, fuelTank, airCleaner, selectedAccessoriIDs, enclosureOptions, tankOptions, UL2200, seismic, fuelType, selectedGenerator, dataController.CurrentLanguage.iso_two_letters, "FILE", maxTemp, altitude, CB1, CB2, CB3, CB4, enclosureMaterial, enclosure, ModelConfigFourthSectionVM.Silencer, ModelConfigFirstSectionVM.StartingVoltage);
+                QuickSizeBO.QuickspecData.QSD_DonneesDeGeneration specData = specGeneration.GetGenSpecData(altTempTiseDuty, batteryId, literatureKits, warranty, controller, coolingSystem, fuelTank, airCleaner, selectedAccessoriIDs, enclosureOptions, tankOptions, UL2200, seismic, fuelType, selectedGenerator, dataController.CurrentLanguage.iso_two_letters, "FILE", maxTemp, altitude, CB1, CB2, CB3, CB4, enclosureMaterial, enclosure, ModelConfigFourthSectionVM.Silencer, ModelConfigFirstSectionVM.StartingVoltage);
 
                 Newtonsoft.Json.Linq.JObject json = new Newtonsoft.Json.Linq.JObject();
                 json["email"] = dataController.User.CurrentUser.email;

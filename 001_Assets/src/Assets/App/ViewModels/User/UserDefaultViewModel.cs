@@ -172,15 +172,13 @@ namespace Assets.App.ViewModels.User
                 case "next":
                     if (this.CurrentViewIndex < this.Views.Count - 1)
                     {
-                        int index = this.CurrentViewIndex + 1;
-                        this.ChangeView(index);
+                        this.ChangeView(this.CurrentViewIndex + 1);
                     }
                     break;
                 case "prev":
                     if (this.CurrentViewIndex > 0)
                     {
-                        int index = this.CurrentViewIndex - 1;
-                        this.ChangeView(index);
+                        this.ChangeView(this.CurrentViewIndex - 1);
                     }
                     break;
                 case "0":
